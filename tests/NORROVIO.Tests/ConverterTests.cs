@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Globalization;
+using NORROVIO.Common.Converter;
+using Xunit;
+
+namespace NORROVIO.Tests
+{
+    public class ConverterTests
+    {
+        [Fact]
+        public void ListHeightIsRowsTimesRowHeight()
+        {
+            var converter = new CountToHeightConverter();
+            var rows = new List<string> { "a", "b", "c", "d" };
+            Assert.Equal(140.0, converter.Convert(rows, typeof(double), null, CultureInfo.InvariantCulture));
+            Assert.Equal(200.0, converter.Convert(rows, typeof(double), "50", CultureInfo.InvariantCulture));
+            Assert.Equal(0.0, converter.Convert(rows, typeof(double), "tall", CultureInfo.InvariantCulture));
+            Assert.Equal(35.0, converter.Convert(null, typeof(double), null, CultureInfo.InvariantCulture));
+        }
+    }
+}
