@@ -4,8 +4,8 @@ using System.Timers;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using NORROVIO.Constants;
-using NORROVIO.Constants.Resources;
+using static NORROVIO.Constants;
+using static NORROVIO.Constants.Resources;
 using NORROVIO.Helper;
 using NORROVIO.Services;
 using NORROVIO.Utilities;
@@ -107,6 +107,16 @@ namespace NORROVIO
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// Every page of the app, under the names the navigation constants use.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<BaseNavigationPageView>();
+            containerRegistry.RegisterForNavigation<SplashScreen>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.GuestLoginPage>("GuestEmailRegistrationPage");
         }
 
         private async Task LoadAppStateAsync()

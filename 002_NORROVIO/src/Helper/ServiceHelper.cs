@@ -309,7 +309,7 @@ namespace NORROVIO.Helper
             }
         }
 
-        internal static async Task<ServiceHelperAPIResponseModel> ReportCustomerService(string requestJson)
+        internal static async Task<ServiceHelperAPIResponseModel> ReportCustomerAPI(string requestJson)
         {
             try
             {
@@ -403,7 +403,7 @@ namespace NORROVIO.Helper
         /// This overload posts the serialised request with the tariff client key, whereas the GET
         /// overload below uses the default client key.
         /// </summary>
-        internal static async Task<ServiceHelperAPIResponseModel> GetTariffService(string url, TariffRequestModel tariffRequest)
+        internal static async Task<ServiceHelperAPIResponseModel> ParkingTariffQuoteAPI(string url, TariffRequestModel tariffRequest)
         {
             try
             {
@@ -487,7 +487,7 @@ namespace NORROVIO.Helper
             }
         }
 
-        internal static async Task<ServiceHelperAPIResponseModel> GetMppCustomerSummaryService(string url, Dictionary<string, string> header)
+        internal static async Task<ServiceHelperAPIResponseModel> MppCustomerAPI(string url, Dictionary<string, string> header)
         {
             try
             {
@@ -675,7 +675,41 @@ namespace NORROVIO.Helper
             }
         }
 
-        internal static async Task<ServiceHelperAPIResponseModel> GetCurrentDateTimeService()
+        /// <summary>
+        /// Fetches a static document (terms, privacy policy, content) by its configuration tag;
+        /// the success object is the document's HTML.
+        /// </summary>
+        internal static async Task<ServiceHelperAPIResponseModel> GetRemoteConfigDataAsync(string tag)
+        {
+            var helperResponse = new ServiceHelperAPIResponseModel();
+
+            var httpResponse = await HttpService.HttpClientGetAsync(tag, null, StringLiterals.HttpService_HttpClientDefaultKey);
+
+            if (httpResponse != null)
+            {
+                if (httpResponse.IsSuccessStatusCode)
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Success;
+                    helperResponse.HelperSuccessObject = await httpResponse.Content.ReadAsStringAsync();
+                }
+                else
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
+                    if (httpResponse.Content != null)
+                    {
+                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
+                    }
+                }
+            }
+            else
+            {
+                helperResponse.HelperResponseState = ServiceResponseState.None;
+            }
+
+            return helperResponse;
+        }
+
+        internal static async Task<ServiceHelperAPIResponseModel> CheckServerTimeAsync()
         {
             try
             {
@@ -721,7 +755,7 @@ namespace NORROVIO.Helper
         /// Fetches details only for favourites whose CarPark is still empty, then attaches each
         /// returned car park to the matching favourite in place.
         /// </summary>
-        internal static async Task<ServiceHelperAPIResponseModel> GetAllFavouriteCarparkDetailService(ObservableCollection<FavoriteModel> favorites = null)
+        internal static async Task<ServiceHelperAPIResponseModel> GetFavouriteListAPI(ObservableCollection<FavoriteModel> favorites = null)
         {
             try
             {

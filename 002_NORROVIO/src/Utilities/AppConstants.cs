@@ -603,5 +603,24 @@ namespace NORROVIO.Utilities
         /// This is a storage or parameter key name, not a secret value.
         /// </summary>
         public const string RESET_PASSWORD_KEY = "RESET_PASSWORD_KEY";
+        public const string ApiURLConverter = "{0}{1}";
+        public const string ApimApiVersion = "Api-Version";
+        public const string ApimKey = "Ocp-Apim-Subscription-Key";
+        public static string ApimPatchBaseUrl => AppConfiguration.ApiBaseUrl;
+        public const string ApimPatchMethod = "PATCH";
+        public const string ApplicationJson = "application/json";
+        public const string DateTimeFormat = "{0} {1} {2} {3:00}:{4:00}";
+        public const string DefaultVRNPath = "/CustomParameters/VRN1";
+        public const string FavCP = "FavCP";
+        public const string FavCPPath = "/CustomParameters/FavCP";
+        public const string LogAPI = "api/log";
+        public const string Month = "MMM";
+        public const string ParkingRateConverter = "£{0}.{1:00}";
+        public const string PriceConverterDefault = "£0.00";
+        public const string TimeConverter = "{0}d {1}h {2}m";
+        public const string VRN = "VRN";
+        public const string VRNPath = "/CustomParameters/VRN";
+        public const string emptyString = "";
+        public const string zero = "0";
     }
 }

@@ -19,7 +19,7 @@ namespace NORROVIO.Utilities
         /// </summary>
         /// <param name="input">The input stream.</param>
         /// <returns>The bytes.</returns>
-        internal static byte[] ReadFully(Stream input)
+        internal static byte[] ToByteArray(this Stream input)
         {
             long initialPosition = 0;
             if (input.CanSeek)
@@ -113,7 +113,7 @@ namespace NORROVIO.Utilities
         /// formatting arrival time as log date
         /// </summary>
         /// <returns></returns>
-        internal static string GetLogDate(string arrivalTime)
+        internal static string ToFormattedDateTime(this string arrivalTime)
         {
             string logDate = string.Empty;
             if (string.IsNullOrEmpty(arrivalTime))
@@ -133,7 +133,7 @@ namespace NORROVIO.Utilities
         /// <param name="firstIn"></param>
         /// <param name="logOut"></param>
         /// <returns></returns>
-        internal static string CalculateDuration(string firstIn, string logOut)
+        internal static string ToFormattedDuration(this string firstIn, string logOut)
         {
             string logDate = string.Empty;
             if (string.IsNullOrEmpty(firstIn))
@@ -151,6 +151,15 @@ namespace NORROVIO.Utilities
             TimeSpan dt = logOutTime - firstInTime;
             logDate = string.Format(AppConstants.TimeConverter, dt.Days, dt.Hours, dt.Minutes);
             return logDate;
+        }
+
+        /// <summary>
+        /// The time left is kept already worded by the sessions page, so only a missing value
+        /// needs a fallback.
+        /// </summary>
+        internal static string ToFormattedTimeLeft(this string timeLeft)
+        {
+            return timeLeft ?? string.Empty;
         }
 
         internal static string GetPrepaidBalanceInDollars(string rate)
@@ -222,7 +231,7 @@ namespace NORROVIO.Utilities
         /// </summary>
         /// <param name="objectParams"></param>
         /// <returns></returns>
-        internal static List<VehicleModel> GetVehicles(Dictionary<string, object> objectParams)
+        internal static List<VehicleModel> ToList(Dictionary<string, object> objectParams)
         {
             List<VehicleModel> vehicleList = new List<VehicleModel>();
             // Slot 1 is read as the default vehicle; slots whose value is empty after trimming are
@@ -237,7 +246,7 @@ namespace NORROVIO.Utilities
             return vehicleList;
         }
 
-        internal static List<PatchModel> GetFavoritePatchList(List<FavoriteModel> models, string op = "replace")
+        internal static List<PatchModel> ToList(List<FavoriteModel> models, string op = "replace")
         {
             List<PatchModel> patchModelList = new List<PatchModel>();
 

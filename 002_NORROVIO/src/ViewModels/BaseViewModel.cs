@@ -1189,19 +1189,19 @@ namespace NORROVIO.ViewModels
         /// </summary>
         internal void LoadStaticDataInBackground()
         {
-            Task.Run(() =>
-            {
-                BackgroundStaticDataWorker.FetchStaticData(ServiceEndpointConstants.RemoteConfigStaticDataTag);
-                BackgroundStaticDataWorker.FetchTermsAndConditions(ServiceEndpointConstants.RemoteConfigTermsTag);
-                BackgroundStaticDataWorker.FetchGuestModeTerms(ServiceEndpointConstants.RemoteConfigGuestModeTermsTag);
-                BackgroundStaticDataWorker.FetchContent(ServiceEndpointConstants.RemoteConfigContentTag);
-                BackgroundStaticDataWorker.FetchPrivacyPolicy(ServiceEndpointConstants.RemoteConfigPrivacyTag);
-            });
+            // BackgroundStaticDataWorker needs the hidden string table uz.afg and stays out of the
+            // build (README), so its five fetches are not made:
+            // BackgroundStaticDataWorker.FetchStaticData(ServiceEndpointConstants.RemoteConfigStaticDataTag);
+            // BackgroundStaticDataWorker.FetchTermsAndConditions(ServiceEndpointConstants.RemoteConfigTermsTag);
+            // BackgroundStaticDataWorker.FetchGuestModeTerms(ServiceEndpointConstants.RemoteConfigGuestModeTermsTag);
+            // BackgroundStaticDataWorker.FetchContent(ServiceEndpointConstants.RemoteConfigContentTag);
+            // BackgroundStaticDataWorker.FetchPrivacyPolicy(ServiceEndpointConstants.RemoteConfigPrivacyTag);
         }
 
         internal void LoadAccountDataInBackground()
         {
-            Task.Run(() => BackgroundStaticDataWorker.FetchAccountData(SessionManager.Instance.AccountReference));
+            // Left out with BackgroundStaticDataWorker (README):
+            // Task.Run(() => BackgroundStaticDataWorker.FetchAccountData(SessionManager.Instance.AccountReference));
         }
 
         /// <summary>
@@ -1227,7 +1227,7 @@ namespace NORROVIO.ViewModels
 
         internal void RefreshCustomerDetailInBackground()
         {
-            Task.Run(() => ServiceHelper.GetCustomerDetailAPI(SessionManager.Instance.CustomerDetail.CustomerId));
+            Task.Run(() => ServiceHelper.GetCustomerService(SessionManager.Instance.CustomerDetail.CustomerId));
         }
 
         internal void RefreshFavoritesInBackground()
@@ -1360,7 +1360,7 @@ namespace NORROVIO.ViewModels
                     string jsonPayload = JsonConvert.SerializeObject(Utilities.Extensions.ToList(favoritesTemp, NavigationConstants.AddFavoriteKey));
                     IsBusy = true;
 
-                    ServiceHelperAPIResponseModel serviceHelperObj = await ServiceHelper.FavouriteListAPI(jsonPayload, null, null);
+                    ServiceHelperAPIResponseModel serviceHelperObj = await ServiceHelper.GetAccountDetailService(jsonPayload, null, null);
                     if (serviceHelperObj.HelperResponseState == Utilities.ServiceResponseState.Success)
                     {
                         SessionManager.Instance.Favorites.Remove(newCarPark);
@@ -1400,7 +1400,7 @@ namespace NORROVIO.ViewModels
                     string jsonPayload = JsonConvert.SerializeObject(Utilities.Extensions.ToList(favoritesTemp, NavigationConstants.AddFavoriteKey));
                     IsBusy = true;
 
-                    ServiceHelperAPIResponseModel serviceHelperObj = await ServiceHelper.FavouriteListAPI(jsonPayload, null, null);
+                    ServiceHelperAPIResponseModel serviceHelperObj = await ServiceHelper.GetAccountDetailService(jsonPayload, null, null);
                     if (serviceHelperObj.HelperResponseState == Utilities.ServiceResponseState.Success)
                     {
                         SessionManager.Instance.Favorites.Add(new FavoriteModel() { CarParkCode = carPark.CarParkCode, CarPark = carPark });

@@ -1,0 +1,64 @@
+// generated-constants
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// Page routes, navigation keys and command parameters of BaseViewModel.
+    /// </summary>
+    public static class NavigationConstants
+    {
+        public const string AddACardCommand = "AddACardCommand";
+        public const string AddFavoriteKey = "AddFavoriteKey";
+        public const string AddPaymentMethodCommandAlt = "Add payment method command alt.";
+        public const string AddPaymentPage = "AddPaymentPage";
+        public const string AllowCommand = "AllowCommand";
+        public const string BackCommand = "BackCommand";
+        public const string CancelCommand = "CancelCommand";
+        public const string CheckInternetConnectionMessage = "Check internet connection message.";
+        public const string CheckInternetConnectionMsg = "Check internet connection msg.";
+        public const string CompanyValue = "Company value";
+        public const string ContinueWithSameVRNCommand = "ContinueWithSameVRNCommand";
+        public const string CreateAccountCommand = "CreateAccountCommand";
+        public const string DateFormat = "DateFormat";
+        public const string DoneCommand = "DoneCommand";
+        public const string FailedPaymentStatus = "Failed payment status";
+        public const string FavoritesCommand = "FavoritesCommand";
+        public const string GoogleMapsCarParkingKey = "GoogleMapsCarParkingKey";
+        public const string GotItCommand = "GotItCommand";
+        public const string HomeCommand = "HomeCommand";
+        public const string HomeMainPage = "HomeMainPage";
+        public const string HomeMainViewModel = "Home main view model.";
+        public const string HomePage = "HomePage";
+        public const string LocationCommand = "LocationCommand";
+        public const string LogInOrCreateAnAccountCommand = "LogInOrCreateAnAccountCommand";
+        public const string LoginPage = "LoginPage";
+        public const string LongParkingTariffQuotePath = "LongParkingTariffQuotePath";
+        public const string Map = "Map";
+        public const string MppCustomerDetailsPath = "MppCustomerDetailsPath";
+        public const string MyAccountCommand = "MyAccountCommand";
+        public const string MyHistoryCommand = "MyHistoryCommand";
+        public const string MyHistoryPage = "MyHistoryPage";
+        public const string MyVehiclesCommand = "MyVehiclesCommand";
+        public const string NavigationParameterKey = "NavigationParameterKey";
+        public const string NotNowCommand = "NotNowCommand";
+        public const string OkCommand = "OkCommand";
+        public const string PaymentMethodPage = "PaymentMethodPage";
+        public const string PaymentNavigationKey = "PaymentNavigationKey";
+        public const string PaymentSetupAlertMsg = "Payment setup alert msg.";
+        public const string PopCommand = "PopCommand";
+        public const string ProfileCommand = "ProfileCommand";
+        public const string ProfilePage = "ProfilePage";
+        public const string QRCodeCommand = "QRCodeCommand";
+        public const string QRCodePage = "QRCodePage";
+        public const string RetryCommand = "RetryCommand";
+        public const string ScanPayCommand = "ScanPayCommand";
+        public const string SearchCarParkURL = "SearchCarParkURL";
+        public const string SearchLongLatCarParkURL = "SearchLongLatCarParkURL";
+        public const string ShortParkingTariffQuotePath = "ShortParkingTariffQuotePath";
+        public const string TransactionType = "TransactionType";
+        public const string ViewFavoritesCommand = "ViewFavoritesCommand";
+        public const string ViewProfileCommand = "ViewProfileCommand";
+        public const string WebToNative = "Web to native";
+        public const string XAccountRef = "X account ref";
+        public const string XMPPSession = "Xmpp session";
+    }
+}

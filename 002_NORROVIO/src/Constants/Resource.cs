@@ -1,0 +1,49 @@
+// generated-constants
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// The texts BaseViewModel shows in its alerts.
+    /// </summary>
+    public static class Resource
+    {
+        public const string ActionNow = "Action now";
+        public const string AutoPayDisabledTitle = "Auto pay disabled title.";
+        public const string CANCEL = "Cancel";
+        public const string Cancel = "Cancel";
+        public const string Close = "Close";
+        public const string CreateAccount = "Create account";
+        public const string DisableAutoPayTitle = "Disable auto pay title.";
+        public const string DisableExpiredCardTitle = "Disable expired card title.";
+        public const string Done = "Done";
+        public const string EnableAutoPayTitle = "Enable auto pay title.";
+        public const string EnableVRMInUse = "Enable vrm in use.";
+        public const string EnterMoreInfo = "Enter more info";
+        public const string Error = "Error";
+        public const string FavoriteReachingLimitDesc = "Favorite reaching limit desc.";
+        public const string FavoriteReachingLimitTitle = "Favorite reaching limit title.";
+        public const string Favorites = "Favorites";
+        public const string FindParking = "Find parking";
+        public const string GotIt = "Got it";
+        public const string GuestMode = "GuestMode";
+        public const string GuestModeMessage = "Guest mode message";
+        public const string LearnMoreAutoPay = "Learn more auto pay.";
+        public const string LogInC = "Log in c";
+        public const string MyAccount = "My account";
+        public const string MyHistory = "My history";
+        public const string MyVehicles = "My vehicles";
+        public const string NORROVIOTermsAndConditions = "Norrovio terms and conditions.";
+        public const string NoConnectivity = "No connectivity";
+        public const string NoPaymentInfoTile = "No payment info tile.";
+        public const string NoSelectedVehicle = "No selected vehicle";
+        public const string NotNow = "Not now";
+        public const string Ok = "Ok";
+        public const string ParkingSessionsUnavailable = "Parking sessions unavailable";
+        public const string PrivacyPolicy = "Privacy policy";
+        public const string Retry = "Retry";
+        public const string ScanPay = "Scan pay";
+        public const string SetupAutoPay = "Setup auto pay";
+        public const string ViewFavorites = "View favorites";
+        public const string ViewParking = "View parking";
+        public const string Whoops = "Whoops";
+    }
+}

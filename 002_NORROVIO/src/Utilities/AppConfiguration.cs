@@ -1,0 +1,20 @@
+using System;
+
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// Where the app's backend and services are. The base address is a setting so that every run
+    /// points at the server on this machine.
+    /// </summary>
+    public static class AppConfiguration
+    {
+        public const string NORROVIO_DB = "NORROVIO.db3";
+
+        public static string ApiBaseUrl => Environment.GetEnvironmentVariable("NORROVIO_API_URL") ?? "http://127.0.0.1:5080/";
+
+        public static string OCPKey => Environment.GetEnvironmentVariable("NORROVIO_OCP_KEY") ?? string.Empty;
+
+        public const string DROID_APPCENTER_KEY = "norrovio-android";
+        public const string IOS_APPCENTER_KEY = "norrovio-ios";
+    }
+}
