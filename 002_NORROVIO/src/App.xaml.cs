@@ -116,6 +116,7 @@ namespace NORROVIO
         {
             containerRegistry.RegisterForNavigation<BaseNavigationPageView>();
             containerRegistry.RegisterForNavigation<SplashScreen>();
+            containerRegistry.RegisterForNavigation<WelcomePage>();
             containerRegistry.RegisterForNavigation<Views.Authentication.GuestLoginPage>("GuestEmailRegistrationPage");
         }
 

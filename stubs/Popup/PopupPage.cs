@@ -2,7 +2,7 @@
 // (NORROVIO.Utilities.InputAlertDialogBase<T> derives from it and overrides OnBackgroundClicked;
 // PopupHelper sets CloseWhenBackgroundIsClicked and BackgroundInputTransparent before pushing).
 // Nothing draws it over other pages here: the host program taps the background through
-// SendBackgroundClick.
+// SendBackgroundClick. The back button closes it unless it overrides OnBackButtonPressed to say no.
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -46,6 +46,15 @@ namespace Rg.Plugins.Popup.Pages
         protected virtual bool OnBackgroundClicked()
         {
             return CloseWhenBackgroundIsClicked;
+        }
+
+        /// <summary>
+        /// Called when the Android back button is pressed while this popup is on top; returning
+        /// false lets the platform close the popup (the default), true keeps it open.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
         }
 
         /// <summary>

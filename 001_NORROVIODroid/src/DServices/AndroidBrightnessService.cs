@@ -6,6 +6,7 @@ using NORROVIO.Services;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(AndroidBrightnessService))]
 namespace NORROVIO.Droid.DServices
 {
     public class AndroidBrightnessService : IBrightnessService

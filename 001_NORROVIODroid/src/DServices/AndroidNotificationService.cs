@@ -6,6 +6,7 @@ using AndroidX.Core.App;
 using NORROVIO.DServices;
 using NORROVIO.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NORROVIO.Droid.DServices.AndroidNotificationService))]
 namespace NORROVIO.Droid.DServices
 {
     public class AndroidNotificationService : INotificationService

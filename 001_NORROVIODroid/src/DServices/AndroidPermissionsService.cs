@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Provider;
 using NORROVIO.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NORROVIO.Droid.DServices.AndroidPermissionsService))]
 namespace NORROVIO.Droid.DServices
 {
     /// <summary>

@@ -4,6 +4,7 @@ using SQLite;
 using System;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(NORROVIO.Droid.DServices.AndroidSQLite))]
 namespace NORROVIO.Droid.DServices
 {
     public class AndroidSQLite : ISQLite

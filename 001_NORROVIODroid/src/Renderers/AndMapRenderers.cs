@@ -12,6 +12,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(MapControl), typeof(NORROVIO.Droid.Renderers.AndMapRenderers))]
 namespace NORROVIO.Droid.Renderers
 {
     public class AndMapRenderers : Xamarin.Forms.Maps.Android.MapRenderer

@@ -9,6 +9,7 @@ using System;
 using System.ComponentModel;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(WebViewControl), typeof(NORROVIO.Droid.Renderers.AndWebViewRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     public class AndWebViewRenderer : ViewRenderer<WebViewControl, Android.Webkit.WebView>

@@ -3,6 +3,7 @@ using Android.Views.InputMethods;
 using NORROVIO.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(PinEntry), typeof(NORROVIO.Droid.Renderers.PinEntryRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     public class PinEntryRenderer : EntryRenderer, IKeyBoardConroller

@@ -6,6 +6,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ListView), typeof(NORROVIO.Droid.Renderers.ReorderListViewRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     /// <summary>

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+[assembly: ExportRenderer(typeof(SelectiveTextUnderlineLabel), typeof(NORROVIO.Droid.Renderers.SelectiveTextUnderlineRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     /// <summary>

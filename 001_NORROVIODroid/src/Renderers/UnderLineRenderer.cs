@@ -3,6 +3,7 @@ using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(NORROVIO.Utilities.UnderLineLabel), typeof(NORROVIO.Droid.Renderers.UnderlineRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     /// <summary>

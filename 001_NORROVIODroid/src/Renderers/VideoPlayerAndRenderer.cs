@@ -14,6 +14,7 @@ using Xamarin.Forms.Platform.Android;
 using Application = Xamarin.Forms.Application;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(VideoPlayer), typeof(NORROVIO.Droid.Renderers.VideoPlayerAndRenderer))]
 namespace NORROVIO.Droid.Renderers
 {
     /// <summary>

@@ -1,13 +1,12 @@
-// generated-constants
 namespace NORROVIO.Utilities
 {
     /// <summary>
-    /// Keys of the colour resources the popups use.
+    /// Keys, by name, of the colour resources the popups take their button borders from.
     /// </summary>
-    public static class ColorResourcesEnum
+    public enum ColorResourcesEnum
     {
-        public const string OrangeColor = "Orange color";
-        public const string PrimaryBorderColor = "Primary border color";
-        public const string SecondryBorderColor = "Secondry border color";
+        PrimaryBorderColor,
+        SecondryBorderColor,
+        OrangeColor,
     }
 }

@@ -25,25 +25,25 @@ namespace NORROVIO
                 public const string MenuHome = "MenuHome";
             }
         }
-        public static string AppVersionCheck() => "App version check";
-        public static string GetCloseText() => "Get close text";
-        public static string GetCloseValidateAlert() => "Get close validate alert.";
-        public static string GetContentType() => "GetContentType";
-        public static string GetContinueText() => "Get continue text";
-        public static string GetHardCodingVersion() => "Get hard coding version.";
-        public static string GetLaterText() => "Get later text";
-        public static string GetLatestVersionMessage() => "Get latest version message.";
-        public static string GetPreviousVersionMessage() => "Get previous version message.";
-        public static string GetPrimaryUpdateApp() => "Get primary update app.";
-        public static string GetPrimaryVersionUpdateMessage() => "Get primary version update message.";
-        public static string GetSecondaryUpdateApp() => "Get secondary update app.";
-        public static string GetSecondaryVersionUpdateMessage() => "Get secondary version update message.";
-        public static string GetTextAlert() => "Get text alert";
-        public static string GetTextOk() => "Get text ok";
-        public static string GetTextUpdate() => "Get text update";
-        public static string GetWarningMessage() => "Get warning message";
-        public const string MONTHLYPARKING = "Monthlyparking";
-        public const string NotificationNORROVIO = "Notification norrovio";
-        public const string IS_PAYMENT_SETUP_FOR_ACCOUNT = "Is payment setup for account.";
+        public static string AppVersionCheck() => "features/appversion";
+        public static string GetCloseText() => "Close";
+        public static string GetCloseValidateAlert() => "CloseValidateAlert";
+        public static string GetContentType() => "application/json";
+        public static string GetContinueText() => "Later";
+        public static string GetHardCodingVersion() => "1.0.0";
+        public static string GetLaterText() => "Later";
+        public static string GetLatestVersionMessage() => "Latest version: {0}";
+        public static string GetPreviousVersionMessage() => "Your version: {0}";
+        public static string GetPrimaryUpdateApp() => "UpdateApp";
+        public static string GetPrimaryVersionUpdateMessage() => "A new version of the app is required. Please update it to carry on.";
+        public static string GetSecondaryUpdateApp() => "CloseUpdateAlert";
+        public static string GetSecondaryVersionUpdateMessage() => "A new version of the app is available.";
+        public static string GetTextAlert() => "Alert";
+        public static string GetTextOk() => "OK";
+        public static string GetTextUpdate() => "Update";
+        public static string GetWarningMessage() => "Update available";
+        public const string MONTHLYPARKING = "MONTHLYPARKING";
+        public const string NotificationNORROVIO = "NotificationNORROVIO";
+        public const string IS_PAYMENT_SETUP_FOR_ACCOUNT = "IS_PAYMENT_SETUP_FOR_ACCOUNT";
     }
 }

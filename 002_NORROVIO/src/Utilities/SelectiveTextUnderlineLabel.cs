@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -18,6 +19,12 @@ namespace NORROVIO.Utilities
             BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(SelectiveTextUnderlineLabel),
                 null);
         public IEnumerable UnderLineText { get; set; }
+
+        /// <summary>
+        /// Called by the platform renderer with the text of the underlined span that was tapped.
+        /// </summary>
+        public Action<string> Click { get; set; }
+
         public ICommand Command
         {
             get => (ICommand)GetValue(CommandProperty);

@@ -22,6 +22,7 @@ namespace NORROVIO.ViewModels
         bool isShowLocationAlert;
         public bool IsShowLocationAlert { get { return isShowLocationAlert; } set { isShowLocationAlert = value; RaisePropertyChanged("IsShowLocationAlert"); } }
         PermissionStatus permissionStatus;
+        APIResponseModel apiResponse;
 
         #endregion
 

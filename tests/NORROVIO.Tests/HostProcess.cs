@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace NORROVIO.Tests
+{
+    /// <summary>
+    /// Runs the program as a person does: the host program (stubs/AndroidHost) starts SplashActivity
+    /// with the given link, reads the commands from standard input and prints what the phone shows.
+    /// Each run is a new process with its own data folder, so runs don't share a signed-in state
+    /// unless they are given the same folder.
+    /// </summary>
+    public static class HostProcess
+    {
+        private static readonly string HostDll = Path.Combine(RepoRoot(), "stubs", "AndroidHost", "bin",
+#if DEBUG
+            "Debug",
+#else
+            "Release",
+#endif
+            "net10.0", "AndroidHost.dll");
+
+        public static string NewDataDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "norrovio-run-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public static string Run(string link, IDictionary<string, string> settings, params string[] commands) =>
+            Run(link, NewDataDir(), settings, commands);
+
+        public static string Run(string link, string dataDir, IDictionary<string, string> settings, params string[] commands)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add(HostDll);
+            if (link != null) start.ArgumentList.Add(link);
+            start.Environment["NORROVIO_DATA_DIR"] = dataDir;
+            start.Environment["HOME"] = dataDir;
+            foreach (var setting in settings ?? new Dictionary<string, string>())
+                start.Environment[setting.Key] = setting.Value;
+
+            using var process = Process.Start(start);
+            var errors = process.StandardError.ReadToEndAsync();
+            foreach (var command in commands.Append("quit"))
+                process.StandardInput.WriteLine(command);
+            process.StandardInput.Close();
+            var output = process.StandardOutput.ReadToEndAsync();
+            if (!process.WaitForExit(180_000))
+            {
+                process.Kill(true);
+                throw new TimeoutException("The app did not finish its commands: " + output.Result);
+            }
+            return output.Result + "\n--- stderr\n" + errors.Result;
+        }
+
+        private static string RepoRoot()
+        {
+            var dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "NORROVIO.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+}
