@@ -118,6 +118,9 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<SplashScreen>();
             containerRegistry.RegisterForNavigation<WelcomePage>();
             containerRegistry.RegisterForNavigation<Views.Authentication.GuestLoginPage>("GuestEmailRegistrationPage");
+            containerRegistry.RegisterForNavigation<Views.Authentication.LoginPage, ViewModels.LoginPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.PersonalDetailPage, ViewModels.PersonalDetailPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.PaymentMethodPage>();
         }
 
         private async Task LoadAppStateAsync()

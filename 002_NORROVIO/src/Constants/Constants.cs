@@ -45,5 +45,8 @@ namespace NORROVIO
         public const string MONTHLYPARKING = "MONTHLYPARKING";
         public const string NotificationNORROVIO = "NotificationNORROVIO";
         public const string IS_PAYMENT_SETUP_FOR_ACCOUNT = "IS_PAYMENT_SETUP_FOR_ACCOUNT";
+        public const string Favorites = "Favorites";
+        public const string HeaderResourceRefenceString = "Header resource refence string.";
+        public const string HeaderSessionKey = "HeaderSessionKey";
     }
 }

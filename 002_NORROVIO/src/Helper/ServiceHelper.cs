@@ -679,6 +679,74 @@ namespace NORROVIO.Helper
         /// Fetches a static document (terms, privacy policy, content) by its configuration tag;
         /// the success object is the document's HTML.
         /// </summary>
+        /// <summary>
+        /// Signs in with an e-mail and password; the success object is the LoginResponse.
+        /// </summary>
+        internal static async Task<ServiceHelperAPIResponseModel> Login(string requestJson)
+        {
+            var helperResponse = new ServiceHelperAPIResponseModel();
+
+            var httpResponse = await HttpService.HttpClientPostAsync(APIConstants.LOGIN_API, requestJson, false, null, StringLiterals.HttpService_HttpClientDefaultKey);
+
+            if (httpResponse != null)
+            {
+                if (httpResponse.IsSuccessStatusCode)
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Success;
+                    helperResponse.HelperSuccessObject = JsonConvert.DeserializeObject<LoginResponse>(await httpResponse.Content.ReadAsStringAsync());
+                }
+                else
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
+                    if (httpResponse.Content != null)
+                    {
+                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
+                    }
+                }
+            }
+            else
+            {
+                helperResponse.HelperResponseState = ServiceResponseState.None;
+            }
+
+            return helperResponse;
+        }
+
+        /// <summary>
+        /// Creates or replaces the customer's default address (an AddressModel as JSON).
+        /// </summary>
+        internal static async Task<ServiceHelperAPIResponseModel> PostCreateAddress(string requestJson)
+        {
+            var helperResponse = new ServiceHelperAPIResponseModel();
+
+            var httpResponse = await HttpService.HttpClientPostAsync(APIConstants.ADDRESS_API, requestJson, false,
+                new Dictionary<string, string>() { { StringLiterals.Http_Header_SessionTokenId, SessionManager.Instance.CustomerDetail.MppAccountInfo.SessionToken } },
+                StringLiterals.HttpService_HttpClientDefaultKey);
+
+            if (httpResponse != null)
+            {
+                if (httpResponse.IsSuccessStatusCode)
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Success;
+                    helperResponse.HelperSuccessObject = await httpResponse.Content.ReadAsStringAsync();
+                }
+                else
+                {
+                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
+                    if (httpResponse.Content != null)
+                    {
+                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
+                    }
+                }
+            }
+            else
+            {
+                helperResponse.HelperResponseState = ServiceResponseState.None;
+            }
+
+            return helperResponse;
+        }
+
         internal static async Task<ServiceHelperAPIResponseModel> GetRemoteConfigDataAsync(string tag)
         {
             var helperResponse = new ServiceHelperAPIResponseModel();

@@ -267,7 +267,7 @@ namespace NORROVIO.Utilities
 
             return patchModelList;
         }
-        internal static ObservableCollection<FavoriteModel> GetFavoriteList(Dictionary<string, object> objectParams)
+        internal static ObservableCollection<FavoriteModel> GetFavorites(this Dictionary<string, object> objectParams)
         {
             ObservableCollection<FavoriteModel> models = new ObservableCollection<FavoriteModel>();
             for (int i = 1; i <= 5; i++)
@@ -307,6 +307,23 @@ namespace NORROVIO.Utilities
             }
 
             return patchModelList;
+        }
+
+        /// <summary>
+        /// Starts keeping the signed-in customer's data for offline use: the QR code is fetched
+        /// and cached in the background.
+        /// </summary>
+        internal static void StartSyncSession()
+        {
+            Task.Run(FetchQRTask);
+        }
+
+        /// <summary>
+        /// The side menu opens on home once a new account reaches the dashboard.
+        /// </summary>
+        internal static void NavigateToDashboard()
+        {
+            App.masterMenuState = NORROVIO.Constants.Resources.ResourceLiterals.MenuHome;
         }
 
         internal static void SaveQRCode(string QRCode)

@@ -135,7 +135,7 @@ namespace NORROVIO.ViewModels
         }
 
         #region Navigation Properties
-        protected INavigationParameters NavigationPageParameters;
+        protected internal INavigationParameters NavigationPageParameters;
 
         #endregion
 

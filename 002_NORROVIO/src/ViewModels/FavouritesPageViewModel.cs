@@ -317,7 +317,7 @@ namespace NORROVIO.ViewModels
                 }
 
                 ServiceHelperAPIResponseModel saveFavoritesAPIResponse =
-                    await ServiceHelper.Save(JsonConvert.SerializeObject(favourites.ToNative()));
+                    await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(favourites.ToNative()));
 
                 if (saveFavoritesAPIResponse.HelperResponseState == ServiceResponseState.Success)
                 {

@@ -690,7 +690,7 @@ namespace NORROVIO.ViewModels
                 return true;
             IsBusy = true;
 
-            ServiceHelperAPIResponseModel apiResponseModel = await ServiceHelper.SignOutSession(
+            ServiceHelperAPIResponseModel apiResponseModel = await ServiceHelper.ProcessAccountDeregistrationService(
                 SessionManager.Instance.CustomerDetail.CustomerId,
                 SessionManager.Instance.CustomerDetail.MppAccountInfo.SessionToken);
 

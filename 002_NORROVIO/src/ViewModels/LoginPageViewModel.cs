@@ -227,7 +227,7 @@ namespace NORROVIO.ViewModels
                 if (SettingHelper.IsConnected())
                 {
                     IsBusy = true;
-                    var serviceResponse = await ServiceHelper.HelperForgotPassword(Email);
+                    var serviceResponse = await ServiceHelper.ProceedForgetPasswordService(Email);
                     ResetPasswordModel resetResponse = null;
                     if (serviceResponse.HelperResponseState == ServiceResponseState.Success)
                     {
@@ -362,6 +362,31 @@ namespace NORROVIO.ViewModels
 
         }
 
+        /// <summary>
+        /// A verified customer who signed in with a password is a registered user of this phone.
+        /// </summary>
+        private void HandleUserAuthenticationState()
+        {
+            App.IsGuestUser = false;
+            App.IsFirstTimeUser = false;
+        }
+
+        /// <summary>
+        /// The side menu opens on the QR page or on home, as the customer chose.
+        /// </summary>
+        private void HandlerMasterMenuRedirection()
+        {
+            App.masterMenuState = ShowQRAsDefaultPage ? MasterMenuStates.QRMenuState : NORROVIO.Constants.Resources.ResourceLiterals.MenuHome;
+        }
+
+        /// <summary>
+        /// Keeps the new session alive with the refresh timer.
+        /// </summary>
+        private void RegisterCurrentSession()
+        {
+            ServiceHelper.RefreshSessionTokenTimerStart();
+        }
+
         private async Task SetupAuthCredentials(string email, string password)
         {
             await SettingHelper.StoreSecureStorageAsync(_KeyRememberMe_UserName, email);
@@ -430,7 +455,7 @@ namespace NORROVIO.ViewModels
                             // Set again because the steps above may clear the busy indicator; it
                             // stays on while navigation runs.
                             IsBusy = true;
-                            var barrierSessionResponse = await LoadUserBarrierSesions();
+                            var barrierSessionResponse = await GetParkingSessions(LoginCommand, false);
                             IsBusy = true;
                             SettingHelper.RemoveSecureStore(SecureStorageConstants.SESSION_CUSTOMER_CONTACT_NUMBER);
                             await SettingHelper.StoreSecureStorageAsync(SecureStorageConstants.SESSION_CUSTOMER_CONTACT_NUMBER, SessionManager.Instance.CustomerDetail.CustomerId);
@@ -441,7 +466,7 @@ namespace NORROVIO.ViewModels
                             {
                                 var favoriteString = cModel.MppAccountInfo.CustomParameters.GetFavorites();
                                 SessionManager.Instance.Favorites = favoriteString;
-                                HandleFavoritePageProcess();
+                                RefreshFavoritesInBackground();
                             }
                             // Payment is marked as set up only when at least one card exists.
                             // Otherwise the flag is left unchanged rather than set to false.
@@ -512,7 +537,7 @@ namespace NORROVIO.ViewModels
 
                     if (response.Content != null)
                     {
-                        APIResponseModel errorResponse = ServiceHelper.ParseAPIResponse(response.Content);
+                        APIResponseModel errorResponse = ServiceHelper.ResolveAPIResponseModel(response.Content);
                         // The error message is preferred; the display message is used when it is
                         // null or empty.
                         var message = (!string.IsNullOrEmpty(errorResponse.ErrorMessage)) ? errorResponse.ErrorMessage : errorResponse.DisplayMessage;

@@ -1617,7 +1617,7 @@ namespace NORROVIO.ViewModels
             // Recent locations are fetched once per session and then reused from SessionManager.
             if (!SessionManager.Instance.RecentLocationsUpdated && SessionManager.Instance.CustomerDetail != null)
             {
-                await ServiceHelper.GetRecentLocations(SessionManager.Instance.CustomerDetail.CustomerId);
+                await ServiceHelper.GetCustomerService(SessionManager.Instance.CustomerDetail.CustomerId);
             }
 
             RecentsList = SessionManager.Instance.RecentLocations;

@@ -436,6 +436,32 @@ namespace NORROVIO.ViewModels
         /// Initializes a new instance of the <see cref="PersonalDetailPageViewModel"/> class.
         /// </summary>
         /// <param name="navigationService">Navigation service.</param>
+        private APIResponseModel responseModel;
+
+        /// <summary>
+        /// Writes the page's name to the debug log as it opens.
+        /// </summary>
+        private void PageNameForLog()
+        {
+            System.Diagnostics.Debug.WriteLine(nameof(PersonalDetailPageViewModel));
+        }
+
+        /// <summary>
+        /// Shows the signed-in customer's stored details on the form.
+        /// </summary>
+        private void LoadUserData()
+        {
+            var account = SessionManager.Instance.CustomerDetail?.MppAccountInfo;
+            if (account == null)
+            {
+                return;
+            }
+            ObjUserProfile.FirstName = account.FirstName;
+            ObjUserProfile.LastName = account.LastName;
+            ObjUserProfile.Email = account.Email;
+            ObjUserProfile.MobileNumber = account.MobileNumber;
+        }
+
         public PersonalDetailPageViewModel(INavigationService navigationService) : base(navigationService)
         {
             // Commands are created before the loads start, because those loads may show popups
@@ -677,7 +703,7 @@ namespace NORROVIO.ViewModels
                 {
                     // Both values are sent upper-cased. The activation code may be null, and is
                     // then passed as null.
-                    var result = await ServiceHelper.VerifySaverIdAsync(cmdParam.SaverID.ToUpper(), cmdParam.ActivationCode?.ToUpper());
+                    var result = await ServiceHelper.ValidateSaverService(cmdParam.SaverID.ToUpper(), cmdParam.ActivationCode?.ToUpper());
                     if (result != null)
                     {
                         // The service returns a numeric result. Only 1 accepts the code and stores
@@ -1067,7 +1093,7 @@ namespace NORROVIO.ViewModels
             };
             #endregion
 
-            var result = await ServiceHelper.UpdateYourDetailsAsync(JsonConvert.SerializeObject(dictPD), null, null);
+            var result = await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(dictPD), null, null);
             // result is dereferenced without a null check, and a response state other than the
             // three handled ones returns false without any alert.
             if (result.HelperResponseState == ServiceResponseState.Success)

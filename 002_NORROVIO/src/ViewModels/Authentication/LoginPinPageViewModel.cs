@@ -352,7 +352,7 @@ namespace NORROVIO.ViewModels.Authentication
             string sessionToken = await SettingHelper.GetSecureStorageValue(Constants.MPP_CLIENT_USER_ID_KEY);
             IsBusy = true;
             // A state that is not Success, Fail or None matches no branch, so IsBusy stays true.
-            ServiceHelperAPIResponseModel serviceHelperResponseModel = await ServiceHelper.GetProfileSuspension(sessionToken);
+            ServiceHelperAPIResponseModel serviceHelperResponseModel = await ServiceHelper.RefreshSessionTokenByValueService(sessionToken);
             if (serviceHelperResponseModel.HelperResponseState == NORROVIO.Utilities.ServiceResponseState.Success)
             {
                 LoginResponse loginResponse = serviceHelperResponseModel.HelperSuccessObject as LoginResponse;
@@ -521,7 +521,7 @@ namespace NORROVIO.ViewModels.Authentication
 
                     if (response.Content != null && response.Content != null)
                     {
-                        var reponseModel = ServiceHelper.PrepareResponseModel(response.Content);
+                        var reponseModel = ServiceHelper.ResolveAPIResponseModel(response.Content);
 
                         // A barrier-offline message gets its own notifier. Accepting it resends
                         // the fingerprint message and closes the alert, without entering offline

@@ -91,7 +91,7 @@ namespace NORROVIO.ViewModels.Parking
 
 
                 IsBusy = true;
-                ServiceHelperAPIResponseModel helperAPIResponse = await ServiceHelper.UpdateMPPCustomerToBESAsync(patchModelJson);
+                ServiceHelperAPIResponseModel helperAPIResponse = await ServiceHelper.GetAccountDetailService(patchModelJson);
                 if (helperAPIResponse.HelperResponseState == ServiceResponseState.Success)
                 {
                     YourDetailResponse res = (YourDetailResponse)helperAPIResponse.HelperSuccessObject;

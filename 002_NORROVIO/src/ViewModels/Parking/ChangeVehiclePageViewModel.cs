@@ -235,7 +235,7 @@ namespace NORROVIO.ViewModels.Parking
             // The whole vehicle list is sent, not just the vehicle that changed, so every
             // vehicle's current autopay flag is saved together.
             string requestBody = JsonConvert.SerializeObject(customerVehicle);
-            var request = await ServiceHelper.UpdateCustomerVehiclesAsync(requestBody);
+            var request = await ServiceHelper.UpdateVRMService(requestBody);
 
             if (request.HelperResponseState == ServiceResponseState.Success)
             {

@@ -199,7 +199,7 @@ namespace NORROVIO.ViewModels.Parking
                     return;
                 }
                 IsBusy = true;
-                var helperResult = await ServiceHelper.FetchQrCodeApi(SessionManager.Instance.AccountReference);
+                var helperResult = await ServiceHelper.GetMppPhotoByClientUserIdService(SessionManager.Instance.AccountReference);
                 if (helperResult.HelperResponseState.Equals(ServiceResponseState.Success))
                 {
                     var qrCode = (string)helperResult.HelperSuccessObject;

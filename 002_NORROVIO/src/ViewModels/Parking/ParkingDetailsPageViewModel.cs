@@ -859,7 +859,7 @@ namespace NORROVIO.ViewModels.Parking
             objPDSessionModel.isGuest = App.IsGuestUser;
 
             var requestString = JsonConvert.SerializeObject(objPDSessionModel);
-            var serviceHelperAPIResponseModel = await ServiceHelper.PurchaseSessionforParking(requestString);
+            var serviceHelperAPIResponseModel = await ServiceHelper.ParkingPurchaseService(requestString);
 
             if (serviceHelperAPIResponseModel.HelperResponseState == ServiceResponseState.Success)
             {
@@ -982,7 +982,7 @@ namespace NORROVIO.ViewModels.Parking
         {
             // The cached promotions are cleared and refilled only when the saver call returns
             // data. Otherwise the cache is kept and a session-expired alert is shown.
-            var getUserSaverIDs = await ServiceHelper.GetCustomerSavers(SessionManager.Instance.CustomerDetail.CustomerId);
+            var getUserSaverIDs = await ServiceHelper.GetSaverIDService(SessionManager.Instance.CustomerDetail.CustomerId);
             if (getUserSaverIDs != null)
             {
                 ClearPromotionsCache();

@@ -344,7 +344,7 @@ namespace NORROVIO.ViewModels.Vehicle
                 SetNewDefaultVehicle(editedCustomerVehicleData, vehicleNo);
             }
 
-            var value = await ServiceHelper.UpdateCustomerVehicle(JsonConvert.SerializeObject(new CustomerVehicleRequest { customerId = SessionManager.Instance.CustomerDetail.CustomerId, vehicles = editedCustomerVehicleData }));
+            var value = await ServiceHelper.UpdateVRMService(JsonConvert.SerializeObject(new CustomerVehicleRequest { customerId = SessionManager.Instance.CustomerDetail.CustomerId, vehicles = editedCustomerVehicleData }));
 
             if (value.HelperResponseState == ServiceResponseState.Success)
             {

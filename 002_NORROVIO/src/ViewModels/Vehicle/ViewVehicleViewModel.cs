@@ -203,7 +203,7 @@ namespace NORROVIO.ViewModels.Vehicle
             };
             // The whole list is sent, not just the toggled vehicle, so the backend receives every
             // vehicle's current flags.
-            var res = await ServiceHelper.UpdateVrm(JsonConvert.SerializeObject(customerModel));
+            var res = await ServiceHelper.UpdateVRMService(JsonConvert.SerializeObject(customerModel));
 
             if (res.HelperResponseState == ServiceResponseState.Success)
             {
@@ -288,7 +288,7 @@ namespace NORROVIO.ViewModels.Vehicle
                 customerId = SessionManager.Instance.CustomerDetail.CustomerId,
                 vehicles = VehicleList.ToList()
             };
-            var res = await ServiceHelper.UpdateVrm(JsonConvert.SerializeObject(customerModel));
+            var res = await ServiceHelper.UpdateVRMService(JsonConvert.SerializeObject(customerModel));
 
             if (res.HelperResponseState == ServiceResponseState.Success)
             {

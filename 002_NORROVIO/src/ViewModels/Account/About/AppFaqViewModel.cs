@@ -111,7 +111,7 @@ namespace NORROVIO.ViewModels.Account.About
             }
 
             IsBusy = true;
-            var serviceHelperResponseModel = await ServiceHelper.CallContentApi(AppConstants.APP_FAQ_API);
+            var serviceHelperResponseModel = await ServiceHelper.GetRemoteConfigDataAsync(AppConstants.APP_FAQ_API);
 
             if (serviceHelperResponseModel.HelperResponseState == Utilities.ServiceResponseState.Success)
             {

@@ -114,7 +114,7 @@ namespace NORROVIO.ViewModels.Account.About
             // Each handled response state below resets the busy flag. A state outside these three
             // leaves it set.
             IsBusy = true;
-            var serviceHelperResponseModel = await ServiceHelper.CallContentApi(AppConstants.IMPORTANT_INFORMATION_API);
+            var serviceHelperResponseModel = await ServiceHelper.GetRemoteConfigDataAsync(AppConstants.IMPORTANT_INFORMATION_API);
 
             if (serviceHelperResponseModel.HelperResponseState == Utilities.ServiceResponseState.Success)
             {

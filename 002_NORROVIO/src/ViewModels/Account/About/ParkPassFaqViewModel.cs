@@ -114,7 +114,7 @@ namespace NORROVIO.ViewModels.Account.About
             }
 
             IsBusy = true;
-            var serviceHelperResponseModel = await ServiceHelper.CallContentApi(AppConstants.PARK_PASS_FAQ_API);
+            var serviceHelperResponseModel = await ServiceHelper.GetRemoteConfigDataAsync(AppConstants.PARK_PASS_FAQ_API);
 
             if (serviceHelperResponseModel.HelperResponseState == Utilities.ServiceResponseState.Success)
             {

@@ -324,7 +324,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             // The address is always marked as default before serialising. SetAddressDetail only
             // picks up the address flagged isDefault, so this is the one it will load.
             objAddress.isDefault = true;
-            var _responceModel = await ServiceHelper.AddUpdateAdressAPIHelper(JsonConvert.SerializeObject(objAddress));
+            var _responceModel = await ServiceHelper.PostCreateAddress(JsonConvert.SerializeObject(objAddress));
             if (_responceModel.HelperResponseState == ServiceResponseState.Success)
             {
                 // After a successful save the cached address list is replaced by a one-item list
@@ -364,7 +364,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
         /// </summary>
         async Task<bool> ValidateQRCodeAPI()
         {
-            var _responceModel = await ServiceHelper.CheckMemberShipStatusAPIHelper();
+            var _responceModel = await ServiceHelper.GetBackendAvailabilityStatusService();
             if (_responceModel.HelperResponseState == ServiceResponseState.Success)
             {
                 var userData = _responceModel.HelperSuccessObject as ResponseMode;

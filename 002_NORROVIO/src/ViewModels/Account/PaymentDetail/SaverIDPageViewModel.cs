@@ -159,7 +159,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
 
             CustomerId = SessionManager.Instance.CustomerDetail.CustomerId;
 
-            GetSaverIDResponse response = await ServiceHelper.GetSaverIDDetails(customerId);
+            GetSaverIDResponse response = await ServiceHelper.GetSaverIDService(customerId);
 
             if (response != null)
             {
@@ -300,7 +300,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             }
             // The ID is sent upper-cased. The second argument is null because no activation code
             // exists yet at this stage.
-            var saverValidationResponseModel = await ServiceHelper.GetSaverValidationResponse(temp.SaverID.ToUpper(), null);
+            var saverValidationResponseModel = await ServiceHelper.ValidateSaverService(temp.SaverID.ToUpper(), null);
 
             if (saverValidationResponseModel != null)
             {
@@ -371,7 +371,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
         /// </summary>
         async void ApplySaverIDAction(string saverID, string customerId)
         {
-            var applySaverIDResponse = await ServiceHelper.ApplySaverID(saverID, string.Empty, customerId);
+            var applySaverIDResponse = await ServiceHelper.ApplySaverService(saverID, string.Empty, customerId);
 
             if (applySaverIDResponse != null)
             {
@@ -474,7 +474,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             }
 
             // Both ID and code are upper-cased before sending.
-            var applySaverIDResponse = await ServiceHelper.ApplySaverID(obj.SaverID.ToUpper(), obj.ActivationCode.ToUpper(), customerId);
+            var applySaverIDResponse = await ServiceHelper.ApplySaverService(obj.SaverID.ToUpper(), obj.ActivationCode.ToUpper(), customerId);
 
             if (applySaverIDResponse != null)
             {
@@ -633,7 +633,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
 
             // The local list and session are changed only after the server confirms with data. On
             // failure both stay as they were.
-            GetSaverIDResponse response = await ServiceHelper.RemoveSaverDetails(SelectedSaversItem, CustomerId);
+            GetSaverIDResponse response = await ServiceHelper.RemoveSaverService(SelectedSaversItem, CustomerId);
 
             if (response != null && response.Data != null)
             {

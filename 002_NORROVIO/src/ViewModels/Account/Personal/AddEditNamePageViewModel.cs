@@ -738,7 +738,7 @@ namespace NORROVIO.ViewModels.Account.Personal
                 return;
             }
             IsBusy = true;
-            var response = await ServiceHelper.PatchYourDetail(JsonConvert.SerializeObject(request));
+            var response = await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(request));
             if (response.HelperResponseState == ServiceResponseState.Success)
             {
                 try

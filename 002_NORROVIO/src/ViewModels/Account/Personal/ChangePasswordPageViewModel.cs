@@ -274,7 +274,7 @@ namespace NORROVIO.ViewModels.Account.Personal
             if (SettingHelper.IsConnected())
             {
                 IsBusy = true;
-                ServiceHelperAPIResponseModel serviceHelperAPIResponseModel = await ServiceHelper.GetSessionToken(SessionManager.Instance.ResetSessionId);
+                ServiceHelperAPIResponseModel serviceHelperAPIResponseModel = await ServiceHelper.GetSessionByToken(SessionManager.Instance.ResetSessionId);
                 // IsBusy is cleared on each branch here. On the path with no connection it is
                 // never set.
                 if (serviceHelperAPIResponseModel.HelperResponseState == ServiceResponseState.Success)
@@ -483,13 +483,13 @@ namespace NORROVIO.ViewModels.Account.Personal
                 PopupHelper.ServiceNotAvailableAlert(Constants.Error, BaseViewModelCommand);
                 return isUpdateSuccess;
             }
-            serviceHelperAPIResponseModel = await ServiceHelper.PatchYourDetails(JsonConvert.SerializeObject(lstPatchModel), sessionIdToProceed, secureSessionToken);
+            serviceHelperAPIResponseModel = await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(lstPatchModel), sessionIdToProceed, secureSessionToken);
         }
         else
         {
             // A plain change passes null for both ids. This relies on the session that is already
             // signed in.
-            serviceHelperAPIResponseModel = await ServiceHelper.PatchYourDetails(JsonConvert.SerializeObject(lstPatchModel), null, null);
+            serviceHelperAPIResponseModel = await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(lstPatchModel), null, null);
         }
         // A state other than Success, Fail or None leaves IsBusy true and the method returns
         // false.

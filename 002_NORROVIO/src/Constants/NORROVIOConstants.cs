@@ -1,0 +1,52 @@
+// generated-constants
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// Keys, routes, patch paths and endpoints of the registration and account pages.
+    /// </summary>
+    public static class NORROVIOConstants
+    {
+        public static class ApiConstants
+        {
+            public const string REPLACE = "Replace";
+        }
+
+        public static class AppProperty
+        {
+            public const string ACCOUNT_DETAIL = "Account detail";
+            public const string TERMSCONDITION = "Termscondition";
+        }
+
+        public static class NavigationUris
+        {
+            public const string DashboardPage = "DashboardPage";
+            public const string PaymentMethodPage = "PaymentMethodPage";
+            public const string PaymentMethodPageNavigation = "Payment method page navigation.";
+        }
+
+        public static class SecureStorageKey
+        {
+            public const string ClientUserId = "ClientUserId";
+            public const string CustomerId = "CustomerId";
+            public const string FIRST_NAME = "FIRST_NAME";
+            public const string REGISTER_MODEL = "Register model";
+            public const string SessionToken = "Session token";
+        }
+
+        public static class Service
+        {
+            public const string FETCH_ACCOUNT_DETAIL_ENDPOINT = "FETCH_ACCOUNT_DETAIL_ENDPOINT";
+        }
+
+        public static class YourDetailsPatchRequest
+        {
+            public const string PROFILE_EMAIL = "Profile email";
+            public const string PROFILE_FIRST_NAME = "PROFILE_FIRST_NAME";
+            public const string PROFILE_FLEET_ID = "PROFILE_FLEET_ID";
+            public const string PROFILE_LAST_NAME = "PROFILE_LAST_NAME";
+            public const string PROFILE_MOBILE_NUMBER = "Profile mobile number";
+            public const string PROFILE_PASSWORD = "Profile password";
+            public const string PROFILE_PDSESSION = "Profile pdsession";
+        }
+    }
+}

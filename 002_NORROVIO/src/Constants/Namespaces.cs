@@ -1,0 +1,5 @@
+// Namespaces that files of the first commit import but take nothing from.
+namespace NORROVIO.CustomControls { }
+namespace NORROVIO.Interfaces { }
+namespace NORROVIO.DependencyServices { }
+namespace NORROVIO.DependencyInterface { }
