@@ -121,6 +121,11 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Authentication.LoginPage, ViewModels.LoginPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.Authentication.PersonalDetailPage, ViewModels.PersonalDetailPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.Authentication.PaymentMethodPage>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.SetupPinPage>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.ConfirmPinPage>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.TouchIDLanding>();
+            containerRegistry.RegisterForNavigation<Views.Authentication.LoginPinPage>();
+            containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePinPage>();
         }
 
         private async Task LoadAppStateAsync()

@@ -8,7 +8,7 @@ namespace NORROVIO.Utilities
     {
         public static class ApiConstants
         {
-            public const string REPLACE = "Replace";
+            public const string REPLACE = "replace";
         }
 
         public static class AppProperty
@@ -28,9 +28,9 @@ namespace NORROVIO.Utilities
         {
             public const string ClientUserId = "ClientUserId";
             public const string CustomerId = "CustomerId";
-            public const string FIRST_NAME = "FIRST_NAME";
-            public const string REGISTER_MODEL = "Register model";
-            public const string SessionToken = "Session token";
+            public const string FIRST_NAME = "FirstName";
+            public const string REGISTER_MODEL = "RegisterModel";
+            public const string SessionToken = "SessionToken";
         }
 
         public static class Service

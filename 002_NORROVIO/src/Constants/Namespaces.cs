@@ -3,3 +3,4 @@ namespace NORROVIO.CustomControls { }
 namespace NORROVIO.Interfaces { }
 namespace NORROVIO.DependencyServices { }
 namespace NORROVIO.DependencyInterface { }
+namespace NORROVIO.Statics { }

@@ -60,5 +60,11 @@ namespace NORROVIO.Utilities
         public const string WebToNative = "Web to native";
         public const string XAccountRef = "X account ref";
         public const string XMPPSession = "Xmpp session";
+        public const string BackText = "Back text";
+        public const string BarrierCheckInOutVCRelativePath = "BarrierCheckInOutVCRelativePath";
+        public const string HomeVCRelativePath = "HomeVCRelativePath";
+        public const string OkText = "Ok text";
+        public const string PayNOWAuthorisationVCRelativePath = "PayNOWAuthorisationVCRelativePath";
+        public const string SetupFingerPrintVCRelativePath = "SetupFingerPrintVCRelativePath";
     }
 }

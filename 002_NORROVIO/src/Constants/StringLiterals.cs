@@ -2,41 +2,43 @@
 namespace NORROVIO.Utilities
 {
     /// <summary>
-    /// Backend paths and header names that ServiceHelper sends.
+    /// Backend paths and header names that ServiceHelper sends: the paths and headers of the
+    /// stand-in backend in stubs/Server (its README lists them). Paths with {0} are formatted by
+    /// ServiceHelper; the NorrovioFriendlyErrorKeyword is compared with a lower-cased statusMessage.
     /// </summary>
     public static class StringLiterals
     {
-        public const string ApplySaver = "Apply saver";
-        public const string CheckBackendAvailableStatus = "Check backend available status.";
-        public const string Device_Separator = "Device separator";
-        public const string GetAccountDetail = "Get account detail";
-        public const string GetCurrentDateTime = "Get current date time.";
-        public const string GetCustomer = "Get customer";
-        public const string GetCustomerSessionStatus = "Get customer session status.";
-        public const string GetFavouriteCarparks = "Get favourite carparks";
-        public const string GetMppPhoto = "Get mpp photo";
-        public const string GetSaverId = "GetSaverId";
-        public const string HttpService_HttpClientDefaultKey = "HttpService_HttpClientDefaultKey";
-        public const string HttpService_HttpClientTariffKey = "HttpService_HttpClientTariffKey";
-        public const string Http_Header_ClientUserID = "Http_Header_ClientUserID";
-        public const string Http_Header_ClientUserID_Value = "Http header client user id value.";
-        public const string Http_Header_CustomerId = "Http_Header_CustomerId";
-        public const string Http_Header_Email = "Http header email";
-        public const string Http_Header_MppSessionToken = "Http header mpp session token.";
-        public const string Http_Header_SessionTokenId = "Http_Header_SessionTokenId";
-        public const string NorrovioFriendlyErrorKeyword = "NorrovioFriendlyErrorKeyword";
-        public const string ParkingLocationSearch = "Parking location search";
-        public const string PostCustomerDercgistration = "Post customer dercgistration";
-        public const string PostParkingPurchase = "Post parking purchase";
-        public const string PostReportCustomer = "Post report customer";
-        public const string PostResetPassword = "Post reset password";
-        public const string PostUpdateCustomer = "Post update customer";
-        public const string ProcessPromotion = "Process promotion";
-        public const string SecureStore_MppId = "SecureStore_MppId";
-        public const string SecureStore_MppToken = "Secure store mpp token.";
-        public const string UnapplySaver = "Unapply saver";
-        public const string UpdateVRM = "Update vrm";
-        public const string ValidateSaver = "Validate saver";
-        public const string YourDetail = "Your detail";
+        public const string ApplySaver = "saverid/customer/applycustomersaver";
+        public const string CheckBackendAvailableStatus = "customer/{0}/PostQR";
+        public const string Device_Separator = ",";
+        public const string GetAccountDetail = "Account/sessions/{0}";
+        public const string GetCurrentDateTime = "currenttime";
+        public const string GetCustomer = "carpark/recentcarparks";
+        public const string GetCustomerSessionStatus = "account/app/authenticate";
+        public const string GetFavouriteCarparks = "CarparkSearch/?count={0}&searchtext={1}&active=true";
+        public const string GetMppPhoto = "customer/{0}/GenerateQRCode";
+        public const string GetSaverId = "saverid/customer/getcustomersaversbycustomerid";
+        public const string HttpService_HttpClientDefaultKey = "v1";
+        public const string HttpService_HttpClientTariffKey = "v2";
+        public const string Http_Header_ClientUserID = "X-Client-User-Id";
+        public const string Http_Header_ClientUserID_Value = "norrovio-app";
+        public const string Http_Header_CustomerId = "X-Customer-Id";
+        public const string Http_Header_Email = "X-Email";
+        public const string Http_Header_MppSessionToken = "X-Session-Token";
+        public const string Http_Header_SessionTokenId = "X-Session-Token";
+        public const string NorrovioFriendlyErrorKeyword = "friendly-error";
+        public const string ParkingLocationSearch = "account";
+        public const string PostCustomerDercgistration = "customer/{0}/signout";
+        public const string PostParkingPurchase = "pdsession";
+        public const string PostReportCustomer = "app/reports/report/customer/transactions";
+        public const string PostResetPassword = "customer/passwordreset";
+        public const string PostUpdateCustomer = "customer/update";
+        public const string ProcessPromotion = "promotions/processpromotion";
+        public const string SecureStore_MppId = "ClientUserId";
+        public const string SecureStore_MppToken = "SessionToken";
+        public const string UnapplySaver = "saverid/customer/removecustomersaver";
+        public const string UpdateVRM = "customer/vrm";
+        public const string ValidateSaver = "saverid/customer/verifycustomersaver";
+        public const string YourDetail = "account/{0}";
     }
 }

@@ -20,5 +20,31 @@ namespace NORROVIO.ViewModels
         public const string NetworkErrorHeader = "Sorry";
         public const string NotVerifiedHeader = "Please verify your account from the e-mail we sent you.";
         public const string UnableToLoginText = "We could not log you in. Please check your e-mail and password.";
+        public const string CheckingAlerageTile2 = "Checking alerage tile2";
+        public const string CheckingAlertTile1 = "Checking alert tile1";
+        public const string CheckingAlertTile2 = "Checking alert tile2";
+        public const string CheckingAlertTile3 = "Checking alert tile3";
+        public const string ErrorAlertTitle = "Error alert title";
+        public const string FingerprintEnable = "Fingerprint enable";
+        public const string HomePageCommand = "HomePageCommand";
+        public const string InputErrorMessage = "Input error message";
+        public const string MainPage = "MainPage";
+        public const string NordanixBackground = "Nordanix background";
+        public const string OkCommand = "OkCommand";
+        public const string OtpOkCommand = "OtpOkCommand";
+        public const string RegisterSuccessAlertConfrimMessage = "Register success alert confrim message.";
+        public const string RegisterSuccessAlertMessage = "Register success alert message.";
+        public const string RegisterSuccessAlertTitile = "Register success alert titile.";
+        public const string SavedFirstname = "Saved firstname";
+        public const string SavedGlobalPin = NORROVIO.Constants.SECURE_PROFILE_PIN_KEY;
+        public const string ValidatorCancelCommand = "ValidatorCancelCommand";
+        public const string ValidatorOkCommand = "ValidatorOkCommand";
+        public const string WarnningAlertTile1 = "Warnning alert tile1";
+        public const string WarnningAlertTile2 = "Warnning alert tile2";
+        public const string WarnningAlertTile3 = "Warnning alert tile3";
+        public const string WarnningAlertTile4 = "Warnning alert tile4";
+        public const string WarnningAlertTile5 = "Warnning alert tile5";
+        public const string FingerPrint = "Finger print";
+        public const string OK = "Ok";
     }
 }

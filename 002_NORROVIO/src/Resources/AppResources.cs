@@ -1,8 +1,8 @@
-// generated-constants
 namespace NORROVIO.Resources
 {
     /// <summary>
-    /// Texts, keys and page names of the payment method page.
+    /// The payment method page names this class in a using alias; the texts it reads come from
+    /// NORROVIO.AppResources, which the enclosing namespace finds first.
     /// </summary>
     public static class AppResources
     {

@@ -12,6 +12,11 @@ namespace NORROVIO.Utilities
 
         public static string ApiBaseUrl => Environment.GetEnvironmentVariable("NORROVIO_API_URL") ?? "http://127.0.0.1:5080/";
 
+        /// <summary>
+        /// The hosted card page; {0} is the customer id and {1} the screen it was opened for.
+        /// </summary>
+        public static string PaymentPageUrl => Environment.GetEnvironmentVariable("NORROVIO_PAYMENT_URL") ?? ApiBaseUrl + "payment?customerId={0}&source={1}";
+
         public static string OCPKey => Environment.GetEnvironmentVariable("NORROVIO_OCP_KEY") ?? string.Empty;
 
         public const string DROID_APPCENTER_KEY = "norrovio-android";

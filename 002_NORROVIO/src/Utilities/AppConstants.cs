@@ -622,5 +622,12 @@ namespace NORROVIO.Utilities
         public const string VRNPath = "/CustomParameters/VRN";
         public const string emptyString = "";
         public const string zero = "0";
+        public const string Close = "Close";
+        public const string Confirm_Pin_Not_Matched_Error = "Confirm pin not matched error.";
+        public const string Okay = "Okay";
+        public const string Once_More = "Once more";
+        public const string RegisterSuccessMessage = "Register success message";
+        public const string RegisterSuccessSubText = "Register success sub text.";
+        public const string RegisterSuccessTitle = "Register success title";
     }
 }

@@ -82,7 +82,7 @@ namespace NORROVIO.Utilities
         /// <param name="Entrybox"></param>
         /// <param name="text"></param>
         /// <returns></returns>
-        internal static bool ApplyNumberOnlyValidation(Xamarin.Forms.Entry Entrybox, string text)
+        internal static bool checkEntryCharacters(Xamarin.Forms.Entry Entrybox, string text)
         {
             if (!String.IsNullOrWhiteSpace(text))
             {
@@ -324,6 +324,16 @@ namespace NORROVIO.Utilities
         internal static void NavigateToDashboard()
         {
             App.masterMenuState = NORROVIO.Constants.Resources.ResourceLiterals.MenuHome;
+        }
+
+        /// <summary>
+        /// Records the signed-in state that the next start reads: whether a PIN and a fingerprint
+        /// are set up.
+        /// </summary>
+        internal static void SetPreferences()
+        {
+            Xamarin.Essentials.Preferences.Set(ResourcePathConstants.HasPIN, App.HasPIN);
+            Xamarin.Essentials.Preferences.Set(ResourcePathConstants.HasTouchID, App.HasTouchID);
         }
 
         internal static void SaveQRCode(string QRCode)

@@ -19,7 +19,32 @@ namespace NORROVIO.ViewModels.Authentication
     {
         #region Properties
 
+        /// <summary>
+        /// After a PIN or fingerprint sign-in the side menu opens on home.
+        /// </summary>
+        private void CallHomeLandingPage()
+        {
+            App.masterMenuState = NORROVIO.Constants.Resources.ResourceLiterals.MenuHome;
+        }
+
+        /// <summary>
+        /// Keeps the signed-in session alive with the refresh timer.
+        /// </summary>
+        private void UpdateCustomerSession()
+        {
+            ServiceHelper.RefreshSessionTokenTimerStart();
+        }
+
+        /// <summary>
+        /// A customer signed in with a PIN gets the registered user's menu.
+        /// </summary>
+        private void UpdateMenuItems()
+        {
+            App.IsGuestUser = false;
+        }
+
         public bool isInitTouchIDPopupShowing = false;
+        APIResponseModel apiResponse;
         public bool isValidatePopupShowing = false;
 
         int ValidationCount { get; set; } = 0;
@@ -434,23 +459,23 @@ namespace NORROVIO.ViewModels.Authentication
                         UpdateCustomerSession();
                         UpdateMenuItems();
                         IsBusy = true;
-                        await CallBarriersSessionModelService();
+                        await GetParkingSessions(null, false);
                         IsBusy = true;
                         // Vehicles and favourites are only deserialized when their custom
                         // parameter key is present. Otherwise the session values keep whatever
                         // they held before.
                         if (currentCustomer.MppAccountInfo.CustomParameters.ContainsKey(Sybelia.Common.Service.CustomParameter.Vehicles))
                         {
-                            var vehicles = NORROVIO.Utilities.Extensions.DeserializeVehicleJsonFormat(currentCustomer.MppAccountInfo.CustomParameters);
+                            var vehicles = NORROVIO.Utilities.Extensions.ToList(currentCustomer.MppAccountInfo.CustomParameters);
                             NORROVIO.Utilities.SessionManager.Instance.VehicleDetail = vehicles;
                         }
 
                         if (currentCustomer.MppAccountInfo.CustomParameters.ContainsKey(Sybelia.Common.Service.CustomParameter.LastFavourightedLocations))
                         {
-                            var favorites = NORROVIO.Utilities.Extensions.DeserializeFavouritesJsonFormat(currentCustomer.MppAccountInfo.CustomParameters);
+                            var favorites = NORROVIO.Utilities.Extensions.GetFavorites(currentCustomer.MppAccountInfo.CustomParameters);
                             NORROVIO.Utilities.SessionManager.Instance.Favorites = favorites;
 
-                            SetFavorites();
+                            RefreshFavoritesInBackground();
                         }
 
                         // Cards is read without null checks. A customer with no payment details
