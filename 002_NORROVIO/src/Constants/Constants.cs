@@ -46,8 +46,8 @@ namespace NORROVIO
         public const string NotificationNORROVIO = "NotificationNORROVIO";
         public const string IS_PAYMENT_SETUP_FOR_ACCOUNT = "IS_PAYMENT_SETUP_FOR_ACCOUNT";
         public const string Favorites = "Favorites";
-        public const string HeaderResourceRefenceString = "Header resource refence string.";
-        public const string HeaderSessionKey = "HeaderSessionKey";
+        public const string HeaderResourceRefenceString = "X-Account-Ref";
+        public const string HeaderSessionKey = "X-Session-Token";
         public const string ValidatingSetupPinHeader = "ValidatingSetupPinHeader";
         public const string APPLICATION_JSON = "Application json";
         public const string AppAndroidPlatform = "App android platform";
@@ -58,9 +58,9 @@ namespace NORROVIO
         public const string HOME_LANDING_PAGE = "HOME_LANDING_PAGE";
         public const string MPP_ACCOUNT = "CustomerDetails";
         public const string MPP_CLIENT_USER_ID_KEY = "ClientUserId";
-        public const string MPP_CUSTOMER = "Mpp customer";
-        public const string MPP_RESOURCE_REFERENCE = "Mpp resource reference";
-        public const string MPP_SESSION_TOKEN = "Mpp session token";
+        public const string MPP_CUSTOMER = "customer";
+        public const string MPP_RESOURCE_REFERENCE = "X-Account-Ref";
+        public const string MPP_SESSION_TOKEN = "X-Session-Token";
         public const string NO_CHANGE_EXCEPTION_CANCEL = "No change exception cancel.";
         public const string NUDGE_STATEMENT_PAGE = "NUDGE_STATEMENT_PAGE";
         public const string PASSWORD_VALIDATION_CLOSE = "Password validation close";
@@ -71,9 +71,9 @@ namespace NORROVIO
         public const string SECURE_PROFILE_PIN_KEY = "ProfilePin";
         public const string SECURE_RESOURCE_REFERENCE_KEY = "ResourceReference";
         public const string SECURE_SESSION_TOKEN_KEY = "SessionToken";
-        public const string SUPPRESSION_STATUS_ACTIVE = "Suppression status active";
-        public const string SUPPRESSION_STATUS_CLOSED = "Suppression status closed";
-        public const string SUPPRESSION_STATUS_SUSPENDED = "Suppression status suspended";
+        public const string SUPPRESSION_STATUS_ACTIVE = "Verified";
+        public const string SUPPRESSION_STATUS_CLOSED = "Closed";
+        public const string SUPPRESSION_STATUS_SUSPENDED = "Suspended";
         public const string TOUCH_ID_TAPPED_NOTIFIER = "TOUCH_ID_TAPPED_NOTIFIER";
         public const string TRY_AGAIN_NOTIFIER = "TRY_AGAIN_NOTIFIER";
         public const string USE_PIN_NOTIFIER = "USE_PIN_NOTIFIER";

@@ -35,18 +35,18 @@ namespace NORROVIO.Utilities
 
         public static class Service
         {
-            public const string FETCH_ACCOUNT_DETAIL_ENDPOINT = "FETCH_ACCOUNT_DETAIL_ENDPOINT";
+            public const string FETCH_ACCOUNT_DETAIL_ENDPOINT = "account/detail";
         }
 
         public static class YourDetailsPatchRequest
         {
-            public const string PROFILE_EMAIL = "Profile email";
-            public const string PROFILE_FIRST_NAME = "PROFILE_FIRST_NAME";
-            public const string PROFILE_FLEET_ID = "PROFILE_FLEET_ID";
-            public const string PROFILE_LAST_NAME = "PROFILE_LAST_NAME";
-            public const string PROFILE_MOBILE_NUMBER = "Profile mobile number";
-            public const string PROFILE_PASSWORD = "Profile password";
-            public const string PROFILE_PDSESSION = "Profile pdsession";
+            public const string PROFILE_EMAIL = "/Email";
+            public const string PROFILE_FIRST_NAME = "/FirstName";
+            public const string PROFILE_FLEET_ID = "/CustomParameters/VRN1";
+            public const string PROFILE_LAST_NAME = "/LastName";
+            public const string PROFILE_MOBILE_NUMBER = "/MobileNumber";
+            public const string PROFILE_PASSWORD = "/Password";
+            public const string PROFILE_PDSESSION = "/CustomParameters/PDSession";
         }
     }
 }

@@ -7,7 +7,7 @@ namespace NORROVIO.Utilities
     public static class NavigationConstants
     {
         public const string AddACardCommand = "AddACardCommand";
-        public const string AddFavoriteKey = "AddFavoriteKey";
+        public const string AddFavoriteKey = "replace";
         public const string AddPaymentMethodCommandAlt = "Add payment method command alt.";
         public const string AddPaymentPage = "AddPaymentPage";
         public const string AllowCommand = "AllowCommand";
@@ -18,11 +18,11 @@ namespace NORROVIO.Utilities
         public const string CompanyValue = "Company value";
         public const string ContinueWithSameVRNCommand = "ContinueWithSameVRNCommand";
         public const string CreateAccountCommand = "CreateAccountCommand";
-        public const string DateFormat = "DateFormat";
+        public const string DateFormat = "yyyy-MM-dd'T'HH:mm:ss'Z'";
         public const string DoneCommand = "DoneCommand";
-        public const string FailedPaymentStatus = "Failed payment status";
+        public const string FailedPaymentStatus = "PAYMENT_FAILED";
         public const string FavoritesCommand = "FavoritesCommand";
-        public const string GoogleMapsCarParkingKey = "GoogleMapsCarParkingKey";
+        public static string GoogleMapsCarParkingKey => AppConfiguration.GeocodingUrl;
         public const string GotItCommand = "GotItCommand";
         public const string HomeCommand = "HomeCommand";
         public const string HomeMainPage = "HomeMainPage";
@@ -31,9 +31,9 @@ namespace NORROVIO.Utilities
         public const string LocationCommand = "LocationCommand";
         public const string LogInOrCreateAnAccountCommand = "LogInOrCreateAnAccountCommand";
         public const string LoginPage = "LoginPage";
-        public const string LongParkingTariffQuotePath = "LongParkingTariffQuotePath";
+        public const string LongParkingTariffQuotePath = "tariff/gettariffs";
         public const string Map = "Map";
-        public const string MppCustomerDetailsPath = "MppCustomerDetailsPath";
+        public const string MppCustomerDetailsPath = "customer";
         public const string MyAccountCommand = "MyAccountCommand";
         public const string MyHistoryCommand = "MyHistoryCommand";
         public const string MyHistoryPage = "MyHistoryPage";
@@ -51,15 +51,15 @@ namespace NORROVIO.Utilities
         public const string QRCodePage = "QRCodePage";
         public const string RetryCommand = "RetryCommand";
         public const string ScanPayCommand = "ScanPayCommand";
-        public const string SearchCarParkURL = "SearchCarParkURL";
-        public const string SearchLongLatCarParkURL = "SearchLongLatCarParkURL";
-        public const string ShortParkingTariffQuotePath = "ShortParkingTariffQuotePath";
+        public const string SearchCarParkURL = "CarparkSearch/?count={0}&searchtext={1}&latitude={2}&longitude={3}&active=true";
+        public const string SearchLongLatCarParkURL = "getlocation/?latitude={0}&longitude={1}&radius={2}";
+        public const string ShortParkingTariffQuotePath = "tariff/gettariff";
         public const string TransactionType = "TransactionType";
         public const string ViewFavoritesCommand = "ViewFavoritesCommand";
         public const string ViewProfileCommand = "ViewProfileCommand";
         public const string WebToNative = "Web to native";
-        public const string XAccountRef = "X account ref";
-        public const string XMPPSession = "Xmpp session";
+        public const string XAccountRef = "X-Account-Ref";
+        public const string XMPPSession = "X-Session-Token";
         public const string BackText = "Back text";
         public const string BarrierCheckInOutVCRelativePath = "BarrierCheckInOutVCRelativePath";
         public const string HomeVCRelativePath = "HomeVCRelativePath";

@@ -6,10 +6,10 @@ namespace NORROVIO.Utilities
     /// </summary>
     public static class ServiceEndpointConstants
     {
-        public const string RemoteConfigContentTag = "RemoteConfigContentTag";
-        public const string RemoteConfigGuestModeTermsTag = "RemoteConfigGuestModeTermsTag";
-        public const string RemoteConfigPrivacyTag = "RemoteConfigPrivacyTag";
-        public const string RemoteConfigStaticDataTag = "RemoteConfigStaticDataTag";
-        public const string RemoteConfigTermsTag = "RemoteConfigTermsTag";
+        public const string RemoteConfigContentTag = "doc/about/contactus";
+        public const string RemoteConfigGuestModeTermsTag = "doc/about/guestterms";
+        public const string RemoteConfigPrivacyTag = "doc/about/privacypolicy";
+        public const string RemoteConfigStaticDataTag = "doc/about/aboutus";
+        public const string RemoteConfigTermsTag = "doc/about/terms";
     }
 }

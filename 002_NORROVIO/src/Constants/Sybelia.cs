@@ -5,7 +5,7 @@ namespace Sybelia.Common.Service
     /// </summary>
     public static class CustomParameter
     {
-        public const string Vehicles = NORROVIO.Utilities.AppConstants.VRN + "1";
-        public const string LastFavourightedLocations = NORROVIO.Utilities.AppConstants.FavCP + "1";
+        public const string Vehicles = "Vehicles";
+        public const string LastFavourightedLocations = "Favorites";
     }
 }

@@ -17,6 +17,11 @@ namespace NORROVIO.Utilities
         /// </summary>
         public static string PaymentPageUrl => Environment.GetEnvironmentVariable("NORROVIO_PAYMENT_URL") ?? ApiBaseUrl + "payment?customerId={0}&source={1}";
 
+        /// <summary>
+        /// The geocoding service the map's place search asks; {0} is the place name.
+        /// </summary>
+        public static string GeocodingUrl => Environment.GetEnvironmentVariable("NORROVIO_GEOCODING_URL") ?? ApiBaseUrl + "geocode/json?address={0}";
+
         public static string OCPKey => Environment.GetEnvironmentVariable("NORROVIO_OCP_KEY") ?? string.Empty;
 
         public const string DROID_APPCENTER_KEY = "norrovio-android";
