@@ -114,6 +114,7 @@ namespace NORROVIO
         /// </summary>
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {
+            containerRegistry.RegisterForNavigation<HomePage>();
             containerRegistry.RegisterForNavigation<BaseNavigationPageView>();
             containerRegistry.RegisterForNavigation<SplashScreen>();
             containerRegistry.RegisterForNavigation<WelcomePage>();

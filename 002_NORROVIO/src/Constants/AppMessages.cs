@@ -15,16 +15,16 @@ namespace NORROVIO.ViewModels.Authentication
         public const string OK_CAPS = "Ok caps";
         public const string OTHER_BARRIER_EXCEPTION_NOTIFIER = "OTHER_BARRIER_EXCEPTION_NOTIFIER";
         public const string OTHER_EXCEPTION_TAPPED = "OTHER_EXCEPTION_TAPPED";
-        public const string PASSWORD_VALIDATION_LIMIT_REACHED = "Password validation limit reached.";
-        public const string PIN_VALIDATION_LIMIT_EXCEEDED_MESSAGE = "Pin validation limit exceeded message.";
+        public const string PASSWORD_VALIDATION_LIMIT_REACHED = "Password validation limit reached";
+        public const string PIN_VALIDATION_LIMIT_EXCEEDED_MESSAGE = "Pin validation limit exceeded";
         public const string TOUCH_ID_DECLINED_TAPPED = "TOUCH_ID_DECLINED_TAPPED";
         public const string TOUCH_ID_LOCKED_TAPPED = "TOUCH_ID_LOCKED_TAPPED";
-        public const string TOUCH_ID_STAFF_PIN_MESSAGE_DROID = "Touch id staff pin message droid.";
-        public const string TOUCH_ID_STAFF_PIN_MESSAGE_IOS = "Touch id staff pin message ios.";
+        public const string TOUCH_ID_STAFF_PIN_MESSAGE_DROID = "TOUCH_ID_STAFF_PIN_MESSAGE_DROID";
+        public const string TOUCH_ID_STAFF_PIN_MESSAGE_IOS = "Touch id staff pin message ios";
         public const string TOUCH_ID_TOO_MANY_TIMES_END_NOTIFIER_MESSAGE_DROID = "TOUCH_ID_TOO_MANY_TIMES_END_NOTIFIER_MESSAGE_DROID";
         public const string TOUCH_ID_TOO_MANY_TIMES_END_NOTIFIER_MESSAGE_IOS = "TOUCH_ID_TOO_MANY_TIMES_END_NOTIFIER_MESSAGE_IOS";
         public const string TOUCH_ID_TO_MANY_ATTEMPTS_TAPPED = "TOUCH_ID_TO_MANY_ATTEMPTS_TAPPED";
         public const string TRY_AGAIN = "Try again";
-        public const string VALIDATE_MESSAGE_FOR_ATTEMPTS = "Validate message for attempts.";
+        public const string VALIDATE_MESSAGE_FOR_ATTEMPTS = "Validate message for attempts";
     }
 }

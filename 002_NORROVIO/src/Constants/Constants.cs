@@ -48,7 +48,7 @@ namespace NORROVIO
         public const string Favorites = "Favorites";
         public const string HeaderResourceRefenceString = "X-Account-Ref";
         public const string HeaderSessionKey = "X-Session-Token";
-        public const string ValidatingSetupPinHeader = "ValidatingSetupPinHeader";
+        public const string ValidatingSetupPinHeader = "Validating setup pin header";
         public const string APPLICATION_JSON = "Application json";
         public const string AppAndroidPlatform = "App android platform";
         public const string AppiOSPlatform = "Appi os platform";

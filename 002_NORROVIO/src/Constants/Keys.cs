@@ -8,6 +8,6 @@ namespace NORROVIO.Views.Popups
     {
         public const string APP_STORE_HREF = "App store href";
         public const string GOOGLE_PLAY_HREF = "Google play href";
-        public const string MARKETPLACE_URL = "MARKETPLACE_URL";
+        public const string MARKETPLACE_URL = "Marketplace url";
     }
 }

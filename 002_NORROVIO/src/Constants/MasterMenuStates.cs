@@ -6,6 +6,6 @@ namespace NORROVIO.Utilities
     /// </summary>
     public static class MasterMenuStates
     {
-        public const string QRMenuState = "QRMenuState";
+        public const string QRMenuState = "Qr menu state";
     }
 }

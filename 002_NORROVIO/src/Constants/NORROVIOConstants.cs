@@ -19,9 +19,9 @@ namespace NORROVIO.Utilities
 
         public static class NavigationUris
         {
-            public const string DashboardPage = "DashboardPage";
+            public const string DashboardPage = AppConstants.NAVIGATE_HOMEPAGE;
             public const string PaymentMethodPage = "PaymentMethodPage";
-            public const string PaymentMethodPageNavigation = "Payment method page navigation.";
+            public const string PaymentMethodPageNavigation = "/NavigationPage/PaymentMethodPage";
         }
 
         public static class SecureStorageKey

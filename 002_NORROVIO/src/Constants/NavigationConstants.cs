@@ -8,14 +8,14 @@ namespace NORROVIO.Utilities
     {
         public const string AddACardCommand = "AddACardCommand";
         public const string AddFavoriteKey = "replace";
-        public const string AddPaymentMethodCommandAlt = "Add payment method command alt.";
+        public const string AddPaymentMethodCommandAlt = "Add payment method command alt";
         public const string AddPaymentPage = "AddPaymentPage";
         public const string AllowCommand = "AllowCommand";
         public const string BackCommand = "BackCommand";
         public const string CancelCommand = "CancelCommand";
-        public const string CheckInternetConnectionMessage = "Check internet connection message.";
-        public const string CheckInternetConnectionMsg = "Check internet connection msg.";
-        public const string CompanyValue = "Company value";
+        public const string CheckInternetConnectionMessage = "Check internet connection.";
+        public const string CheckInternetConnectionMsg = "Check internet connection.";
+        public const string CompanyValue = "Company";
         public const string ContinueWithSameVRNCommand = "ContinueWithSameVRNCommand";
         public const string CreateAccountCommand = "CreateAccountCommand";
         public const string DateFormat = "yyyy-MM-dd'T'HH:mm:ss'Z'";
@@ -26,7 +26,7 @@ namespace NORROVIO.Utilities
         public const string GotItCommand = "GotItCommand";
         public const string HomeCommand = "HomeCommand";
         public const string HomeMainPage = "HomeMainPage";
-        public const string HomeMainViewModel = "Home main view model.";
+        public const string HomeMainViewModel = "Home main view model";
         public const string HomePage = "HomePage";
         public const string LocationCommand = "LocationCommand";
         public const string LogInOrCreateAnAccountCommand = "LogInOrCreateAnAccountCommand";
@@ -43,7 +43,7 @@ namespace NORROVIO.Utilities
         public const string OkCommand = "OkCommand";
         public const string PaymentMethodPage = "PaymentMethodPage";
         public const string PaymentNavigationKey = "PaymentNavigationKey";
-        public const string PaymentSetupAlertMsg = "Payment setup alert msg.";
+        public const string PaymentSetupAlertMsg = "Payment setup alert";
         public const string PopCommand = "PopCommand";
         public const string ProfileCommand = "ProfileCommand";
         public const string ProfilePage = "ProfilePage";
@@ -54,16 +54,16 @@ namespace NORROVIO.Utilities
         public const string SearchCarParkURL = "CarparkSearch/?count={0}&searchtext={1}&latitude={2}&longitude={3}&active=true";
         public const string SearchLongLatCarParkURL = "getlocation/?latitude={0}&longitude={1}&radius={2}";
         public const string ShortParkingTariffQuotePath = "tariff/gettariff";
-        public const string TransactionType = "TransactionType";
+        public const string TransactionType = "Transaction type";
         public const string ViewFavoritesCommand = "ViewFavoritesCommand";
         public const string ViewProfileCommand = "ViewProfileCommand";
-        public const string WebToNative = "Web to native";
+        public const string WebToNative = "Web to native.";
         public const string XAccountRef = "X-Account-Ref";
         public const string XMPPSession = "X-Session-Token";
-        public const string BackText = "Back text";
+        public const string BackText = "Back";
         public const string BarrierCheckInOutVCRelativePath = "BarrierCheckInOutVCRelativePath";
         public const string HomeVCRelativePath = "HomeVCRelativePath";
-        public const string OkText = "Ok text";
+        public const string OkText = "Ok";
         public const string PayNOWAuthorisationVCRelativePath = "PayNOWAuthorisationVCRelativePath";
         public const string SetupFingerPrintVCRelativePath = "SetupFingerPrintVCRelativePath";
     }

@@ -122,6 +122,8 @@ namespace NORROVIO.ViewModels
         /// CheckMenuRedirect runs first so the restored submenu flags are in place before the
         /// commands and item lists are created.
         /// </summary>
+        private APIResponseModel errorResponseModel;
+
         public HomePageMasterViewModel(INavigationService navigationService) : base(navigationService)
         {
             // Reopens whichever submenu was showing when the menu was last built, based on

@@ -13,6 +13,11 @@ namespace NORROVIO.Views
         public ListView ListView;
 
         /// <summary>
+        /// The message BaseViewModel.OpenMasterPage sends to open the side menu.
+        /// </summary>
+        public const string OpenCommand = "OpenMasterpagePopUp";
+
+        /// <summary>
         /// Null when BindingContext is not a HomePageMasterViewModel.
         /// </summary>
         public NORROVIO.ViewModels.HomePageMasterViewModel ViewModel => BindingContext as HomePageMasterViewModel;
