@@ -13,7 +13,7 @@ namespace NORROVIO
         public static class Urls
         {
             public const string LandingPageView = Utilities.AppConstants.NAVIGATE_LOGINPAGE;
-            public const string LoginView = Utilities.AppConstants.NAVIGATE_LOGINPAGE;
+            public const string LoginView = Utilities.AppConstants.NAVIGATE_LOGINPINPAGE;
             public const string MasterPageView = Utilities.AppConstants.NAVIGATE_CHANGEPASSWORDPAGE;
             public const string SplashPageView = "/SplashScreen";
         }
@@ -50,22 +50,22 @@ namespace NORROVIO
         public const string HeaderSessionKey = "X-Session-Token";
         public const string ValidatingSetupPinHeader = "Validating setup pin header";
         public const string APPLICATION_JSON = "Application json";
-        public const string AppAndroidPlatform = "App android platform";
-        public const string AppiOSPlatform = "Appi os platform";
+        public const string AppAndroidPlatform = "Android";
+        public const string AppiOSPlatform = "iOS";
         public const string BARRIER_OFFLINE_EXCEPTION = "Barrier offline exception";
-        public const string BARRIER_SESSION_PAGE = "BARRIER_SESSION_PAGE";
+        public const string BARRIER_SESSION_PAGE = Utilities.AppConstants.NAVIGATE_PARKQRPAGE;
         public const string BIOMETRIC_MESSAGE_CENTER_KEY = "BIOMETRIC_MESSAGE_CENTER_KEY";
-        public const string HOME_LANDING_PAGE = "HOME_LANDING_PAGE";
+        public const string HOME_LANDING_PAGE = Utilities.AppConstants.NAVIGATE_HOMEPAGE;
         public const string MPP_ACCOUNT = "CustomerDetails";
         public const string MPP_CLIENT_USER_ID_KEY = "ClientUserId";
         public const string MPP_CUSTOMER = "customer";
         public const string MPP_RESOURCE_REFERENCE = "X-Account-Ref";
         public const string MPP_SESSION_TOKEN = "X-Session-Token";
-        public const string NO_CHANGE_EXCEPTION_CANCEL = "No change exception cancel.";
-        public const string NUDGE_STATEMENT_PAGE = "NUDGE_STATEMENT_PAGE";
-        public const string PASSWORD_VALIDATION_CLOSE = "Password validation close";
-        public const string PD_SESSION_PAGE = "PD_SESSION_PAGE";
-        public const string PIN = "Pin";
+        public const string NO_CHANGE_EXCEPTION_CANCEL = "NO_CHANGE_EXCEPTION_CANCEL";
+        public const string NUDGE_STATEMENT_PAGE = Utilities.AppConstants.NAVIGATE_LOGINPAGE;
+        public const string PASSWORD_VALIDATION_CLOSE = "PASSWORD_VALIDATION_CLOSE";
+        public const string PD_SESSION_PAGE = Utilities.AppConstants.NAVIGATE_PARKINGSESSIONPAGE;
+        public const string PIN = "PIN";
         public const string SECURE_CUSTOMER_ID_KEY = "CustomerId";
         public const string SECURE_FIRST_NAME_KEY = "FirstName";
         public const string SECURE_PROFILE_PIN_KEY = "ProfilePin";
@@ -77,6 +77,6 @@ namespace NORROVIO
         public const string TOUCH_ID_TAPPED_NOTIFIER = "TOUCH_ID_TAPPED_NOTIFIER";
         public const string TRY_AGAIN_NOTIFIER = "TRY_AGAIN_NOTIFIER";
         public const string USE_PIN_NOTIFIER = "USE_PIN_NOTIFIER";
-        public const string VALIDATION_PIN_CLOSE = "Validation pin close";
+        public const string VALIDATION_PIN_CLOSE = "VALIDATION_PIN_CLOSE";
     }
 }

@@ -61,10 +61,10 @@ namespace NORROVIO.Utilities
         public const string XAccountRef = "X-Account-Ref";
         public const string XMPPSession = "X-Session-Token";
         public const string BackText = "Back";
-        public const string BarrierCheckInOutVCRelativePath = "BarrierCheckInOutVCRelativePath";
-        public const string HomeVCRelativePath = "HomeVCRelativePath";
+        public const string BarrierCheckInOutVCRelativePath = AppConstants.NAVIGATE_PARKQRPAGE;
+        public const string HomeVCRelativePath = AppConstants.NAVIGATE_HOMEPAGE;
         public const string OkText = "Ok";
-        public const string PayNOWAuthorisationVCRelativePath = "PayNOWAuthorisationVCRelativePath";
-        public const string SetupFingerPrintVCRelativePath = "SetupFingerPrintVCRelativePath";
+        public const string PayNOWAuthorisationVCRelativePath = AppConstants.NAVIGATE_PARKINGSESSIONPAGE;
+        public const string SetupFingerPrintVCRelativePath = "TouchIDLanding";
     }
 }
