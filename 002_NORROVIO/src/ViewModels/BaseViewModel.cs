@@ -1310,17 +1310,16 @@ namespace NORROVIO.ViewModels
         /// The offline flow prefers the QR page when a stored code exists, then history when
         /// sessions are cached, and the QR page otherwise.
         /// </summary>
-        protected void HandleOfflineApplication()
+        protected async void HandleOfflineApplication()
         {
             App.IsAppOffline = true;
-            var qrCode = CustomerQrTable.Instance.GetQRCodeAsync();
+            var qrCode = await CustomerQrTable.Instance.GetQRCodeAsync();
             if (qrCode != null)
             {
                 NavigationService.NavigateAsync(new Uri(NavigationConstants.QRCodePage, UriKind.Relative));
                 return;
             }
-            // .Result blocks the calling thread until the local table read finishes.
-            var barierSessions = ParkingSessionTable.Instance.GetParkingSessions().Result;
+            var barierSessions = await ParkingSessionTable.Instance.GetParkingSessions();
             if (barierSessions.Count > 0)
             {
                 NavigationService.NavigateAsync(new Uri(NavigationConstants.MyHistoryPage, UriKind.Absolute));
