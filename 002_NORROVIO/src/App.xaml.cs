@@ -127,6 +127,9 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Authentication.TouchIDLanding>();
             containerRegistry.RegisterForNavigation<Views.Authentication.LoginPinPage>();
             containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePinPage>();
+            containerRegistry.RegisterForNavigation<MapPage>();
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkListPage>();
+            containerRegistry.RegisterForNavigation<Tariffs>();
         }
 
         private async Task LoadAppStateAsync()

@@ -78,5 +78,36 @@ namespace NORROVIO
         public const string TRY_AGAIN_NOTIFIER = "TRY_AGAIN_NOTIFIER";
         public const string USE_PIN_NOTIFIER = "USE_PIN_NOTIFIER";
         public const string VALIDATION_PIN_CLOSE = "Validation pin close";
+        public const string CarParkKey = "CarParkKey";
+        public const string FromTabSelectionKey = "FromTabSelectionKey";
+        public const string GenerateCarParkBarcodeKey = "GenerateCarParkBarcodeKey";
+        public const string LocationKeyUpdateWithValues = Utilities.ResourcePathConstants.AlertIcon;
+        public const string MapPageCategoryKey = "MapPageCategoryKey";
+        public const string MapPageCategoryValue = "OnMarkerTap";
+        public const string MapTabTitle = "Map";
+        public const string MyCarParkNearBy = "My car park near by";
+        public const string OffLine = "Offline";
+        public const string Ok = "Ok";
+        public const string OpenSearchKey = Utilities.NavigationConstants.NavigationParameterKey;
+        public const string PayOnArrivalKey = "P&D";
+        public const string QRCodeKey = "Ticketless ANPR";
+        public const string Settings = "Settings";
+        public const string CancelAlert = "Cancel";
+        public const string CarPark = "Car park";
+        public const string GetBaseUri = "GetBaseUri";
+        public const string GetMethodType = "Get method type";
+        public const string NetworkErrorAlert = "Network error";
+        public const string NetworkErrorImage = "network_error_image.png";
+        public const string NoInternetMessage = "No internet";
+        public const string NoVehicleRegisteredMessage = "No vehicle registered.";
+        public const string NonEvCarPark = "Non ev car park";
+        public const string ParkPayOnArrivalPage = Utilities.AppConstants.NAVIGATE_PARKINGDETAILPAGE;
+        public const string ParkSearchPage = Utilities.AppConstants.NAVIGATE_AUTOPAYPAGE;
+        public const string ResetEvent = "ResetEvent";
+        public const string ReturnPressedEvent = "ReturnPressedEvent";
+        public const string SearchEvent = "SearchEvent";
+        public const string SelectOkEvent = "SelectOkEvent";
+        public const string eBus = PayOnArrivalKey;
+        public const string eCarPark = QRCodeKey;
     }
 }

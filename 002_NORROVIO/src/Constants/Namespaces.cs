@@ -4,3 +4,7 @@ namespace NORROVIO.Interfaces { }
 namespace NORROVIO.DependencyServices { }
 namespace NORROVIO.DependencyInterface { }
 namespace NORROVIO.Statics { }
+namespace NORROVIO.Localization { }
+namespace NORROVIO.Messages { }
+namespace NORROVIO.Extras { }
+namespace NORROVIO.Views.Templates { }

@@ -25,7 +25,7 @@ namespace NORROVIO.Utilities
         public static string GoogleMapsCarParkingKey => AppConfiguration.GeocodingUrl;
         public const string GotItCommand = "GotItCommand";
         public const string HomeCommand = "HomeCommand";
-        public const string HomeMainPage = "HomeMainPage";
+        public const string HomeMainPage = AppConstants.NAVIGATE_HOMEPAGE;
         public const string HomeMainViewModel = "Home main view model";
         public const string HomePage = "HomePage";
         public const string LocationCommand = "LocationCommand";

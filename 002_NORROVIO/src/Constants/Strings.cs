@@ -32,12 +32,12 @@ namespace NORROVIO
         public const string HalfHoursDarkSymbol = "half_hours_dark_symbol.png";
         public const string HalfHoursDarkSymbolTransparent = "Half hours dark symbol transparent";
         public const string KmSuffix = "Km suffix";
-        public const string LBL_NoAction = "Lbl no action";
+        public const string LBL_NoAction = "";
         public const string MaxDashSymbol = "max_dash_symbol.png";
         public const string MaximumSpaceSymbol = "maximum_space_symbol.png";
         public const string MetreSuffix = "Metre suffix";
         public const string MonthlyParkingEquipmentDesc = "Monthly parking equipment";
-        public const string NANoteMessage = "Na note";
+        public const string NANoteMessage = "";
         public const string ParkingCreditSymbol = "parking_credit_symbol.png";
         public const string ParkingCreditSymbolTransparent = "Parking credit symbol transparent";
         public const string PayOnArrival = "Pay on arrival";

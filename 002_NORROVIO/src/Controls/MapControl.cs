@@ -82,6 +82,11 @@ namespace NORROVIO.Controls
                     // view, so the update runs on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        // A change queued by a collection that has since been replaced is not
+                        // replayed: Pins already holds the new collection's pins.
+                        if (bindable1.MapPins != observableCollection)
+                            return;
+
                         switch (e.Action)
                         {
                             case NotifyCollectionChangedAction.Add:

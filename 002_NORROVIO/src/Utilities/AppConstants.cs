@@ -405,6 +405,7 @@ namespace NORROVIO.Utilities
         /// returns to the caller. Each name must match a page registered for navigation.
         /// </summary>
         public const string NAVIGATE_PARKINGDETAILPAGE = "ParkingDetailsPage";
+        public const string NAVIGATE_PARKLISTPAGE = "ParkListPage";
         public const string NAVIGATE_DURATIONPRICEPAGE = "DurationPricePage";
         public const string NAVIGATE_ADDVEHICLEPAGE = "AddVehiclePage";
         public const string NAVIGATE_CHANGEVEHICLEPAGE = "ChangeVehiclePage";

@@ -450,12 +450,11 @@ namespace NORROVIO.ViewModels
                     PopupHelper.CloseAlertDialog();
                     break;
                 case "tapTimes":
-                    // tapTimes passes 0, which tapChangeInfoButtons maps to the tariffs panel, and
-                    // tapTariff passes 1, which shows times.
-                    tapChangeInfo(0);
+                    // tapChangeInfoButtons shows the tariffs panel for 0 and the times panel for 1.
+                    tapChangeInfo(1);
                     break;
                 case "tapTariff":
-                    tapChangeInfo(1);
+                    tapChangeInfo(0);
                     break;
                 case "tapFeatures":
                     tapChangeInfo(2);
@@ -505,6 +504,11 @@ namespace NORROVIO.ViewModels
 
                 case "tapCurrentLocationIcon":
                     HandleTapCurrentLocation();
+                    break;
+
+                case "ParkList":
+                    // The list tab: the car parks of the map, nearest first.
+                    await NavigationService.NavigateAsync(AppConstants.NAVIGATE_PARKLISTPAGE, NavigationPageParameters);
                     break;
 
                 case Constants.Ok:
@@ -564,13 +568,23 @@ namespace NORROVIO.ViewModels
         private void RedirectToPaymentScreen()
         {
             ResetNavigationParameters();
-            NavigationService.NavigateAsync("NavigationPage/PayOnArrivalSummary", NavigationPageParameters);
+            NavigationService.NavigateAsync(AppConstants.NAVIGATE_PARKINGDETAILPAGE, NavigationPageParameters);
         }
 
         private void RedirectToPayForParking()
         {
             ResetNavigationParameters();
-            NavigationService.NavigateAsync("NavigationPage/PayForParking", NavigationPageParameters);
+            NavigationService.NavigateAsync(AppConstants.NAVIGATE_AUTOPAYPAGE, NavigationPageParameters);
+        }
+
+        /// <summary>
+        /// Pages opened from here get only the map tab as their source tab, as set in the
+        /// constructor.
+        /// </summary>
+        private void ResetNavigationParameters()
+        {
+            NavigationPageParameters = new NavigationParameters();
+            NavigationPageParameters.Add(Constants.FromTabSelectionKey, Constants.MapTabTitle);
         }
 
         private void CloseValidator()
@@ -598,7 +612,7 @@ namespace NORROVIO.ViewModels
             }
             else
             {
-                await NavigationService.NavigateAsync(new Uri("CustomerQr", UriKind.Absolute), NavigationPageParameters);
+                await NavigationService.NavigateAsync(AppConstants.NAVIGATE_PARKQRPAGE, NavigationPageParameters);
             }
 
         }
@@ -1598,7 +1612,7 @@ namespace NORROVIO.ViewModels
                 if (!onLoading && SessionManager.Instance.Favorites.Any(f => !string.IsNullOrEmpty(f.CarParkCode) && f.CarPark == null))
                 {
                     IsBusy = true;
-                    await GetMass();
+                    await ServiceHelper.GetFavouriteListAPI(null);
                     IsBusy = false;
                 }
                 foreach (var item in SessionManager.Instance.Favorites)

@@ -168,7 +168,7 @@ namespace NORROVIO.ViewModels.Parking
                         Constants.NoInternetMessage,
                         ParkListCommand,
                         Constants.CancelAlert,
-                        SelectOkText: Constants.SelectOkEvent);
+                        command1Param: Constants.SelectOkEvent);
                 }
             }
 
@@ -194,7 +194,7 @@ namespace NORROVIO.ViewModels.Parking
                 }
                 else
                 {   //pay on arrival
-                    ParkingLocationClear();
+                    ClearSelectedSession();
                     NavigationService.NavigateAsync(Constants.ParkPayOnArrivalPage, NavigationPageParameters);
                 }
             }
