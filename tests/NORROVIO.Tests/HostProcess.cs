@@ -40,6 +40,8 @@ namespace NORROVIO.Tests
             if (link != null) start.ArgumentList.Add(link);
             start.Environment["NORROVIO_DATA_DIR"] = dataDir;
             start.Environment["HOME"] = dataDir;
+            // The app's SQLite file is opened relative to the working folder here, so it is kept there too.
+            start.WorkingDirectory = dataDir;
             foreach (var setting in settings ?? new Dictionary<string, string>())
                 start.Environment[setting.Key] = setting.Value;
 
