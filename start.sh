@@ -18,4 +18,7 @@ for _ in $(seq 100); do
   (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break
   sleep 0.2
 done
-dotnet run --no-build --project stubs/AndroidHost -- "$@"
+mkdir -p "$NORROVIO_DATA_DIR"
+root="$PWD"
+cd "$NORROVIO_DATA_DIR"
+dotnet run --no-build --project "$root/stubs/AndroidHost" -- "$@"

@@ -224,7 +224,7 @@ namespace NORROVIO
         public const string popup_Button_Cancel = "Cancel";
         public const string popup_Button_No = "No";
         public const string popup_Button_Yes = "Yes";
-        public const string popup_Logout_Message = "Are you sure you want to log out?";
+        public const string popup_Logout_Message = "Are you sure?";
         public const string popup_ServiceNotAvailable = "Popup service not available";
         public const string popup_SignOut_Description = "Are you sure you want to close your account?";
         public const string popup_SignOut_Title = "Close account";

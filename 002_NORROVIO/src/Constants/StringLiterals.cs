@@ -28,7 +28,7 @@ namespace NORROVIO.Utilities
         public const string Http_Header_SessionTokenId = "X-Session-Token";
         public const string NorrovioFriendlyErrorKeyword = "friendly-error";
         public const string ParkingLocationSearch = "account";
-        public const string PostCustomerDercgistration = "customer/{0}/signout";
+        public const string PostCustomerDercgistration = "customer/{0}/close";
         public const string PostParkingPurchase = "pdsession";
         public const string PostReportCustomer = "app/reports/report/customer/transactions";
         public const string PostResetPassword = "customer/passwordreset";

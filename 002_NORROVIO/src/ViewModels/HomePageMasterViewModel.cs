@@ -307,7 +307,7 @@ namespace NORROVIO.ViewModels
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.RemoveAccount,
+                    Id = (int)MenuItemState.SignOut,
                     Title =AppResources.dashboard_Menu_RemoveAccount,
                     MenuIcon = AppResources.img_RemoveAccount
                 },
