@@ -29,21 +29,7 @@ namespace NORROVIO.Tests
 
         public static string Run(string link, string dataDir, IDictionary<string, string> settings, params string[] commands)
         {
-            var start = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            start.ArgumentList.Add(HostDll);
-            if (link != null) start.ArgumentList.Add(link);
-            start.Environment["NORROVIO_DATA_DIR"] = dataDir;
-            start.Environment["HOME"] = dataDir;
-            // The app's SQLite file is opened relative to the working folder here, so it is kept there too.
-            start.WorkingDirectory = dataDir;
-            foreach (var setting in settings ?? new Dictionary<string, string>())
-                start.Environment[setting.Key] = setting.Value;
+            var start = StartInfo(link, dataDir, settings);
 
             using var process = Process.Start(start);
             var errors = process.StandardError.ReadToEndAsync();
@@ -57,6 +43,66 @@ namespace NORROVIO.Tests
                 throw new TimeoutException("The app did not finish its commands: " + output.Result);
             }
             return output.Result + "\n--- stderr\n" + errors.Result;
+        }
+
+        private static ProcessStartInfo StartInfo(string link, string dataDir, IDictionary<string, string> settings)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+                // The app's SQLite file is opened relative to the working folder here, so it is kept there too.
+                WorkingDirectory = dataDir,
+            };
+            start.ArgumentList.Add(HostDll);
+            if (link != null) start.ArgumentList.Add(link);
+            start.Environment["NORROVIO_DATA_DIR"] = dataDir;
+            start.Environment["HOME"] = dataDir;
+            foreach (var setting in settings ?? new Dictionary<string, string>())
+                start.Environment[setting.Key] = setting.Value;
+            return start;
+        }
+
+        /// <summary>
+        /// Starts the program and keeps it running, so a test can act between commands (as the hosted
+        /// card page does on the server) and read what the phone shows.
+        /// </summary>
+        public sealed class Session : IDisposable
+        {
+            private readonly Process process;
+            private readonly System.Collections.Concurrent.BlockingCollection<string> lines = new System.Collections.Concurrent.BlockingCollection<string>();
+            private int marks;
+
+            public Session(string link, IDictionary<string, string> settings)
+            {
+                process = Process.Start(StartInfo(link, NewDataDir(), settings));
+                process.OutputDataReceived += (sender, e) => { if (e.Data != null) lines.Add(e.Data); };
+                process.BeginOutputReadLine();
+                process.ErrorDataReceived += (sender, e) => { };
+                process.BeginErrorReadLine();
+            }
+
+            /// <summary>Runs the commands and returns what they printed.</summary>
+            public string Run(params string[] commands)
+            {
+                var mark = "mark-" + ++marks;
+                foreach (var command in commands.Append(mark))
+                    process.StandardInput.WriteLine(command);
+                var output = new System.Text.StringBuilder();
+                while (lines.TryTake(out var line, 120_000) && !line.Contains(mark))
+                    output.AppendLine(line);
+                return output.ToString();
+            }
+
+            public void Dispose()
+            {
+                process.StandardInput.WriteLine("quit");
+                if (!process.WaitForExit(30_000))
+                    process.Kill(true);
+                process.Dispose();
+            }
         }
 
         private static string RepoRoot()

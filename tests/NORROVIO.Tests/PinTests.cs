@@ -33,5 +33,35 @@ namespace NORROVIO.Tests
             Assert.Contains("label: That PIN is not right.", wrong);
             Assert.Contains("label: You have entered a wrong PIN too many times.", wrong);
         }
+        [Fact]
+        public void ChangePinChecksTheOldPinAndTheConfirmation()
+        {
+            var phone = HostProcess.NewDataDir();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(phone, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            var output = HostProcess.Run(null, phone, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), HomeTests.RegisterAndReachHome(
+                "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 1",
+                "type OldPinEntry 1111", "type NewPinEntry 5678", "type ConfirmNewPinEntry 5678", "tap Save", "show", "tap OK",
+                "type OldPinEntry 1234", "type NewPinEntry 567", "tap Save", "show", "tap OK",
+                "type NewPinEntry 5678", "type ConfirmNewPinEntry 5679", "tap Save", "show", "tap OK",
+                "type ConfirmNewPinEntry 5678", "tap Save", "show"));
+            Assert.Contains("label: The old PIN is not right.", output);
+            Assert.Contains("label: The new PIN must have four digits.", output);
+            Assert.Contains("label: The new PIN and its confirmation do not match.", output);
+            Assert.Contains("label: Your PIN has been changed.", output);
+            Assert.Contains("\"" + AppResources.SetupPin + "\": \"5678\"", System.IO.File.ReadAllText(System.IO.Path.Combine(phone, "securestorage.json")));
+        }
+
+        [Fact]
+        public void OfflineStartOpensTheCachedHistory()
+        {
+            var phone = HostProcess.NewDataDir();
+            using (var db = new SQLite.SQLiteConnection(System.IO.Path.Combine(phone, Utilities.AppConfiguration.NORROVIO_DB)))
+            {
+                db.CreateTable<Models.ParkingSessionModel>();
+                db.Insert(new Models.ParkingSessionModel { TransactionId = "T1", CarParkName = "Kings Cross" });
+            }
+            var output = HostProcess.Run(null, phone, server.Settings(), "tap Log in", "tap Use offline", "wait 500");
+            Assert.Contains(Utilities.AppConstants.NAVIGATE_PARKINGSESSIONPAGE, output);
+        }
     }
 }

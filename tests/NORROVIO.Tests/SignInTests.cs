@@ -58,6 +58,34 @@ namespace NORROVIO.Tests
             Assert.Contains("== SetupPinPage", logIn);
         }
 
+        [Fact]
+        public void GuestGoesOnToTheMap()
+        {
+            var output = HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), "tap Continue as guest", "wait 1000", "show");
+            Assert.Contains("== MapPage: Find a car park", output);
+        }
+
+        [Fact]
+        public void CardAddedOnTheHostedPageReachesTheApp()
+        {
+            using var phone = new HostProcess.Session(null, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")));
+            phone.Run(HomeTests.RegisterAndReachHome("tap Menu", "pick MainMenuListView 1", "pick BarrierDetailListView 0", "tap Go to setup", "wait 1000"));
+            var page = phone.Run("show", "web error", "show");
+            Assert.Contains("== PaymentMethodPage", page);
+            var url = System.Text.RegularExpressions.Regex.Match(page, @"web: (\S+)").Groups[1].Value;
+            var customerId = System.Web.HttpUtility.ParseQueryString(new System.Uri(url).Query)["customerId"];
+
+            using (var http = new System.Net.Http.HttpClient())
+            {
+                var added = http.PostAsync(server.BaseUrl + "payment/card", new System.Net.Http.StringContent(
+                    "{\"customerId\":\"" + customerId + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}", System.Text.Encoding.UTF8, "application/json")).Result;
+                Assert.True(added.IsSuccessStatusCode);
+            }
+            var after = phone.Run("web true", "wait 1000", "tap Menu", "pick MainMenuListView 1", "pick BarrierDetailListView 0", "wait 500", "show");
+            Assert.Equal(2, page.Split("== PaymentMethodPage").Length - 1);
+            Assert.DoesNotContain("Please add a payment card first.", after);
+        }
+
         internal static string[] Steps(string[] first, params string[] then)
         {
             var all = new string[first.Length + then.Length];

@@ -15,13 +15,13 @@ namespace NORROVIO
         public const string MainPageName = Utilities.AppConstants.NAVIGATE_LOGINPINPAGE;
         public const string Ok = "OK";
         public const string OnlinePayment = "Online payment";
-        public const string PaymentSetupCommandParameter = "PaymentSetupCommandParameter";
+        public const string PaymentSetupCommandParameter = Utilities.NavigationConstants.CancelCommand;
         public const string ProgressAnimation = "progress_animation.json";
         public const string ResetPasswordKey = "IsResetPassword";
         public const string ServerError = "Sorry, we could not do that. Please check your details and try again.";
         public const string ServiceError = "The service is not available at the moment. Please try again later.";
         public const string Settings = "Settings";
-        public const string SettingsCommandParameter = "SettingsCommandParameter";
+        public const string SettingsCommandParameter = Utilities.NavigationConstants.AddACardCommand;
         public const string SomethingWentWrong = "Something went wrong.";
         public const string TutorialPageName = "/NavigationPage/WelcomePage";
         public const string exclamationMarkSmall = "exclamation_mark_small.png";

@@ -42,7 +42,7 @@ namespace NORROVIO.Utilities
         public const string NotNowCommand = "NotNowCommand";
         public const string OkCommand = "OkCommand";
         public const string PaymentMethodPage = "PaymentMethodPage";
-        public const string PaymentNavigationKey = "PaymentNavigationKey";
+        public const string PaymentNavigationKey = "NavigationParam";
         public const string PaymentSetupAlertMsg = "Please add a payment card first.";
         public const string PopCommand = "PopCommand";
         public const string ProfileCommand = "ProfileCommand";
@@ -57,7 +57,7 @@ namespace NORROVIO.Utilities
         public const string TransactionType = "Transaction type";
         public const string ViewFavoritesCommand = "ViewFavoritesCommand";
         public const string ViewProfileCommand = "ViewProfileCommand";
-        public const string WebToNative = "Web to native.";
+        public const string WebToNative = "WebToNative";
         public const string XAccountRef = "X-Account-Ref";
         public const string XMPPSession = "X-Session-Token";
         public const string BackText = "Back";

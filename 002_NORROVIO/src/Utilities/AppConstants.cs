@@ -662,7 +662,7 @@ namespace NORROVIO.Utilities
         public const string PopUpButton_SignOut = "Yes";
         public const string PopUpButton_Try = "Stay";
         public const string PrimaryColor = "PrimaryColor";
-        public const string ProfileSettingPageUri = "BaseNavigationPageView/SettingsPage";
+        public const string ProfileSettingPageUri = "BaseNavigationPageView/ChangePinPage";
         public const string RemoveAccountPageUri = "RemoveAccountPageUri";
         public const string SecureStorageValue_UserName = "FirstName";
         public const string SwitchLanguagePageUri = "SwitchLanguagePageUri";
