@@ -25,7 +25,7 @@ namespace NORROVIO.Tests
             var phone = HostProcess.NewDataDir();
             HostProcess.Run(null, phone, server.Settings(), SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 2468", "type PIN 2468"));
 
-            var pinLogIn = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 2468");
+            var pinLogIn = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 2468", "wait 1500");
             Assert.Contains("== LoginPinPage", pinLogIn);
             Assert.Contains(Utilities.AppConstants.NAVIGATE_PARKQRPAGE, pinLogIn);
 

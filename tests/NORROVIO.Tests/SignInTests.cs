@@ -5,7 +5,7 @@ namespace NORROVIO.Tests
     [Collection("server")]
     public class SignInTests
     {
-        internal static readonly string[] LogInAsDemo = { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!" };
+        internal static readonly string[] LogInAsDemo = { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!", "wait 1500" };
 
         private readonly ServerFixture server;
 
@@ -25,7 +25,7 @@ namespace NORROVIO.Tests
                 "tap Log in", "tap Log in", "show", "tap Got it",
                 "type EmailEntry not-an-address", "tap Log in", "show", "tap Got it",
                 "type EmailEntry demo@norrovio.test", "tap Log in", "show", "tap Got it",
-                "type PasswordEntry wrong1", "show");
+                "type PasswordEntry wrong1", "wait 1500", "show");
             Assert.Contains("label: Please enter your e-mail address.", output);
             Assert.Contains("label: Please enter a valid e-mail address.", output);
             Assert.Contains("label: Please enter your password.", output);
@@ -38,7 +38,7 @@ namespace NORROVIO.Tests
         {
             var output = HostProcess.Run(null, server.Settings(),
                 "tap Log in", "tap Forgot password?", "show", "tap Got it",
-                "type EmailEntry demo@norrovio.test", "tap Forgot password?", "show");
+                "type EmailEntry demo@norrovio.test", "tap Forgot password?", "wait 1500", "show");
             Assert.Contains("label: Please enter your e-mail address.", output);
             Assert.Contains("label: We have sent you an e-mail with a link to reset your password.", output);
         }
@@ -51,17 +51,17 @@ namespace NORROVIO.Tests
                 "tap Log in", "tap Register", "tap Register", "show", "tap OK",
                 "pick title 0", "type firstName Jane", "type lastName Doe", "pick gender 0",
                 "type email " + email, "type mobile 07123456789", "type password Secret123", "type vehicle AB12CDE",
-                "toggle saverNo", "toggle marketingNo", "tap Register");
+                "toggle saverNo", "toggle marketingNo", "tap Register", "wait 2000");
             Assert.Contains("label: Please enter first name.", registration);
 
-            var logIn = HostProcess.Run(null, server.Settings(), "tap Log in", "type EmailEntry " + email, "type PasswordEntry Secret123", "show");
+            var logIn = HostProcess.Run(null, server.Settings(), "tap Log in", "type EmailEntry " + email, "type PasswordEntry Secret123", "wait 1500", "show");
             Assert.Contains("== SetupPinPage", logIn);
         }
 
         [Fact]
         public void GuestGoesOnToTheMap()
         {
-            var output = HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), "tap Continue as guest", "wait 1000", "show");
+            var output = HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), "tap Continue as guest", "wait 2000", "show");
             Assert.Contains("== MapPage: Find a car park", output);
         }
 
