@@ -33,14 +33,14 @@ namespace NORROVIO.Tests
         }
 
         private string AsGuest(string position, params string[] commands) =>
-            HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", position)), commands.Prepend("tap Continue as guest").ToArray());
+            HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", position)), commands.Prepend("wait 2000").Prepend("tap Continue as guest").ToArray());
 
         /// <summary>Signs in with a PIN already set up, so the app goes to the map.</summary>
         private string SignedIn(string email, string dataDir, params string[] commands)
         {
             File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
             File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!" };
+            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" };
             return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)), start.Concat(commands).ToArray());
         }
 
@@ -138,7 +138,7 @@ namespace NORROVIO.Tests
         {
             var settings = server.Settings(("NORROVIO_POSITION", CentralLondon), (setting, value));
 
-            var output = HostProcess.Run(null, settings, "tap Continue as guest", "show");
+            var output = HostProcess.Run(null, settings, "tap Continue as guest", "wait 2000", "show");
 
             Assert.Contains("label: " + prompt, output);
         }
