@@ -130,6 +130,11 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<MapPage>();
             containerRegistry.RegisterForNavigation<Views.Parking.ParkListPage>();
             containerRegistry.RegisterForNavigation<Tariffs>();
+            containerRegistry.RegisterForNavigation<Views.Parking.DurationPricePage, ViewModels.Parking.DurationPricePageViewModel>(AppConstants.NAVIGATE_DURATIONPRICEPAGE);
+            containerRegistry.RegisterForNavigation<Views.Parking.ChangeVehiclePage, ViewModels.Parking.ChangeVehiclePageViewModel>(AppConstants.NAVIGATE_CHANGEVEHICLEPAGE);
+            containerRegistry.RegisterForNavigation<Views.Parking.ChangePaymentPage, ViewModels.Parking.ChangePaymentPageViewModel>(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE);
+            containerRegistry.RegisterForNavigation<Views.Parking.AddVehiclePage, ViewModels.Parking.AddVehiclePageViewModel>(AppConstants.NAVIGATE_ADDVEHICLEPAGE);
+            containerRegistry.RegisterForNavigation<Views.Parking.AutoPayPage, ViewModels.Payment.AutoPayPageViewModel>(AppConstants.NAVIGATE_AUTOPAYPAGE);
         }
 
         private async Task LoadAppStateAsync()

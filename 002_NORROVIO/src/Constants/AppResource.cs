@@ -23,5 +23,11 @@ namespace NORROVIO.Utilities
         public const string SessionTokenKey = "SessionToken";
         public const string TopAlertTextColor = "#000000";
         public const string TryAgainText = "Try again";
+        public const string ClosingTime = "Closing time";
+        public const string SeeTheTariffsHere = "See the tariffs here";
+        public const string Show_Only_Tariffs = "Show only tariffs";
+        public const string TryAgain = "Try again";
+        public const string hour_tariff = "hour_tariff";
+        public const string tariff_i_understand = "tariff_i_understand";
     }
 }

@@ -8,6 +8,35 @@ namespace NORROVIO
     public static partial class Constants
     {
         /// <summary>
+        /// The car park pages' command parameters.
+        /// </summary>
+        public static class CarParkListConstants
+        {
+            public const string BACK = "Back";
+        }
+
+        /// <summary>
+        /// The duration and price page's command parameters and popup texts.
+        /// </summary>
+        public static class DurationPriceConstants
+        {
+            public const string OK = "OK";
+            public const string SHOW_LIST = "SHOW_LIST";
+            public const string CLOSE = "CLOSE";
+            public const string BACK_BUTTON = "BACK_BUTTON";
+            public const string BACKEND_NOT_REACHABLE = "This tariff is not available: the car park closes before it ends.";
+            public const string SORRY_MESSAGE = "Sorry";
+            public const string HOW_IS_IT_CALCULATED = "The price is the car park's tariff for the time you stay.";
+            public const string HOW_IS_IT_CALCULATED_DETAIL = "How is it calculated?";
+            public const string STAY_LONGER_SAVE_MORE = "Stay longer, save more";
+            public const string YAY = "Yay! Your saver is applied to these prices.";
+            public const string NO_INTERNET_FOUND = "No internet connection found.";
+            public const string NO_TARIFFS_FOUND = "No tariffs found.";
+            public const string TARIFFS_REFRESH_MESSAGE = "Tariffs refresh";
+            public const string TARIFFS_REFRESH_DETAIL = "The tariffs could not be refreshed.";
+        }
+
+        /// <summary>
         /// The first pages App navigates to, appended to an absolute URI.
         /// </summary>
         public static class Urls
@@ -109,5 +138,6 @@ namespace NORROVIO
         public const string SelectOkEvent = "SelectOkEvent";
         public const string eBus = PayOnArrivalKey;
         public const string eCarPark = QRCodeKey;
+        public const string NotificationColorResource = "NotificationColor";
     }
 }

@@ -13,8 +13,10 @@ namespace NORROVIO
         public const string BusSymbol = "bus_symbol.png";
         public const string BusSymbolTransparent = "Bus symbol transparent";
         public const string ClipperEquipmentDesc = "Clipper equipment";
-        public const string DashSymbol = "dash_symbol.png";
-        public const string DaysSuffix = "Days suffix";
+        public const string DashSymbol = "-";
+        public const string DaysSuffix = " days";
+        public const string HoursSuffix = " hours";
+        public const string MinutesSuffix = " mins";
         public const string DetailsButtonText = "Details button";
         public const string DisabilityDarkSymbol = "disability_dark_symbol.png";
         public const string DisabilityDarkSymbolTransparent = "Disability dark symbol transparent";
@@ -33,20 +35,21 @@ namespace NORROVIO
         public const string HalfHoursDarkSymbolTransparent = "Half hours dark symbol transparent";
         public const string KmSuffix = "Km suffix";
         public const string LBL_NoAction = "";
-        public const string MaxDashSymbol = "max_dash_symbol.png";
-        public const string MaximumSpaceSymbol = "maximum_space_symbol.png";
+        public const string MaxDashSymbol = "Max 1 day";
+        public const string MaximumSpaceSymbol = "Max ";
         public const string MetreSuffix = "Metre suffix";
         public const string MonthlyParkingEquipmentDesc = "Monthly parking equipment";
         public const string NANoteMessage = "";
         public const string ParkingCreditSymbol = "parking_credit_symbol.png";
         public const string ParkingCreditSymbolTransparent = "Parking credit symbol transparent";
         public const string PayOnArrival = "Pay on arrival";
-        public const string SpaceString = "Space string";
+        public const string SpaceString = " ";
         public const string SwissSymbol = "swiss_symbol.png";
         public const string SwissSymbolTransparent = "Swiss symbol transparent";
         public const string TimeIcon = "time_icon.png";
         public const string TimeIconTransparent = "Time icon transparent";
         public const string Unfavourite = "Unfavourite";
         public const string YellowVipSymbol = "yellow_vip_symbol.png";
+        public const string EmptyString = "";
     }
 }

@@ -1,4 +1,4 @@
-using NORROVIO.CustomCells;
+// using NORROVIO.CustomCells; (no file defines this namespace and nothing here uses it)
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;

@@ -192,6 +192,15 @@ namespace NORROVIO.Utilities
             return displayPrice;
         }
         /// <summary>
+        /// Shows a registration as it is written: in capitals.
+        /// </summary>
+        internal static void FormatText(this Xamarin.Forms.Entry entry, string text)
+        {
+            if (text != null && text != text.ToUpper())
+                entry.Text = text.ToUpper();
+        }
+
+        /// <summary>
         /// return vrn list in replace/remove/add patch format
         /// </summary>
         /// <returns></returns>

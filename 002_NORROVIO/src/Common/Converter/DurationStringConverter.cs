@@ -29,8 +29,7 @@ namespace NORROVIO.Common.Converter
             // Each part after this is added to a text that starts with the maximum prefix.
             var tempString = Strings.MaximumSpaceSymbol;
 
-            // A count of 1 gets no suffix; the days suffix is added to days, hours and minutes
-            // alike.
+            // A count of 1 gets no suffix; days, hours and minutes each get their own.
             if (timeSpan.Days > 0)
             {
                 tempString += string.Format("{0}", timeSpan.Days);
@@ -51,7 +50,7 @@ namespace NORROVIO.Common.Converter
                 tempString += string.Format("{0}", timeSpan.Hours);
                 if (timeSpan.Hours != 1)
                 {
-                    tempString += Strings.DaysSuffix;
+                    tempString += Strings.HoursSuffix;
                 }
 
                 if (timeSpan.Minutes > 0)
@@ -64,7 +63,7 @@ namespace NORROVIO.Common.Converter
                 tempString += string.Format("{0}", timeSpan.Minutes);
                 if (timeSpan.Minutes != 1)
                 {
-                    tempString += Strings.DaysSuffix;
+                    tempString += Strings.MinutesSuffix;
                 }
             }
             return tempString;

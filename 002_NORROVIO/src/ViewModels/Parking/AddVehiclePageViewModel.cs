@@ -9,9 +9,7 @@ using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using NORROVIO.Views.Parking;
-using NORROVIO.Views.Payment;
-using NORROVIO.Constants;
-using NORROVIO.ViewModels.Profile;
+using static NORROVIO.Constants;
 using NORROVIO.ViewModels.Payment;
 
 namespace NORROVIO.ViewModels.Parking
@@ -35,6 +33,7 @@ namespace NORROVIO.ViewModels.Parking
             set { vehicleNo = value; RaisePropertyChanged(CurrentPage.Properties.VehicleNo); }
         }
         public Command AddVehicleCommand { get; set; }
+        public APIResponseModel HelperFailureObject { get; set; }
         public AddVehiclePageViewModel(INavigationService navigationService) : base(navigationService)
         {
             // Popup buttons report back through this command as a string, so every popup raised
@@ -100,7 +99,7 @@ namespace NORROVIO.ViewModels.Parking
                     if (res.Result.CustomParameters.ContainsKey(StringConstants.VehicleListKey))
                     {
                         List<VehicleModel> vehicleDetail = new List<VehicleModel>();
-                        vehicleDetail = Extensions.GetVehicleDetail(res.Result.CustomParameters);
+                        vehicleDetail = Extensions.ToList(res.Result.CustomParameters);
                         SessionManager.Instance.VehicleDetail = vehicleDetail;
                         // The entered registration becomes the selected vehicle with its default
                         // flag set.
@@ -118,7 +117,7 @@ namespace NORROVIO.ViewModels.Parking
                         IsBusy = false;
                         // The error message takes precedence over the display message when both
                         // exist.
-                        await PopupHelper.ValidateAlertPopup(!string.IsNullOrEmpty(HelperFailureObject.ErrorMessage) ? HelperFailureObject.ErrorMessage : HelperFailureObject.DisplayMessage, AlertMessages.ErrorMessage, AddVehicleCommand, buttonText: AlertMessages.NotNow, cancelText: PopupButtons.CloseValidationTappedOutside);
+                        await PopupHelper.ValidateAlertPopup(!string.IsNullOrEmpty(HelperFailureObject.ErrorMessage) ? HelperFailureObject.ErrorMessage : HelperFailureObject.DisplayMessage, AlertMessages.ErrorMessage, AddVehicleCommand, button1Text: AlertMessages.NotNow, command1Param: PopupButtons.CloseValidationTappedOutside);
                     }
                     else
                     {
@@ -143,7 +142,7 @@ namespace NORROVIO.ViewModels.Parking
             }
             else if (!Validator.isValidVRM(VehicleNo))
             {
-                await PopupHelper.ValidateAlertPopup(AlertMessages.VehicleNoErrorMsg, AlertMessages.ErrorMessage, AddVehicleCommand, buttonText: AlertMessages.NotNow, cancelText: PopupButtons.CloseValidation, headerImage: ImageConstants.ErrorPopupLogo);
+                await PopupHelper.ValidateAlertPopup(AlertMessages.VehicleNoErrorMsg, AlertMessages.ErrorMessage, AddVehicleCommand, button1Text: AlertMessages.NotNow, command1Param: PopupButtons.CloseValidation);
                 return false;
             }
             else

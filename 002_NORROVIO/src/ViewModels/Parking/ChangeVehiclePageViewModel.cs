@@ -105,6 +105,11 @@ namespace NORROVIO.ViewModels.Parking
 
         public Command ChangeVehicleCommand { get; set; }
 
+        /// <summary>
+        /// The failure shown by the vehicle update's error popup.
+        /// </summary>
+        public APIResponseModel ErrorResponse { get; set; } = new APIResponseModel();
+
         public Command<string> AutoPayCommand { get; set; }
 
         public Command<string> EnableAutoPayCommand { get; set; }
@@ -209,7 +214,7 @@ namespace NORROVIO.ViewModels.Parking
                         return;
                     }
                     break;
-                case CardStatus.None:
+                case CardStatus.No_Card:
                     if (!VehicleList.Where(m => m.VRM == vrm).Select(m => m.AutoPayEnabled).FirstOrDefault())
                     {
                         AutoPayDisableNoCardPopup();

@@ -7,7 +7,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Constants = NORROVIO.Helper.Constants;
+using Constants = NORROVIO.Constants;
 using Prism.Events;
 using System.Timers;
 

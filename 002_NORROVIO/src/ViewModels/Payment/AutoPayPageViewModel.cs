@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using NORROVIO.Constants;
+using static NORROVIO.Constants;
 using NORROVIO.Helper;
 using NORROVIO.Models;
 using NORROVIO.Utilities;
@@ -142,7 +142,7 @@ namespace NORROVIO.ViewModels.Payment
 
         private async void ShowAutoPayPopup()
         {
-            await PopupHelper.ValidateAlertPopup(AlertMessages.AutoPayMessage, AlertMessages.InformationTitle, AutoPayCommand, buttonText: AlertMessages.NotNow, cancelText: PopupButtons.Continue, headerImage: ImageConstants.InformationPopupLogo);
+            await PopupHelper.ValidateAlertPopup(AlertMessages.AutoPayMessage, AlertMessages.InformationTitle, AutoPayCommand, button1Text: AlertMessages.NotNow, command1Param: PopupButtons.Continue);
         }
 
         private void GoBack()

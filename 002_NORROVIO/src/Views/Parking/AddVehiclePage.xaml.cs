@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NORROVIO.ViewModels.Vehicle;
+using NORROVIO.ViewModels.Parking;
 using NORROVIO.Helper;
 using NORROVIO.Utilities;
 
@@ -9,7 +9,7 @@ namespace NORROVIO.Views.Parking
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddVehiclePage : ContentPage
     {
-        AddEditVehicleViewModel viewModel;
+        AddVehiclePageViewModel viewModel;
 
         public AddVehiclePage()
         {
@@ -20,7 +20,7 @@ namespace NORROVIO.Views.Parking
         {
             base.OnAppearing();
             // Taken here because the binding context can be set after construction.
-            viewModel = BindingContext as AddEditVehicleViewModel;
+            viewModel = BindingContext as AddVehiclePageViewModel;
         }
 
         private void OnTextChanged(object sender, TextChangedEventArgs e)
@@ -41,10 +41,10 @@ namespace NORROVIO.Views.Parking
             // Back may be pressed before OnAppearing has assigned the view model.
             if (viewModel == null)
             {
-                viewModel = BindingContext as AddEditVehicleViewModel;
+                viewModel = BindingContext as AddVehiclePageViewModel;
             }
 
-            viewModel.HandleGoBack();
+            viewModel.HandleGoBackButton();
             // True stops the default pop so HandleGoBack owns navigation.
             return true;
         }

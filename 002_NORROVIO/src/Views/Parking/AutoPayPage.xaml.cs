@@ -1,4 +1,4 @@
-using NORROVIO.ViewModels.Parking;
+using NORROVIO.ViewModels.Payment;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

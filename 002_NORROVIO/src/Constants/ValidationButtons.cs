@@ -1,0 +1,11 @@
+// generated-constants
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// Keys, routes and texts of the parking choice pages.
+    /// </summary>
+    public static class ValidationButtons
+    {
+        public const string TryAgainButtonTitle = "Try again button";
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace NORROVIO.Controls
+{
+    /// <summary>
+    /// Entry of the vehicle pages: a plain entry with its placeholder.
+    /// </summary>
+    public class PlaceholderEntry : Entry
+    {
+    }
+}
