@@ -6,10 +6,10 @@ namespace NORROVIO.Utilities
     /// </summary>
     public static class AlertMessages
     {
-        public const string AutoPayMessage = "Auto pay";
+        public const string AutoPayMessage = "AutoPay pays for your parking when your vehicle leaves an AutoPay car park.";
         public const string ErrorMessage = "Error";
         public const string InformationTitle = "Information";
         public const string NotNow = "Not now";
-        public const string VehicleNoErrorMsg = "Vehicle no error";
+        public const string VehicleNoErrorMsg = "Please enter a valid vehicle registration.";
     }
 }

@@ -8,12 +8,12 @@ namespace NORROVIO.Utilities
     {
         public static class Properties
         {
-            public const string AutoPayEnabled = "Auto pay enabled";
-            public const string IsFavorite = "Is favorite";
-            public const string SelectedCarPark = "Selected car park.";
-            public const string SelectedVehicleItem = "Selected vehicle item.";
-            public const string VehicleList = "Vehicle list";
-            public const string VehicleNo = "Vehicle no";
+            public const string AutoPayEnabled = nameof(AutoPayEnabled);
+            public const string IsFavorite = nameof(IsFavorite);
+            public const string SelectedCarPark = nameof(SelectedCarPark);
+            public const string SelectedVehicleItem = nameof(SelectedVehicleItem);
+            public const string VehicleList = nameof(VehicleList);
+            public const string VehicleNo = nameof(VehicleNo);
         }
     }
 }

@@ -9,6 +9,6 @@ namespace NORROVIO.Utilities
         public const string IsFromAutoPay = "Is from auto pay";
         public const string IsFromWhere = "Is from where";
         public const string IsMultipleVRNKey = "IsMultipleVRNKey";
-        public const string VehicleListKey = "VehicleListKey";
+        public const string VehicleListKey = "Vehicles";
     }
 }

@@ -6,6 +6,6 @@ namespace NORROVIO.Utilities
     /// </summary>
     public static class ValidationButtons
     {
-        public const string TryAgainButtonTitle = "Try again button";
+        public const string TryAgainButtonTitle = "TryAgainButtonTitle";
     }
 }

@@ -85,8 +85,10 @@ namespace NORROVIO.ViewModels.Parking
                 if (!SettingHelper.IsConnected()) { PopupHelper.InternetConnectionAlert(AlertError.NoInternetConnection, BaseViewModelCommand); return; }
                 IsBusy = true;
 
-                // The patch body is always an empty list, so the call sends no field changes.
-                string patchModelJson = Newtonsoft.Json.JsonConvert.SerializeObject(new List<PatchModel>());
+                // The account's vehicles with the entered registration after them, as VRN slot patches.
+                var vehicles = new List<VehicleModel>(SessionManager.Instance.VehicleDetail ?? new List<VehicleModel>());
+                vehicles.Add(new VehicleModel { VRN = VehicleNo, IsDefault = vehicles.Count == 0 });
+                string patchModelJson = Newtonsoft.Json.JsonConvert.SerializeObject(Extensions.GetVRNPatchList(vehicles));
 
 
                 IsBusy = true;

@@ -1,0 +1,76 @@
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using NORROVIO.Common.Converter;
+using NORROVIO.Utilities;
+using Xunit;
+
+namespace NORROVIO.Tests
+{
+    /// <summary>
+    /// The parking choice pages (AutoPay, change payment, add vehicle), through the host as a person
+    /// uses them, and the rules they rest on.
+    /// </summary>
+    [Collection("server")]
+    public class ParkingChoiceTests
+    {
+        private readonly ServerFixture server;
+
+        public ParkingChoiceTests(ServerFixture server)
+        {
+            this.server = server;
+            TestPlatform.Init();
+        }
+
+        /// <summary>Signs in with a PIN already set up, so the app goes to the map.</summary>
+        private string SignedIn(string email, params string[] commands)
+        {
+            var dataDir = HostProcess.NewDataDir();
+            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
+            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 1500" };
+            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), start.Concat(commands).ToArray());
+        }
+
+        private static readonly string[] ToAutoPay = { "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "wait 1500" };
+
+        private static string LastShow(string output) => output.Substring(output.LastIndexOf("== "));
+
+        [Fact]
+        public void AutoPayPageListsTheAutoPayVehiclesAndFavouritesTheCarPark()
+        {
+            var output = SignedIn("ap.holder@norrovio.test", ToAutoPay.Concat(new[] { "show", "tap Unfavourite", "wait 1000", "show" }).ToArray());
+            var first = output.Substring(output.IndexOf("== AutoPayPage"));
+            Assert.Contains("label: LON005", first);
+            Assert.Contains("AP21 PAY", first);
+            Assert.Contains("image: Favourite", LastShow(output));
+        }
+
+        [Fact]
+        public void AVehicleAddedFromAutoPayReturnsThereAndAMalformedOneIsRefused()
+        {
+            var output = SignedIn("demo@norrovio.test", ToAutoPay.Concat(new[] {
+                "tap Add vehicle", "type entVehicleNo AB#12", "tap Save", "show", "tap Not now",
+                "type entVehicleNo ab12cde", "tap Save", "wait 1500", "show" }).ToArray());
+            Assert.Contains("Please enter a valid vehicle registration.", output);
+            Assert.StartsWith("== AutoPayPage", LastShow(output));
+        }
+
+        [Fact]
+        public void CardPageListsTheCustomersCardsAndLeadsToAddingOne()
+        {
+            var output = SignedIn("demo@norrovio.test", "tap Menu", "pick MainMenuListView 3", "wait 1500", "show", "tap Add Payment Method", "wait 1000", "show");
+            Assert.Contains("[0] VISA | Payment Details | 1111", output);
+            Assert.StartsWith("== PaymentMethodPage", LastShow(output));
+        }
+
+        [Theory]
+        [InlineData(60, "Max 1")]
+        [InlineData(150, "Max 2 hours 30 mins")]
+        [InlineData(1440, "Max 1 day")]
+        public void DurationsReadInDaysHoursAndMinutes(int minutes, string text)
+        {
+            Assert.Equal(text, new DurationStringConverter().Convert(minutes, typeof(string), null, CultureInfo.InvariantCulture));
+        }
+    }
+}
