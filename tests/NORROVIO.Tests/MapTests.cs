@@ -122,10 +122,10 @@ namespace NORROVIO.Tests
             }
 
             var output = SignedIn("demo@norrovio.test", dataDir,
-                "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "type searchEntry LON001", "tap Pay for parking");
+                "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "show", "back", "type searchEntry LON001", "tap Pay for parking");
 
             Assert.Contains(Navigation("http://localhost" + AppConstants.NAVIGATE_PARKQRPAGE), output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_AUTOPAYPAGE), output);
+            Assert.Contains("== AutoPayPage", output);
             Assert.Contains(Navigation(AppConstants.NAVIGATE_PARKINGDETAILPAGE), output);
         }
 
