@@ -129,6 +129,7 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePinPage>();
             containerRegistry.RegisterForNavigation<MapPage>();
             containerRegistry.RegisterForNavigation<Views.Parking.ParkListPage>();
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkingDetailsPage, ViewModels.Parking.ParkingDetailsPageViewModel>(AppConstants.NAVIGATE_PARKINGDETAILPAGE);
             containerRegistry.RegisterForNavigation<Tariffs>();
         }
 

@@ -8,3 +8,5 @@ namespace NORROVIO.Localization { }
 namespace NORROVIO.Messages { }
 namespace NORROVIO.Extras { }
 namespace NORROVIO.Views.Templates { }
+namespace NORROVIO.Enum { }
+namespace NORROVIO.Validations { }

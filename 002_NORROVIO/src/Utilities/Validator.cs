@@ -5,7 +5,7 @@ namespace NORROVIO.Utilities
 {
     public static class Validator
     {
-        public static bool isValidEmail(String email) {
+        public static bool isValidEmail(this String email) {
             if (email == null) { return false; }
             string regex = @"^([\w-]+(\.[\w-]+)*)@((?:[\w-]+\.)*\w[\w-]{0,66})\.([a-z]{2,6}(?:\.[a-z]{2})?)$";
             return Regex.IsMatch(email, regex);

@@ -13,7 +13,6 @@ using NORROVIO.DB;
 using Newtonsoft.Json;
 
 using Xamarin.Essentials;
-using NORROVIO.View.Parking;
 using NORROVIO.Services;
 using NORROVIO.Enum;
 using NORROVIO.Validations;
@@ -244,6 +243,11 @@ namespace NORROVIO.ViewModels.Parking
         private TariffModel PDQuoteID { get; set; }
 
         List<BarrierSessionModel> parkingActiveSessionList = new List<BarrierSessionModel>();
+
+        /// <summary>
+        /// The server's answer to a purchase that failed.
+        /// </summary>
+        APIResponseModel ResponseErrorObject;
 
         /// <summary>
         /// The command context
@@ -941,7 +945,7 @@ namespace NORROVIO.ViewModels.Parking
                 // remains for the chain of linked sessions.
                 DependencyService.Get<INotificationService>().CancelNotification(parentTransactionId);
             }
-            DependencyService.Get<INotificationService>().SendNotification(transactionId, AppStrings.ParkingExpiringTitle, AppStrings.ParkingExpiringContent, AppStrings.ParkingDetalsPage, true, AppStrings.ActiveType, delay);
+            DependencyService.Get<INotificationService>().SendNotification(transactionId, AppStrings.ParkingDetalsPage, AppStrings.ParkingExpiringTitle, AppStrings.ParkingExpiringContent, true, AppStrings.ActiveType, delay);
         }
 
         private async void HandleRequestStatusUNAUTHENTICATED(string requestStatus)
@@ -1168,6 +1172,13 @@ namespace NORROVIO.ViewModels.Parking
             IsProgress = true;
             await PopupHelper.ValidateAlertPopup(AppStrings.Payment_In_Progress, AppStrings.AttentionText, ParkDetailCommand, AppStrings.ProgressAlertId, null, null, null, null, null, AppStrings.ProgressAlertId, (Color)Application.Current.Resources[AppStrings.PrimaryColor], null, null, null, true, AppStrings.PaymentProgressAnimation);
             return true;
+        }
+
+        /// <summary>
+        /// No timer runs on this page, so there is nothing to stop.
+        /// </summary>
+        void StopTimer()
+        {
         }
 
         async Task<bool> StopIsProgress()
