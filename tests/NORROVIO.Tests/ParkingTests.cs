@@ -1,0 +1,76 @@
+using System.IO;
+using System.Linq;
+using NORROVIO.Utilities;
+using Xunit;
+
+namespace NORROVIO.Tests
+{
+    /// <summary>
+    /// The parking details page (issue 9, pay for parking), through the host as a person uses it,
+    /// and the checks a payment passes before it is sent.
+    /// </summary>
+    [Collection("server")]
+    public class ParkingTests
+    {
+        private const string CentralLondon = "51.5074,-0.1278";
+        private static readonly string[] ToDetails = { "type searchEntry LON001", "tap Pay for parking", "wait 1000" };
+        private readonly ServerFixture server;
+
+        public ParkingTests(ServerFixture server)
+        {
+            this.server = server;
+        }
+
+        private string AsGuest(params string[] commands) =>
+            HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", CentralLondon)), new[] { "tap Continue as guest" }.Concat(ToDetails).Concat(commands).ToArray());
+
+        /// <summary>Signs the demo account in with a PIN already set up, so the app goes to the map.</summary>
+        private string SignedIn(params string[] commands)
+        {
+            var dataDir = HostProcess.NewDataDir();
+            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
+            var start = new[] { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!" };
+            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)), start.Concat(ToDetails).Concat(commands).ToArray());
+        }
+
+        private static string Navigation(string page) => $"Prism navigation to '{page}' failed";
+
+        [Fact]
+        public void TheDetailsShowTheCustomersVehicleAndCardAndOpenTheirChoosers()
+        {
+            var output = SignedIn("show", "tap Choose duration", "tap Choose vehicle", "tap Choose card");
+
+            Assert.Contains("== ParkingDetailsPage: London Bridge Tooley Street", output);
+            Assert.Contains("label: NV19 PKR", output);
+            Assert.Contains("label: Card ending 1111", output);
+            Assert.Contains(Navigation(AppConstants.NAVIGATE_DURATIONPRICEPAGE), output);
+            Assert.Contains(Navigation(AppConstants.NAVIGATE_CHANGEVEHICLEPAGE), output);
+            Assert.Contains(Navigation(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE), output);
+        }
+
+        [Fact]
+        public void PayingWithVehicleAndCardButNoTariffAsksForADuration()
+        {
+            var output = SignedIn("tap Swipe to pay", "show");
+
+            Assert.Contains("label: " + AppStrings.Choose_tariff_duration_before_paying, output);
+            Assert.DoesNotContain("[payment]", output);
+        }
+
+        [Fact]
+        public void AGuestsPaymentIsCheckedForEmailThenVehicle()
+        {
+            var output = AsGuest("tap Swipe to pay", "show", "tap OK", "type emailEntry guest@x", "tap Swipe to pay", "show", "tap OK",
+                "type emailEntry guest@norrovio.test", "tap Swipe to pay", "show");
+
+            var alerts = output.Split("-- popup").Skip(1).Select(p => p.Split('\n')[2].Trim()).ToList();
+            Assert.Equal(new[]
+            {
+                "label: " + AppStrings.Enter_Email,
+                "label: " + AppStrings.Invalid_Email,
+                "label: " + AppStrings.Please_Enter_Vehicle_Number,
+            }, alerts);
+        }
+    }
+}
