@@ -79,10 +79,10 @@ namespace NORROVIO.Tests
         [Fact]
         public void TheListIsSearchedAndAPickedCarParkStartsItsPayment()
         {
-            var output = AsGuest(CentralLondon, "tap List", "type searchCarPark Canary Wharf", "show", "pick lvCarParkList 1");
+            var output = AsGuest(CentralLondon, "tap List", "type searchCarPark Canary Wharf", "show", "pick lvCarParkList 1", "show");
 
             Assert.Contains("[1] Canary Wharf Westferry Circus | Westferry Circus | 4.4 miles | P&D (selected)", output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_PARKINGDETAILPAGE), output);
+            Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }
 
         [Fact]
@@ -104,11 +104,11 @@ namespace NORROVIO.Tests
             var quote = Post("tariff/gettariff", new { Carparkcode = "LON003", CustomerId = customer, StartDateTime = DateTime.UtcNow.AddHours(-3).ToString("yyyy-MM-ddTHH:mm:ssZ"), EndDateTime = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ssZ") });
             Post("pdsession", new { customerId = customer, quoteId = (string)quote["rates"][0]["quoteId"], locationId = "LON003", VRM = "AB12 CDE" });
 
-            var output = SignedIn(email, HostProcess.NewDataDir(), "tap Search", "show", "tap Canary Wharf Westferry Circus");
+            var output = SignedIn(email, HostProcess.NewDataDir(), "tap Search", "show", "tap Canary Wharf Westferry Circus", "show");
 
             Assert.Matches(new Regex(@"list favoritesList:\n\s+\[0\] Canary Wharf Westferry Circus\n"), output);
             Assert.Matches(new Regex(@"list recentsList:\n\s+\[0\] Kings Cross Pancras Road\n"), output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_PARKINGDETAILPAGE), output);
+            Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }
 
         [Fact]
@@ -122,11 +122,11 @@ namespace NORROVIO.Tests
             }
 
             var output = SignedIn("demo@norrovio.test", dataDir,
-                "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "type searchEntry LON001", "tap Pay for parking");
+                "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "type searchEntry LON001", "tap Pay for parking", "show");
 
             Assert.Contains(Navigation("http://localhost" + AppConstants.NAVIGATE_PARKQRPAGE), output);
             Assert.Contains(Navigation(AppConstants.NAVIGATE_AUTOPAYPAGE), output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_PARKINGDETAILPAGE), output);
+            Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }
 
         // ---- what goes wrong
