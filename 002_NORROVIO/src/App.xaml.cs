@@ -129,6 +129,7 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePinPage>();
             containerRegistry.RegisterForNavigation<MapPage>();
             containerRegistry.RegisterForNavigation<Views.Parking.ParkListPage>();
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkingDetailsPage, ViewModels.Parking.ParkingDetailsPageViewModel>(AppConstants.NAVIGATE_PARKINGDETAILPAGE);
             containerRegistry.RegisterForNavigation<Tariffs>();
             containerRegistry.RegisterForNavigation<Views.Parking.DurationPricePage, ViewModels.Parking.DurationPricePageViewModel>(AppConstants.NAVIGATE_DURATIONPRICEPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.ChangeVehiclePage, ViewModels.Parking.ChangeVehiclePageViewModel>(AppConstants.NAVIGATE_CHANGEVEHICLEPAGE);
