@@ -76,6 +76,9 @@ namespace Prism.Navigation
                 var nav = page as NavigationPage ?? page.Parent as NavigationPage;
                 if (nav != null && nav.Navigation.NavigationStack.Count > 1)
                 {
+                    // As in Prism 7, the page gone back to hears OnNavigatingTo before it shows again.
+                    var stack = nav.Navigation.NavigationStack;
+                    Notify(new[] { (Leaf(stack[stack.Count - 2]), parameters) }, (target, p) => (target as INavigatingAware)?.OnNavigatingTo(p));
                     var popped = await nav.PopAsync();
                     Finish(Leaf(popped), parameters, new[] { (Leaf(nav.CurrentPage), parameters) }, new[] { popped });
                     return new NavigationResult(true);
@@ -87,6 +90,7 @@ namespace Prism.Navigation
                 if (modals != null && modals.Contains(top))
                 {
                     var popped = await app.MainPage.Navigation.PopModalAsync();
+                    Notify(new[] { (Visible(app), parameters) }, (target, p) => (target as INavigatingAware)?.OnNavigatingTo(p));
                     Finish(Leaf(popped), parameters, new[] { (Visible(app), parameters) }, new[] { popped });
                     return new NavigationResult(true);
                 }

@@ -30,7 +30,7 @@ namespace NORROVIO.Tests
             var dataDir = HostProcess.NewDataDir();
             File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
             File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!" };
+            var start = new[] { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!", "wait 2000" };
             return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)), start.Concat(ToDetails).Concat(commands).ToArray());
         }
 
@@ -39,14 +39,14 @@ namespace NORROVIO.Tests
         [Fact]
         public void TheDetailsShowTheCustomersVehicleAndCardAndOpenTheirChoosers()
         {
-            var output = SignedIn("show", "tap Choose duration", "tap Choose vehicle", "tap Choose card");
+            var output = SignedIn("show", "tap Choose duration", "wait 1000", "show", "back", "tap Choose vehicle", "show", "back", "tap Choose card", "show");
 
             Assert.Contains("== ParkingDetailsPage: London Bridge Tooley Street", output);
             Assert.Contains("label: NV19 PKR", output);
             Assert.Contains("label: Card ending 1111", output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_DURATIONPRICEPAGE), output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_CHANGEVEHICLEPAGE), output);
-            Assert.Contains(Navigation(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE), output);
+            Assert.Contains("== DurationPricePage", output);
+            Assert.Contains("== ChangeVehiclePage", output);
+            Assert.Contains("== ChangePaymentPage", output);
         }
 
         [Fact]

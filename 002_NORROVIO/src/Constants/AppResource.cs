@@ -25,9 +25,9 @@ namespace NORROVIO.Utilities
         public const string TryAgainText = "Try again";
         public const string ClosingTime = "Closing time";
         public const string SeeTheTariffsHere = "See the tariffs here";
-        public const string Show_Only_Tariffs = "Show only tariffs";
+        public const string Show_Only_Tariffs = "tariffs.json";
         public const string TryAgain = "Try again";
-        public const string hour_tariff = "hour_tariff";
+        public const string hour_tariff = "HH:mm";
         public const string tariff_i_understand = "tariff_i_understand";
     }
 }
