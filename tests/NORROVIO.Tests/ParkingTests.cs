@@ -50,6 +50,28 @@ namespace NORROVIO.Tests
         }
 
         [Fact]
+        public void ChosenDurationIsQuotedAndPaidForOnTheServer()
+        {
+            var email = "pay" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@norrovio.test";
+            using (var http = new System.Net.Http.HttpClient())
+            {
+                string Post(string path, string json) => http.PostAsync(server.BaseUrl + path, new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+                var customer = System.Text.Json.JsonDocument.Parse(Post("customer/register", "{\"Email\":\"" + email + "\",\"Password\":\"Parking123!\",\"FirstName\":\"Pat\",\"VechileNo1\":\"PA12 YER\"}")).RootElement.GetProperty("CustomerId").GetString();
+                Post("payment/card", "{\"customerId\":\"" + customer + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}");
+            }
+            var dataDir = HostProcess.NewDataDir();
+            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
+
+            var output = HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)),
+                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(ToDetails).Concat(new[] {
+                "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show" }).ToArray());
+
+            Assert.Contains("label: Duration\nlabel: Max ", output);
+            Assert.Contains("you’re all set to enjoy a park and pay experience!", output);
+        }
+
+        [Fact]
         public void PayingWithVehicleAndCardButNoTariffAsksForADuration()
         {
             var output = SignedIn("tap Swipe to pay", "show");
