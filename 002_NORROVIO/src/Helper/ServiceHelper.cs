@@ -684,32 +684,8 @@ namespace NORROVIO.Helper
         /// </summary>
         internal static async Task<ServiceHelperAPIResponseModel> Login(string requestJson)
         {
-            var helperResponse = new ServiceHelperAPIResponseModel();
-
             var httpResponse = await HttpService.HttpClientPostAsync(APIConstants.LOGIN_API, requestJson, false, null, StringLiterals.HttpService_HttpClientDefaultKey);
-
-            if (httpResponse != null)
-            {
-                if (httpResponse.IsSuccessStatusCode)
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Success;
-                    helperResponse.HelperSuccessObject = JsonConvert.DeserializeObject<LoginResponse>(await httpResponse.Content.ReadAsStringAsync());
-                }
-                else
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
-                    if (httpResponse.Content != null)
-                    {
-                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
-                    }
-                }
-            }
-            else
-            {
-                helperResponse.HelperResponseState = ServiceResponseState.None;
-            }
-
-            return helperResponse;
+            return await ToHelperResponse(httpResponse, JsonConvert.DeserializeObject<LoginResponse>);
         }
 
         /// <summary>
@@ -717,63 +693,46 @@ namespace NORROVIO.Helper
         /// </summary>
         internal static async Task<ServiceHelperAPIResponseModel> PostCreateAddress(string requestJson)
         {
-            var helperResponse = new ServiceHelperAPIResponseModel();
-
             var httpResponse = await HttpService.HttpClientPostAsync(APIConstants.ADDRESS_API, requestJson, false,
                 new Dictionary<string, string>() { { StringLiterals.Http_Header_SessionTokenId, SessionManager.Instance.CustomerDetail.MppAccountInfo.SessionToken } },
                 StringLiterals.HttpService_HttpClientDefaultKey);
-
-            if (httpResponse != null)
-            {
-                if (httpResponse.IsSuccessStatusCode)
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Success;
-                    helperResponse.HelperSuccessObject = await httpResponse.Content.ReadAsStringAsync();
-                }
-                else
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
-                    if (httpResponse.Content != null)
-                    {
-                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
-                    }
-                }
-            }
-            else
-            {
-                helperResponse.HelperResponseState = ServiceResponseState.None;
-            }
-
-            return helperResponse;
+            return await ToHelperResponse(httpResponse, body => body);
         }
 
+        /// <summary>
+        /// Fetches a static document (terms, privacy policy, content) by its configuration tag;
+        /// the success object is the document's HTML.
+        /// </summary>
         internal static async Task<ServiceHelperAPIResponseModel> GetRemoteConfigDataAsync(string tag)
         {
-            var helperResponse = new ServiceHelperAPIResponseModel();
-
             var httpResponse = await HttpService.HttpClientGetAsync(tag, null, StringLiterals.HttpService_HttpClientDefaultKey);
+            return await ToHelperResponse(httpResponse, body => body);
+        }
 
-            if (httpResponse != null)
-            {
-                if (httpResponse.IsSuccessStatusCode)
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Success;
-                    helperResponse.HelperSuccessObject = await httpResponse.Content.ReadAsStringAsync();
-                }
-                else
-                {
-                    helperResponse.HelperResponseState = ServiceResponseState.Fail;
-                    if (httpResponse.Content != null)
-                    {
-                        helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
-                    }
-                }
-            }
-            else
+        /// <summary>
+        /// The helper states as the other calls set them: no response is None, a 2xx is Success
+        /// with the parsed body, anything else is Fail with the resolved error.
+        /// </summary>
+        private static async Task<ServiceHelperAPIResponseModel> ToHelperResponse(HttpResponseMessage httpResponse, Func<string, object> parse)
+        {
+            var helperResponse = new ServiceHelperAPIResponseModel();
+            if (httpResponse == null)
             {
                 helperResponse.HelperResponseState = ServiceResponseState.None;
             }
-
+            else if (httpResponse.IsSuccessStatusCode)
+            {
+                helperResponse.HelperResponseState = ServiceResponseState.Success;
+                helperResponse.HelperSuccessObject = parse(await httpResponse.Content.ReadAsStringAsync());
+            }
+            else
+            {
+                helperResponse.HelperResponseState = ServiceResponseState.Fail;
+                if (httpResponse.Content != null)
+                {
+                    helperResponse.HelperFailureObject = ResolveAPIResponseModel(httpResponse.Content);
+                }
+            }
             return helperResponse;
         }
 
