@@ -52,23 +52,81 @@ namespace NORROVIO.Tests
         [Fact]
         public void ChosenDurationIsQuotedAndPaidForOnTheServer()
         {
-            var email = "pay" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@norrovio.test";
-            using (var http = new System.Net.Http.HttpClient())
-            {
-                string Post(string path, string json) => http.PostAsync(server.BaseUrl + path, new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-                var customer = System.Text.Json.JsonDocument.Parse(Post("customer/register", "{\"Email\":\"" + email + "\",\"Password\":\"Parking123!\",\"FirstName\":\"Pat\",\"VechileNo1\":\"PA12 YER\"}")).RootElement.GetProperty("CustomerId").GetString();
-                Post("payment/card", "{\"customerId\":\"" + customer + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}");
-            }
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-
-            var output = HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)),
-                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(ToDetails).Concat(new[] {
-                "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show" }).ToArray());
+            var output = OwnAccount("PA12 YER", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show");
 
             Assert.Contains("label: Duration\nlabel: Max ", output);
             Assert.Contains("you’re all set to enjoy a park and pay experience!", output);
+        }
+
+        /// <summary>Registers an account with the server, with a vehicle and (unless told) a card, and signs it in.</summary>
+        private string OwnAccount(string vehicle, string card, params string[] commands)
+        {
+            var email = "pay" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@norrovio.test";
+            var customer = System.Text.Json.JsonDocument.Parse(Post("customer/register", "{\"Email\":\"" + email + "\",\"Password\":\"Parking123!\",\"FirstName\":\"Pat\",\"VechileNo1\":\"" + vehicle + "\"}")).RootElement.GetProperty("CustomerId").GetString();
+            if (card != null)
+                Post("payment/card", "{\"customerId\":\"" + customer + "\",\"cardNumber\":\"" + card + "\",\"expiryDate\":\"12/30\"}");
+            var dataDir = HostProcess.NewDataDir();
+            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
+            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)),
+                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(ToDetails).Concat(commands).ToArray());
+        }
+
+        private string Post(string path, string json)
+        {
+            using var http = new System.Net.Http.HttpClient();
+            return http.PostAsync(server.BaseUrl + path, new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        [Fact]
+        public void ADeclinedPurchaseShowsTheAppsMessageAndClearsTheDuration()
+        {
+            var output = OwnAccount("DECLINE1", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "tap Swipe to pay", "wait 3000", "show");
+
+            Assert.Contains("label: " + AppStrings.Choose_tariff_duration_before_paying, output.Substring(output.LastIndexOf("== ")));
+            Assert.DoesNotContain("enjoy a park and pay experience", output);
+        }
+
+        [Fact]
+        public void AVehicleIsAddedAndChosenForTheParkingAndAnEmptyOneIsRefused()
+        {
+            var output = OwnAccount("VE12HCL", null, "tap Choose vehicle", "wait 1500", "tap Add a new vehicle", "tap Save", "show", "tap Done",
+                "type entVehicleNo SE12OND", "tap Save", "wait 2000", "tap Done", "wait 1000", "show", "tap Choose vehicle", "wait 1500", "pick listViewChangeVehicle 0", "tap Done", "wait 1000", "show");
+
+            var shows = output.Split("== ").Skip(1).ToArray();
+            Assert.Contains("label: " + Resource.EnableVRMInUse, shows[0]);
+            Assert.Contains("label: SE12OND", shows[1]);
+            Assert.Contains("label: VE12HCL", shows[2]);
+            Assert.DoesNotContain("-- popup", shows[2]);
+        }
+
+        [Fact]
+        public void ADisabledTariffCantBeChosen()
+        {
+            var output = HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", CentralLondon)), "tap Continue as guest",
+                "type searchEntry LON004", "tap Pay for parking", "wait 1500", "tap Choose duration", "wait 1500", "pick - 0", "wait 1000", "show");
+
+            Assert.StartsWith("== DurationPricePage", output.Substring(output.LastIndexOf("== ")));
+        }
+
+        [Fact]
+        public void AGuestWhoHasPaidIsOfferedRegistration()
+        {
+            using var phone = new HostProcess.Session(null, server.Settings(("NORROVIO_POSITION", CentralLondon)));
+            var page = phone.Run(new[] { "tap Continue as guest", "wait 1000" }.Concat(ToDetails).Concat(new[] { "tap Choose card", "tap Add Payment Method", "wait 1000", "show" }).ToArray());
+            var customerId = System.Web.HttpUtility.ParseQueryString(new System.Uri(System.Text.RegularExpressions.Regex.Match(page, @"web: (\S+)").Groups[1].Value).Query)["customerId"];
+            Assert.Contains("Card added", Post("payment/card", "{\"customerId\":\"" + customerId + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}"));
+
+            var output = phone.Run(new[] { "web true", "wait 2000" }.Concat(ToDetails).Concat(new[] {
+                "tap Choose vehicle", "tap Add a new vehicle", "type entVehicleNo GU12EST", "tap Save", "wait 2000", "tap Done",
+                "tap Choose card", "wait 1500", "pick listViewPaymnet 0", "tap Done", "tap Choose duration", "wait 1500", "pick - 1", "wait 2000",
+                "type emailEntry guest@norrovio.test", "tap Swipe to pay", "wait 3000", "show", "tap Register", "wait 1500", "show" }).ToArray());
+
+            Assert.Contains("label: " + AppStrings.Are_you_sure_you_want_to_cancel_the_parking_session, output);
+            var registration = output.Substring(output.LastIndexOf("== "));
+            Assert.StartsWith("== PersonalDetailPage", registration);
+            Assert.Contains("entry email: guest@norrovio.test", registration);
+            Assert.Contains("entry vehicle: GU12EST", registration);
         }
 
         [Fact]

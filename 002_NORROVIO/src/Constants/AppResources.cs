@@ -49,7 +49,7 @@ namespace NORROVIO
         public const string LOYALITY_CARD_CHANGE = "Loyality card change";
         public const string MergeScreen = "merge";
         public const string MergeSuccessDescription = "Your accounts have been merged.";
-        public const string MppCustomerId = "CustomerId";
+        public const string MppCustomerId = "ClientUserId";
         public const string NavigationParam = "NavigationParam";
         public const string NextScreen = "NextScreen";
         public const string NonAlphaNumericSaverIdRegex = "Non alpha numeric saver id regex";

@@ -41,8 +41,11 @@ namespace NORROVIO.ViewModels.Parking
                 vehicleList = value;
 
                 RaisePropertyChanged(nameof(VehicleList));
+                RaisePropertyChanged(nameof(IsNoVehicleMessageVisible));
             }
         }
+
+        public bool IsNoVehicleMessageVisible => VehicleList == null || VehicleList.Count == 0;
 
         public CustomerVehicle SelectedVehicleItem
         {
