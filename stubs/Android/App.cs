@@ -5,7 +5,7 @@
 // activity creates it and calls OnCreate(null), OnStart and OnResume; the one below gets OnPause and
 // OnStop, and is finished when its [Activity] says NoHistory. When the last activity finishes the
 // app is closed ("[android] app closed"). Alarms go off for real on the main looper when
-// SystemClock.ElapsedRealtime() reaches their time; a posted notification prints
+// SystemClock.ElapsedRealtime() reaches their time (setting one prints "[alarm] in <minutes> min"); a posted notification prints
 // "[notification] <title>: <text>" and is kept in NotificationManager.Posted.
 using System;
 using System.Collections.Generic;
@@ -434,6 +434,7 @@ namespace Android.App
                 due = triggerAtMillis - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + SystemClock.ElapsedRealtime();
             Looper.MainLooper.RemoveCallbacks(operation);
             Looper.MainLooper.PostAtTime(operation.Send, due, operation);
+            Console.Out.WriteLine($"[alarm] in {(due - SystemClock.ElapsedRealtime()) / 60000} min");
         }
     }
 

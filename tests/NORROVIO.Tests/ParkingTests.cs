@@ -56,6 +56,8 @@ namespace NORROVIO.Tests
 
             Assert.Contains("label: Duration\nlabel: Max ", output);
             Assert.Contains("you’re all set to enjoy a park and pay experience!", output);
+            // The reminder is set for 15 minutes before the end of the hour bought.
+            Assert.Matches(@"\[alarm\] in 4[345] min", output);
         }
 
         /// <summary>Registers an account with the server, with a vehicle and (unless told) a card, and signs it in.</summary>
