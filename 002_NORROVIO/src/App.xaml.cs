@@ -136,6 +136,11 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Parking.ChangePaymentPage, ViewModels.Parking.ChangePaymentPageViewModel>(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AddVehiclePage, ViewModels.Parking.AddVehiclePageViewModel>(AppConstants.NAVIGATE_ADDVEHICLEPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AutoPayPage, ViewModels.Payment.AutoPayPageViewModel>(AppConstants.NAVIGATE_AUTOPAYPAGE);
+            containerRegistry.RegisterForNavigation<Views.Vehicle.ViewVehicle, ViewModels.Vehicle.ViewVehicleViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Vehicle.AddVehicle, ViewModels.Vehicle.AddEditVehicleViewModel>(AppConstants.NAVIGATE_ADDVEHICLE);
+            containerRegistry.RegisterForNavigation<Views.Vehicle.EditVehicle, ViewModels.Vehicle.AddEditVehicleViewModel>(AppConstants.NAVIGATE_EDITVEHICLEPAGE);
+            containerRegistry.RegisterForNavigation<Views.Vehicle.AutoPayVehiclePage, ViewModels.Vehicle.ViewVehicleViewModel>(AppConstants.NAVIGATE_AUTOPAY_AUTOPAYPAGE);
+            containerRegistry.RegisterForNavigation<Views.Vehicle.FavouritesPage, ViewModels.FavouritesPageViewModel>("MyFavorites");
         }
 
         private async Task LoadAppStateAsync()

@@ -139,5 +139,8 @@ namespace NORROVIO
         public const string eBus = PayOnArrivalKey;
         public const string eCarPark = QRCodeKey;
         public const string NotificationColorResource = "NotificationColor";
+        public const string BASIC_NAV = "Basic nav";
+        public const string REFRESH_LOGO = "Refresh logo";
+        public const string TOGGLE_NAV_ICON = "Toggle nav icon";
     }
 }

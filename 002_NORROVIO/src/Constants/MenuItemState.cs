@@ -41,5 +41,6 @@ namespace NORROVIO.ViewModels
         public const int BackFromAboutAppMenu = 34;
         public const int BackFromBarrierMenu = 35;
         public const int BackFromDetailMenu = 36;
+        public const int AutoPay = 37;
     }
 }

@@ -10,3 +10,5 @@ namespace NORROVIO.Extras { }
 namespace NORROVIO.Views.Templates { }
 namespace NORROVIO.Enum { }
 namespace NORROVIO.Validations { }
+namespace NORROVIO.Entities { }
+namespace NORROVIO.Translate { }

@@ -174,6 +174,7 @@ namespace NORROVIO.ViewModels
         public override void OnNavigatedFrom(INavigationParameters parameters)
         {
             base.OnNavigatedFrom(parameters);
+            MessagingCenter.Unsubscribe<string>(this, ApplicationConstants.MessagingCenter_NavigationBarClick);
             if (FavouritesList != null)
             {
                 // Unsubscribing here stops a page that is no longer visible from flagging changes.
@@ -198,7 +199,7 @@ namespace NORROVIO.ViewModels
             if (SessionManager.Instance.Favorites.Any(p => !string.IsNullOrEmpty(p.CarParkCode) && p.CarPark == null))
             {
                 IsBusy = true;
-                await GetCarParks();
+                await ServiceHelper.GetFavouriteListAPI();
                 IsBusy = false;
             }
 
@@ -225,6 +226,10 @@ namespace NORROVIO.ViewModels
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
+            // Leaving the page (back with nothing to save, OK after saving, discarding) is sent as
+            // this message; the page goes back when it arrives.
+            MessagingCenter.Unsubscribe<string>(this, ApplicationConstants.MessagingCenter_NavigationBarClick);
+            MessagingCenter.Subscribe<string>(this, ApplicationConstants.MessagingCenter_NavigationBarClick, sender => NavigationService.GoBackAsync());
 
             if (parameters.ContainsKey(ApplicationConstants.NavigationParameter_For))
             {
@@ -317,7 +322,7 @@ namespace NORROVIO.ViewModels
                 }
 
                 ServiceHelperAPIResponseModel saveFavoritesAPIResponse =
-                    await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(favourites.ToNative()));
+                    await ServiceHelper.GetAccountDetailService(JsonConvert.SerializeObject(Extensions.ToList(favourites)));
 
                 if (saveFavoritesAPIResponse.HelperResponseState == ServiceResponseState.Success)
                 {

@@ -357,6 +357,12 @@ namespace NORROVIO.ViewModels
                     Id = (int)MenuItemState.VerifyTopupPayment,
                     Title = AppResources.dashboard_Menu_VerifyTopup,
                     MenuIcon = AppResources.img_VerifyTopup
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.AutoPay,
+                    Title = AppResources.dashboard_Detail_AutoPay,
+                    MenuIcon = AppResources.img_Payment
                 }
             };
         }
@@ -547,6 +553,9 @@ namespace NORROVIO.ViewModels
                     break;
                 case (int)MenuItemState.InputPlateBarrierLift:
                     NavigationService.NavigateAsync(new Uri(AppConstants.BarrierInputLicensePlatePageUri, UriKind.RelativeOrAbsolute));
+                    break;
+                case (int)MenuItemState.AutoPay:
+                    NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_AUTOPAYPAGE, UriKind.RelativeOrAbsolute));
                     break;
                 default:
                     break;

@@ -291,7 +291,7 @@ namespace NORROVIO.ViewModels.Vehicle
                     return true;
                 }
 
-                if (expired == CardStatus.None)
+                if (expired == CardStatus.No_Card)
                 {
                     AutoPayDisableNoCardPopup();
                     return true;
@@ -306,7 +306,7 @@ namespace NORROVIO.ViewModels.Vehicle
                     return false;
                 }
 
-                if (expired == CardStatus.None)
+                if (expired == CardStatus.No_Card)
                 {
                     AutoPayEnableNoCardPopup();
                     return false;
@@ -602,7 +602,7 @@ namespace NORROVIO.ViewModels.Vehicle
         {
             if (CheckAnyDataChange())
             {
-                await PopupHelper.ValidateAlertPopup(AppResources.UnsavedChanges, AppResources.SureBackMsg, AddEditVehicleCommand, AppResources.LeaveBack, AppResources.Stay, null, AppResources.Cancel, AppResources.OkCloseApp, null, AppResources.AlertIconAlligned);
+                await PopupHelper.ValidateAlertPopup(AppResources.UnsavedChanges, AppResources.SureBackMsg, AddEditVehicleCommand, AppResources.LeaveBack, AppResources.Stay, null, AppResources.OkCloseApp, AppResources.Cancel, null, AppResources.AlertIconAlligned);
             }
             else
             {

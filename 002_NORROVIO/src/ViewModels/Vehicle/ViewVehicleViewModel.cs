@@ -52,6 +52,8 @@ namespace NORROVIO.ViewModels.Vehicle
 
         private CustomerVehicle RemoveVehicleItem { get; set; }
 
+        public APIResponseModel Response { get; set; } = new APIResponseModel();
+
         public Command ViewVehicleCommand { get; set; }
         public Command ViewVehicleRemoveCommand { get; set; }
         public Command<string> EnableAutoPayCommand { get; set; }
@@ -175,7 +177,7 @@ namespace NORROVIO.ViewModels.Vehicle
                     return;
                 }
             }
-            else if (cardStatus == CardStatus.NoCard)
+            else if (cardStatus == CardStatus.No_Card)
             {
                 var hasAutoPayForVRM =
                     VehicleList.Where(v => v.VRM == vrm)

@@ -41,7 +41,7 @@ namespace NORROVIO.Views.Vehicle
 
         void OnTextChanged(object sender, TextChangedEventArgs e)
         {
-            NORROVIO.Utilities.Extensions.FilterText(sender as Entry, e.NewTextValue);
+            NORROVIO.Utilities.Extensions.FormatText(sender as Entry, e.NewTextValue);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace NORROVIO.Views.Vehicle
             var entry = sender as Entry;
             var val = e.NewTextValue;
             // Runs on every keystroke, including the text set by the VehicleNo binding.
-            entry.ValidatePlateNumberV2(val);
+            entry.FormatText(val);
         }       
     }
 }

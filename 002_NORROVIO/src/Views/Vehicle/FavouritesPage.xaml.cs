@@ -59,7 +59,7 @@ namespace NORROVIO.Views.Vehicle
 
 			// A true result means the view model consumed the back press itself, so the page
 			// stays.
-			if (viewModel.HandleBackPress())
+			if (viewModel.OnBeforeNavigatingBack())
 			{
 				return true;
 			}
