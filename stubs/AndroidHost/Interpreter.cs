@@ -91,6 +91,7 @@ namespace NORROVIO.Host
                     case "tap": output.Add(Tap(rest)); break;
                     case "pick": output.Add(Pick(rest)); break;
                     case "toggle": output.Add(Toggle(rest)); break;
+                    case "swipe": output.Add(Swipe(rest)); break;
                     case "back": output.Add(Back()); break;
                     case "web": output.Add(Web(rest)); break;
                     case "wait": output.Add(Wait(rest, output)); break;
@@ -628,6 +629,41 @@ namespace NORROVIO.Host
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// A finger dragged sideways across the element found by its text or name: the nearest
+        /// PanGestureRecognizer (on it or a parent) gets the pan's start, its moves to dx and its end.
+        /// </summary>
+        private string Swipe(string rest)
+        {
+            var space = rest.LastIndexOf(' ');
+            if (space < 0 || !double.TryParse(rest.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out var dx))
+                return "error: swipe <element> <dx>";
+            var target = Unquote(rest.Substring(0, space).Trim());
+            var screen = ReadScreen();
+            foreach (var surface in screen.Reachable)
+            {
+                if (surface.Dialog != null)
+                    break;
+                foreach (var e in surface.Visible)
+                {
+                    if (!Matches(Screen.TextOf(e), target) && !AnyMatches(screen.NamesOf(e), target))
+                        continue;
+                    for (var x = e; x != null && !(x is Page); x = x.Parent)
+                    {
+                        if (x is View view && view.GestureRecognizers.OfType<PanGestureRecognizer>().FirstOrDefault() is IPanGestureController pan)
+                        {
+                            pan.SendPanStarted(view, 1);
+                            for (var step = 1; step <= 5; step++)
+                                pan.SendPan(view, dx * step / 5, 0, 1);
+                            pan.SendPanCompleted(view, 1);
+                            return "ok";
+                        }
+                    }
+                }
+            }
+            return "no such " + target;
         }
 
         // ---------------------------------------------------------------- back, web, wait, quit

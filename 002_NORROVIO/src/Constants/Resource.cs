@@ -7,7 +7,7 @@ namespace NORROVIO.Utilities
     public static class Resource
     {
         public const string ActionNow = "Action now";
-        public const string AutoPayDisabledTitle = "Auto pay disabled";
+        public const string AutoPayDisabledTitle = "Your card has expired, so AutoPay can't be turned on. Please update your card.";
         public const string CANCEL = "Cancel";
         public const string Cancel = "Cancel";
         public const string Close = "Close";
@@ -15,13 +15,13 @@ namespace NORROVIO.Utilities
         public const string DisableAutoPayTitle = "Disable auto pay";
         public const string DisableExpiredCardTitle = "Disable expired card";
         public const string Done = "Done";
-        public const string EnableAutoPayTitle = "Enable auto pay";
-        public const string EnableVRMInUse = "Enable vrm in use";
+        public const string EnableAutoPayTitle = "To turn on AutoPay, add a payment card first.";
+        public const string EnableVRMInUse = "This vehicle is already on AutoPay on another account.";
         public const string EnterMoreInfo = "Enter more info.";
         public const string Error = "error_icon.png";
-        public const string FavoriteReachingLimitDesc = "Favorite reaching limit";
-        public const string FavoriteReachingLimitTitle = "Favorite reaching limit";
-        public const string Favorites = "Favorites";
+        public const string FavoriteReachingLimitDesc = "My favourites";
+        public const string FavoriteReachingLimitTitle = "You can keep up to 5 favourite car parks. Remove one to add another.";
+        public const string Favorites = NavigationConstants.FavoritesCommand;
         public const string FindParking = "Find parking";
         public const string GotIt = "Got it";
         public const string GuestMode = "This is not available to guests. Log in or create an account to use it.";
@@ -42,7 +42,7 @@ namespace NORROVIO.Utilities
         public const string Retry = "Retry";
         public const string ScanPay = "Scan pay";
         public const string SetupAutoPay = "Setup auto pay";
-        public const string ViewFavorites = "View favorites";
+        public const string ViewFavorites = NavigationConstants.ViewFavoritesCommand;
         public const string ViewParking = "View parking";
         public const string Whoops = "Whoops";
     }
