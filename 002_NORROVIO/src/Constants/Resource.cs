@@ -9,7 +9,7 @@ namespace NORROVIO.Utilities
         public const string ActionNow = "Action now";
         public const string AutoPayDisabledTitle = "Your card has expired, so AutoPay can't be turned on. Please update your card.";
         public const string CANCEL = "Cancel";
-        public const string Cancel = "Cancel";
+        public const string Cancel = NavigationConstants.CancelCommand;
         public const string Close = "Close";
         public const string CreateAccount = NavigationConstants.CreateAccountCommand;
         public const string DisableAutoPayTitle = "Disable auto pay";
