@@ -136,6 +136,10 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Parking.ChangePaymentPage, ViewModels.Parking.ChangePaymentPageViewModel>(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AddVehiclePage, ViewModels.Parking.AddVehiclePageViewModel>(AppConstants.NAVIGATE_ADDVEHICLEPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AutoPayPage, ViewModels.Payment.AutoPayPageViewModel>(AppConstants.NAVIGATE_AUTOPAYPAGE);
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkingSessionsPage, ViewModels.Parking.ParkingSessionsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkQRPage, ViewModels.Parking.ParkQRPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.PaymentDetail.PostQRCodePage, ViewModels.Account.PaymentDetail.PostQRCodePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.SettingsPage, ViewModels.Account.SettingsPageViewModel>();
         }
 
         private async Task LoadAppStateAsync()

@@ -158,7 +158,7 @@ public static class Wire
     }).ToList();
 
     // ---- transactions -----------------------------------------------------------------------------
-    /// <summary>A parking transaction as BarrierSessionModel. Status: Active, Expired or PAYMENT_FAILED; TimeLeft "H.MM".</summary>
+    /// <summary>A parking transaction as BarrierSessionModel. Status: Active, Expired or PAYMENT_FAILED; TimeLeft "H.MM"; TransactionType ANPR (the car park knows a session bought in the app by its registration).</summary>
     public static object Transaction(Store st, Customer c, Txn t, DateTime now)
     {
         var p = st.CarPark(t.CarParkCode)!;
@@ -166,7 +166,7 @@ public static class Wire
         var left = t.End - now;
         return new
         {
-            t.TransactionId, t.ParkingSessionId, CanExtend = status == "Active" && p.CanExtend, TransactionType = "Parking",
+            t.TransactionId, t.ParkingSessionId, CanExtend = status == "Active" && p.CanExtend, TransactionType = "ANPR",
             Description = $"Parking at {p.Title}", Amount = (double)t.Amount, Status = status, t.CarParkCode, CarParkName = p.Title,
             t.PaymentType, p.Postcode, TransactionDateTime = Iso(t.Start), TransactionEndDateTime = Iso(t.End),
             TimeLeft = status == "Active" ? $"{(int)left.TotalHours}.{left.Minutes:00}" : "0.00", VRN = t.VRM,

@@ -9,7 +9,7 @@ namespace NORROVIO
         public const string AppInfo = "App info";
         public const string Cancel = "Cancel";
         public const string CancelCommandParameter = "CancelCommandParameter";
-        public const string ChangeSettingsCommandParameter = "ChangeSettingsCommandParameter";
+        public const string ChangeSettingsCommandParameter = Utilities.NavigationConstants.CancelCommand;
         public const string GoToSetup = "Go to setup";
         public const string LoginPageName = Utilities.AppConstants.NAVIGATE_LOGINPAGE;
         public const string MainPageName = Utilities.AppConstants.NAVIGATE_LOGINPINPAGE;
@@ -276,5 +276,32 @@ namespace NORROVIO
         public const string W = "W";
         public const string Wednesday = "Wednesday";
         public const string Yes = "Yes";
+        public const string AlertServiceNotAvailable = "exclamation_mark_small.png";
+        public const string BtnOTPOk = "OK";
+        public const string CheckMemberShipPage_CommandName_CancelPostQRCode = "CANCELLED";
+        public const string LblAddModifyCanada = "United Kingdom";
+        public const string MPPProtectAccountPage_TradePartnerCode_Label = "exclamation_mark_small.png";
+        public const string NetworkResult_Error = "ERROR";
+        public const string NetworkResult_Success = "SUCCESS";
+        public const string PostQRCodePage_AddressSecondError = " Please enter your street.";
+        public const string PostQRCodePage_AlertTitle = "Please check your address:";
+        public const string PostQRCodePage_CodePostedMessage = "Thank you {0}, your QR code is on its way by post.";
+        public const string PostQRCodePage_CommandName_CancelPostQRCode = "CancelPostQRCode";
+        public const string PostQRCodePage_CommandName_PostQRCode = "PostQRCode";
+        public const string PostQRCodePage_CommandName_SuccessResponce = "SuccessResponce";
+        public const string PostQRCodePage_CommandName_ValidatePopup = "ValidatePopup";
+        public const string PostQRCodePage_ConfirmPopupParameter = "ConfirmPopup";
+        public const string PostQRCodePage_ConfirmPopupTitle = "Ordering your QR code...";
+        public const string PostQRCodePage_FillAllTheFileds = "Please fill in your address:";
+        public const string PostQRCodePage_OTPTitle = "We could not order your QR code.";
+        public const string PostQRCodePage_PleaseEnterName = " Please enter a house name or number.";
+        public const string PostQRCodePage_PostCodeContent = " Please enter a valid postcode.";
+        public const string PostQRCodePage_QRCodeURL = Utilities.AppConstants.PRINT_QR_URL;
+        public const string PostQRCodePage_SpaceText = " ";
+        public const string PostQRCodePage_Success_Title = "QR code ordered";
+        public const string PostQRCodePage_TownCityContent = " Please enter your town or city.";
+        public const string Save = "Save";
+        public const string TAlert = "Sorry, we could not reach the service. Please try again.";
+        public const string UriSeparator = "/";
     }
 }

@@ -10,5 +10,6 @@ namespace NORROVIO.Utilities
         public const string IsUserPressedBack = "IsUserPressedBack";
         public const string SetupPin = NORROVIO.Constants.SECURE_PROFILE_PIN_KEY;
         public const string Username = "Username";
+        public const string CustomerQrKey = "CustomerQrKey";
     }
 }

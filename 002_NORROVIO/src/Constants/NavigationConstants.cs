@@ -66,5 +66,7 @@ namespace NORROVIO.Utilities
         public const string OkText = "Ok";
         public const string PayNOWAuthorisationVCRelativePath = AppConstants.NAVIGATE_PARKINGSESSIONPAGE;
         public const string SetupFingerPrintVCRelativePath = "TouchIDLanding";
+        public const string MapSearchVCRelativePath = AppConstants.NAVIGATE_HOMEPAGE;
+        public const string ParkQRVC = "ParkQRVC";
     }
 }

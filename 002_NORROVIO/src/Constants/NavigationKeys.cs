@@ -10,5 +10,6 @@ namespace NORROVIO.Utilities
         public const string RegisterNavigationPath = "PersonalDetailPage";
         public const string RequirePINNavigationPath = "SetupPinPage";
         public const string StayPageNavigationPath = AppConstants.NAVIGATE_PARKQRPAGE;
+        public const string QRType = "QRType";
     }
 }

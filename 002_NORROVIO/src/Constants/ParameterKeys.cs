@@ -7,5 +7,6 @@ namespace NORROVIO.Utilities
     public static class ParameterKeys
     {
         public const string SetupPin = AppResources.NavigationSetupPin;
+        public const string ComingFrom = "ComingFrom";
     }
 }

@@ -17,7 +17,7 @@ namespace NORROVIO
         public const string DaysSuffix = " days";
         public const string HoursSuffix = " hours";
         public const string MinutesSuffix = " mins";
-        public const string DetailsButtonText = "Details button";
+        public const string DetailsButtonText = "Details";
         public const string DisabilityDarkSymbol = "disability_dark_symbol.png";
         public const string DisabilityDarkSymbolTransparent = "Disability dark symbol transparent";
         public const string DisabilityLower = "Disability lower";

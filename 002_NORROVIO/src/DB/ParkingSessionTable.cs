@@ -55,8 +55,8 @@ namespace NORROVIO.DB
             sqlConnection.InsertAllAsync(ParkingSessions,true);
         }
 
-        public void DeleteAll(){
-            sqlConnection.DeleteAllAsync<ParkingSessionModel>();
+        public Task<int> DeleteAll(){
+            return sqlConnection.DeleteAllAsync<ParkingSessionModel>();
         }
 
         public void DropTable()

@@ -441,7 +441,7 @@ namespace NORROVIO.Helper
         {
             // This has the same layout as AlertPaymentSetupAlert, but the Cancel button sends
             // ChangeSettingsCommandParameter instead.
-            await ValidateAlertPopup(alertText, AppResources.exclamationMarkSmall, cmd, AppResources.GoToSetup, AppResources.Cancel, null, AppResources.SettingsCommandParameter, AppResources.ChangeSettingsCommandParameter, null, AppResources.Settings, null, (Color)App.Current.Resources[nameof(ColorResourcesEnum.OrangeColor)], null, null, false, AppResources.ProgressAnimation);
+            await ValidateAlertPopup(alertText, AppResources.exclamationMarkSmall, cmd, AppResources.GoToSetup, AppResources.Cancel, null, NavigationConstants.AllowCommand, AppResources.ChangeSettingsCommandParameter, null, AppResources.Settings, null, (Color)App.Current.Resources[nameof(ColorResourcesEnum.OrangeColor)], null, null, false, AppResources.ProgressAnimation);
         }
     }
 }

@@ -114,7 +114,20 @@ namespace NORROVIO.Models
         /// <summary>
         /// Gets or sets the flag to identify if a session is extendable or not.
         /// </summary>
-        public bool IsExtendable { get; set; } = true;
+        public bool IsExtendable
+        {
+            get
+            {
+                return isExtendable;
+            }
+            set
+            {
+                isExtendable = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        private bool isExtendable = true;
 
         /// <summary>
         /// Occurs when a property value changes.

@@ -431,6 +431,7 @@ namespace NORROVIO.Utilities
         public const string NAVIGATE_MENU_FAVOURITEPAGE = "/HomePage/BaseNavigationPageView/FavouritesPage";
         public const string NAVIGATE_FAVOURITEPAGE = "FavouritesPage";
         public const string NAVIGATE_POSTQRCODEPAGE = "/HomePage/BaseNavigationPageView/PostQRCodePage";
+        public const string NAVIGATE_SETTINGSPAGE = "/HomePage/BaseNavigationPageView/SettingsPage";
         public const string NAVIGATE_SAVERIDPAGE = "/HomePage/BaseNavigationPageView/SaverIDPage";
         public const string NAVIGATE_CHANGEPASSWORDPAGE = "/HomePage/BaseNavigationPageView/ChangePasswordPage";
         public const string NAVIGATE_CHANGEPINPAGE = "/HomePage/BaseNavigationPageView/ChangePinPage";
@@ -669,5 +670,8 @@ namespace NORROVIO.Utilities
         public const string TermsConditionPageUri = "BaseNavigationPageView/PrivacyPolicy";
         public const string UserContext = "UserContext";
         public const string VerifyTopupPageUri = "BaseNavigationPageView/SaverIDPage";
+        public const string InternetNotAvailable = "Internet not available";
+        public const string ServiceNotAvailable = "Service not available";
+        public const string WriteSttingsPermissionRequired = "Write sttings permission required";
     }
 }

@@ -154,11 +154,14 @@ namespace NORROVIO.Utilities
         }
 
         /// <summary>
-        /// The time left is kept already worded by the sessions page, so only a missing value
-        /// needs a fallback.
+        /// The server's "H.MM" is worded as the sessions page's countdown words it ("1 hrs 30");
+        /// the countdown's own words and a missing value pass through.
         /// </summary>
         internal static string ToFormattedTimeLeft(this string timeLeft)
         {
+            var parts = timeLeft?.Split('.');
+            if (parts?.Length == 2 && int.TryParse(parts[0], out int hours) && int.TryParse(parts[1], out int minutes))
+                return hours * 60 + minutes > 0 ? hours + " hrs " + minutes.ToString("00") : LanguageExtension.ParkingSessionSessionExpired;
             return timeLeft ?? string.Empty;
         }
 
@@ -345,13 +348,12 @@ namespace NORROVIO.Utilities
             Xamarin.Essentials.Preferences.Set(ResourcePathConstants.HasTouchID, App.HasTouchID);
         }
 
-        internal static void SaveQRCode(string QRCode)
+        internal static async Task SaveQRCode(string QRCode)
         {
-            // The database call returns a task, and the task, not its result, is compared to null.
-            if (DB.CustomerQrTable.Instance.GetQRCodeAsync() != null) { DB.CustomerQrTable.Instance.DeleteAll(); }
+            if (await DB.CustomerQrTable.Instance.GetQRCodeAsync() != null) { await DB.CustomerQrTable.Instance.DeleteAll(); }
 
             var customerId = SessionManager.Instance.CustomerDetail != null ? SessionManager.Instance.CustomerDetail.AccountNumber : string.Empty;
-            DB.CustomerQrTable.Instance.InsertQRCode(new CustomerQR { QRCode = QRCode, CustomerID = customerId });
+            await DB.CustomerQrTable.Instance.InsertQRCode(new CustomerQR { QRCode = QRCode, CustomerID = customerId });
         }
 
         internal static async Task FetchQRTask()

@@ -208,12 +208,13 @@ namespace NORROVIO.ViewModels.Parking
                     // Save Data
                     SettingHelper.RemoveSecureStore(DbKeys.CustomerQrKey);
                     await SettingHelper.StoreSecureStorageAsync(DbKeys.CustomerQrKey, qrCode);
+                    await Extensions.SaveQRCode(qrCode);
                     IsBusy = false;
                 }
                 else if (helperResult.HelperResponseState.Equals(ServiceResponseState.Fail))
                 {
-                    helperFailure = (ServiceHelperAPIFailureModel)helperResult.HelperFailureObject;
-                    var failureMessage = !string.IsNullOrEmpty(helperFailure.ErrorMessage) ? helperFailure.ErrorMessage : helperFailure.DisplayMessage;
+                    apiFailureResponse = helperResult.HelperFailureObject;
+                    var failureMessage = !string.IsNullOrEmpty(apiFailureResponse.ErrorMessage) ? apiFailureResponse.ErrorMessage : apiFailureResponse.DisplayMessage;
                     await PopupHelper.ValidateAlertPopup(failureMessage, AppConstants.Okay, ParkQRCommand, AppConstants.Close, null, null, NavigationConstants.BackText);
                     IsBusy = false;
                 }
@@ -246,6 +247,12 @@ namespace NORROVIO.ViewModels.Parking
                     break;
                 case "search":
                     OpenMapSearch();
+                    break;
+                case "post_qr":
+                    NavigationService.NavigateAsync(AppConstants.NAVIGATE_POSTQRCODEPAGE);
+                    break;
+                case "settings":
+                    NavigationService.NavigateAsync(AppConstants.NAVIGATE_SETTINGSPAGE);
                     break;
                 case "ok":
                     break;

@@ -346,7 +346,7 @@ namespace NORROVIO.ViewModels.Parking
                 if (parkingSessions?.Count > 0)
                 {
                     // The cache is fully replaced, not merged, on every non-empty fetch.
-                    var flag = NORROVIO.DB.ParkingSessionTable.Instance.DeleteAll();
+                    var flag = await NORROVIO.DB.ParkingSessionTable.Instance.DeleteAll();
                 }
                 var parkSession = parkingSession.Select(b => new ParkingSessionModel()
                 {
@@ -641,7 +641,7 @@ namespace NORROVIO.ViewModels.Parking
                     ParkingSessionList.ReportItemChange(parkingSession);
                 }
 
-                parkingSession.RaisePropertyChanged("ExpiresIn");
+                parkingSession.RaisePropertyChanged(nameof(parkingSession.FormatedTimeLeft));
             }
             return true;
         }

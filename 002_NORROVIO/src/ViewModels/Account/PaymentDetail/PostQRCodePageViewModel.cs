@@ -125,6 +125,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             PostQRCodeCommand = new Command<string>(OnTapped);
             NavigateToQRCommand = new Command(OnBackTapped);
             OpenQRURLCommand = new Command(OpenQRURL);
+            SetAddressDetail();
         }
 
         private void SetAddressDetail()
@@ -310,9 +311,9 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             // SetAddressDetail. If that never ran, the name is null and the placeholder formats as
             // empty.
             var confirmationMsg = string.Format(AppResources.PostQRCodePage_CodePostedMessage, FirstName);
-            await PopupHelper.ResisterSuccessAlert(title: AppResources.PostQRCodePage_Success_Title,
-                                                    validateCommand: this.PostQRCodeCommand,
-                                                    buttonOk: AppResources.PostQRCodePage_CommandName_SuccessResponce, message: confirmationMsg);
+            await PopupHelper.ResisterSuccessAlert(alertHeaderText: AppResources.PostQRCodePage_Success_Title, alertIcon: null,
+                                                    cmd: this.PostQRCodeCommand,
+                                                    CmdParameter: AppResources.PostQRCodePage_CommandName_SuccessResponce, alertText: confirmationMsg);
         }
 
         /// <summary>
@@ -337,8 +338,8 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             else if (_responceModel.HelperResponseState == ServiceResponseState.Fail)
             {
                 CloseAllPopups();
-                // The failure object is kept in failResponceModel before the alert is shown.
-                failResponceModel = _responceModel.HelperFailureObject;
+                // The failure object is kept in apiFailureResponse before the alert is shown.
+                apiFailureResponse = _responceModel.HelperFailureObject;
                 await PopupHelper.ValidateAlertPopup(AppResources.TAlert,
                                                      AppResources.AlertServiceNotAvailable,
                                                      this.BaseViewModelCommand,
@@ -382,12 +383,12 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             else if (_responceModel.HelperResponseState == ServiceResponseState.Fail)
             {
                 CloseAllPopups();
-                failResponceModel = _responceModel.HelperFailureObject;
+                apiFailureResponse = _responceModel.HelperFailureObject;
                 // A Fail result is matched on its RequestStatus text, ignoring case. The error
                 // status and the cancel status both show the OTP-titled popup, whose button sends
                 // the PostQRCode command name back to OnTapped. Any other status shows the general
                 // alert bound to BaseViewModelCommand.
-                if (string.Compare(failResponceModel.RequestStatus, AppResources.NetworkResult_Error, true) == 0)
+                if (string.Compare(apiFailureResponse.RequestStatus, AppResources.NetworkResult_Error, true) == 0)
                 {
                     await PopupHelper.ValidateAlertPopup(AppResources.PostQRCodePage_OTPTitle,
                                                          AppResources.AlertServiceNotAvailable,
@@ -397,7 +398,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
                                                          null,
                                                          AppResources.PostQRCodePage_CommandName_PostQRCode);
                 }
-                else if (string.Compare(failResponceModel.RequestStatus, AppResources.CheckMemberShipPage_CommandName_CancelPostQRCode, true) == 0)
+                else if (string.Compare(apiFailureResponse.RequestStatus, AppResources.CheckMemberShipPage_CommandName_CancelPostQRCode, true) == 0)
                 {
                     await PopupHelper.ValidateAlertPopup(AppResources.PostQRCodePage_OTPTitle,
                                                          AppResources.AlertServiceNotAvailable,
