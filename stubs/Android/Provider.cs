@@ -2,7 +2,8 @@
 // and writes (screen brightness and its mode, kept in memory from the phone's defaults: level 128
 // of 255, automatic mode on), whether the app may write them (Settings.System.CanWrite answers from
 // NORROVIO_WRITE_SETTINGS: "denied" = no, anything else = yes, read at each call), and the action
-// names of the system's settings screens (another app: starting one only prints it).
+// names of the system's settings screens (another app: starting one only prints it). A written
+// setting is printed: "[android] setting <name> = <value>".
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
@@ -42,6 +43,7 @@ namespace Android.Provider
                     throw new Java.Lang.SecurityException("The app is not allowed to modify system settings.");
                 lock (Values)
                     Values[name] = value;
+                global::System.Console.Out.WriteLine($"[android] setting {name} = {value}");
                 return true;
             }
 

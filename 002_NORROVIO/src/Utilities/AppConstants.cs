@@ -670,8 +670,8 @@ namespace NORROVIO.Utilities
         public const string TermsConditionPageUri = "BaseNavigationPageView/PrivacyPolicy";
         public const string UserContext = "UserContext";
         public const string VerifyTopupPageUri = "BaseNavigationPageView/SaverIDPage";
-        public const string InternetNotAvailable = "Internet not available";
-        public const string ServiceNotAvailable = "Service not available";
-        public const string WriteSttingsPermissionRequired = "Write sttings permission required";
+        public const string InternetNotAvailable = "No internet connection. Your QR code needs one the first time it is shown.";
+        public const string ServiceNotAvailable = "The service is not available. Please try again later.";
+        public const string WriteSttingsPermissionRequired = "To show your QR code at full brightness, allow NORROVIO to change system settings.";
     }
 }
