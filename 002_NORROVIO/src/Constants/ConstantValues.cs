@@ -10,8 +10,8 @@ namespace NORROVIO.Utilities
         public const string ANPR_AND_PAYMENT = "ANPR_AND_PAYMENT";
         public const string ActionNowCommand = "ActionNowCommand";
         public const string ActiveTab = "ActiveTab";
-        public const string AlertCancelCommand = "AlertCancelCommand";
-        public const string AlertOkCommand = "AlertOkCommand";
+        public const string AlertCancelCommand = AppResources.CancelCommandParameter;
+        public const string AlertOkCommand = Resource.GotIt;
         public const string AlertRetryCommand = "AlertRetryCommand";
         public const string EmptyString = "";
         public const string ExpiredTab = "ExpiredTab";
