@@ -122,9 +122,9 @@ namespace NORROVIO.Tests
             }
 
             var output = SignedIn("demo@norrovio.test", dataDir,
-                "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "show", "back", "type searchEntry LON001", "tap Pay for parking", "show");
+                "tap Pay by phone", "show", "tap Park", "wait 1000", "type searchEntry LON005", "tap Pay for parking", "show", "back", "type searchEntry LON001", "tap Pay for parking", "show");
 
-            Assert.Contains(Navigation("http://localhost" + AppConstants.NAVIGATE_PARKQRPAGE), output);
+            Assert.Contains("== ParkQRPage", output);
             Assert.Contains("== AutoPayPage", output);
             Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }

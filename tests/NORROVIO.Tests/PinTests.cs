@@ -25,9 +25,9 @@ namespace NORROVIO.Tests
             var phone = HostProcess.NewDataDir();
             HostProcess.Run(null, phone, server.Settings(), SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 2468", "type PIN 2468"));
 
-            var pinLogIn = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 2468", "wait 1500");
+            var pinLogIn = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 2468", "wait 1500", "show");
             Assert.Contains("== LoginPinPage", pinLogIn);
-            Assert.Contains(Utilities.AppConstants.NAVIGATE_PARKQRPAGE, pinLogIn);
+            Assert.Contains("== ParkQRPage", pinLogIn);
 
             var wrong = HostProcess.Run(null, phone, server.Settings(), "type PIN 1111", "type PIN 1111", "type PIN 1111", "show", "tap Try again", "type PIN 1111", "type PIN 1111", "show");
             Assert.Contains("label: That PIN is not right.", wrong);
@@ -60,8 +60,8 @@ namespace NORROVIO.Tests
                 db.CreateTable<Models.ParkingSessionModel>();
                 db.Insert(new Models.ParkingSessionModel { TransactionId = "T1", CarParkName = "Kings Cross" });
             }
-            var output = HostProcess.Run(null, phone, server.Settings(), "tap Log in", "tap Use offline", "wait 500");
-            Assert.Contains(Utilities.AppConstants.NAVIGATE_PARKINGSESSIONPAGE, output);
+            var output = HostProcess.Run(null, phone, server.Settings(), "tap Log in", "tap Use offline", "wait 500", "show");
+            Assert.Contains("== ParkingSessionsPage", output);
         }
     }
 }
