@@ -167,17 +167,30 @@ namespace NORROVIO.Tests
         }
 
         [Fact]
+        public void OfflineWithNothingCachedTheQrPageSaysItNeedsTheInternet()
+        {
+            var output = HostProcess.Run(null, server.Settings(("NORROVIO_NETWORK", "none")), "tap Log in", "tap Use offline", "wait 1000", "show");
+
+            Assert.Contains("== ParkQRPage", output);
+            Assert.Contains("label: " + AppConstants.InternetNotAvailable, output);
+        }
+
+        [Fact]
         public void TheQrSettingDecidesTheFirstPageAfterLogIn()
         {
             var (email, _) = Account();
             var phone = NewPhone();
 
+            var settings = server.Settings(("NORROVIO_POSITION", CentralLondon));
+
             var first = SignedIn(email, phone, ToQr.Concat(new[] { "toggle showQRToggle", "tap Settings", "wait 1000", "show" }).ToArray());
-            var next = HostProcess.Run(null, phone, server.Settings(("NORROVIO_POSITION", CentralLondon)), "type entry 1234", "wait 3000", "show");
+            var next = HostProcess.Run(null, phone, settings, "type entry 1234", "wait 3000", "show", "tap Settings", "wait 1000", "toggle showQRToggle");
+            var last = HostProcess.Run(null, phone, settings, "type entry 1234", "wait 3000", "show");
 
             Assert.Contains("== SettingsPage", first);
             Assert.Contains("checkbox showQRToggle: on", first);
             Assert.Contains("== ParkQRPage", next);
+            Assert.Contains("== MapPage", last);
         }
 
         [Fact]
