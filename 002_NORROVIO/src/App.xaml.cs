@@ -141,6 +141,10 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Vehicle.EditVehicle, ViewModels.Vehicle.AddEditVehicleViewModel>(AppConstants.NAVIGATE_EDITVEHICLEPAGE);
             containerRegistry.RegisterForNavigation<Views.Vehicle.AutoPayVehiclePage, ViewModels.Vehicle.ViewVehicleViewModel>(AppConstants.NAVIGATE_AUTOPAY_AUTOPAYPAGE);
             containerRegistry.RegisterForNavigation<Views.Vehicle.FavouritesPage, ViewModels.FavouritesPageViewModel>("MyFavorites");
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkingSessionsPage, ViewModels.Parking.ParkingSessionsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Parking.ParkQRPage, ViewModels.Parking.ParkQRPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.PaymentDetail.PostQRCodePage, ViewModels.Account.PaymentDetail.PostQRCodePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.SettingsPage, ViewModels.Account.SettingsPageViewModel>();
         }
 
         private async Task LoadAppStateAsync()
