@@ -136,6 +136,13 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Parking.ChangePaymentPage, ViewModels.Parking.ChangePaymentPageViewModel>(AppConstants.NAVIGATE_CHANGEPAYMENTPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AddVehiclePage, ViewModels.Parking.AddVehiclePageViewModel>(AppConstants.NAVIGATE_ADDVEHICLEPAGE);
             containerRegistry.RegisterForNavigation<Views.Parking.AutoPayPage, ViewModels.Payment.AutoPayPageViewModel>(AppConstants.NAVIGATE_AUTOPAYPAGE);
+            containerRegistry.RegisterForNavigation<Views.Account.Personal.AddEditNamePage, ViewModels.Account.Personal.AddEditNamePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePasswordPage, ViewModels.Account.Personal.ChangePasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.PaymentDetail.SaverIDPage, ViewModels.Account.PaymentDetail.SaverIDPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.NotificationsPage, ViewModels.Account.NotificationsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.AppFaq, ViewModels.Account.About.AppFaqViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.ParkPassFaq, ViewModels.Account.About.ParkPassFaqViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.ImportantInfo, ViewModels.Account.About.ImportantInfoViewModel>();
         }
 
         private async Task LoadAppStateAsync()

@@ -276,5 +276,11 @@ namespace NORROVIO
         public const string W = "W";
         public const string Wednesday = "Wednesday";
         public const string Yes = "Yes";
+        public const string NotificationSettingsSaveSuccessMessage = "Notification settings save success";
+        public const string ParkingEnd = "Parking end";
+        public const string ParkingReminder = "Parking reminder";
+        public const string Payment_Reminder = "Payment reminder";
+        public const string Save = "Save";
+        public const string VehicleReminder = "Vehicle reminder";
     }
 }

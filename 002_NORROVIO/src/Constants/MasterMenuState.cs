@@ -7,5 +7,6 @@ namespace NORROVIO.Helper
     public static class MasterMenuState
     {
         public const string GoBackParking = "Go back parking";
+        public const string None = "None";
     }
 }

@@ -10,3 +10,11 @@ namespace NORROVIO.Extras { }
 namespace NORROVIO.Views.Templates { }
 namespace NORROVIO.Enum { }
 namespace NORROVIO.Validations { }
+namespace NORROVIO.Dependency { }
+namespace NORROVIO.Interfaces.Base { }
+namespace NORROVIO.Interfaces.Account { }
+namespace NORROVIO.CustomException { }
+namespace NORROVIO.ServicesManager { }
+namespace NORROVIO.Views.Warranty { }
+namespace NORROVIO.Views.Shipping { }
+namespace NORROVIO.Views.BasePages { }

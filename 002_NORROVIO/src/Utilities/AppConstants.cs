@@ -669,5 +669,14 @@ namespace NORROVIO.Utilities
         public const string TermsConditionPageUri = "BaseNavigationPageView/PrivacyPolicy";
         public const string UserContext = "UserContext";
         public const string VerifyTopupPageUri = "BaseNavigationPageView/SaverIDPage";
+        public const string APP_FAQ_API = "doc/about/appfaq";
+        public const string AppImportantInformation = "AppImportantInformation";
+        public const string App_FAQ = "App_FAQ";
+        public const string IMPORTANT_INFORMATION_API = "doc/about/importantinfo";
+        public const string INTERNET_ERROR_MESSAGE = NavigationConstants.CheckInternetConnectionMsg;
+        public const string OK = "Ok";
+        public const string PARK_PASS_FAQ_API = "doc/about/parkpassfaq";
+        public const string ParkPassFAQ = "ParkPassFAQ";
+        public const string RETRY = "Retry";
     }
 }

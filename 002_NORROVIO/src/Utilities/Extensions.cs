@@ -319,6 +319,14 @@ namespace NORROVIO.Utilities
         }
 
         /// <summary>
+        /// One account patch: the value at the path, "replace" unless another op is given.
+        /// </summary>
+        internal static List<PatchModel> CreatePatchData(string path, string value, string op)
+        {
+            return new List<PatchModel>() { new PatchModel() { op = op ?? NORROVIOConstants.ApiConstants.REPLACE, path = path, value = value } };
+        }
+
+        /// <summary>
         /// Starts keeping the signed-in customer's data for offline use: the QR code is fetched
         /// and cached in the background.
         /// </summary>

@@ -5,6 +5,7 @@ using Xamarin.Essentials;
 using Prism.Navigation;
 using Xamarin.Forms;
 using NORROVIO.Helper;
+using NORROVIO.Utilities;
 
 namespace NORROVIO.ViewModels.Account.About
 {
@@ -33,6 +34,8 @@ namespace NORROVIO.ViewModels.Account.About
         }
 
         public Command AppFaqCommnad { get; set; }
+
+        Models.APIResponseModel apiDealFailureResponse;
 
         #endregion
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using NORROVIO.Helper;
+using NORROVIO.Utilities;
 using Prism.Navigation;
 using Xamarin.Forms;
 
@@ -32,6 +33,8 @@ namespace NORROVIO.ViewModels.Account.About
         }
 
         public Command ImportantInfoCommnad { get; set; }
+
+        Models.APIResponseModel apiDealFailureResponse;
 
         #endregion
 

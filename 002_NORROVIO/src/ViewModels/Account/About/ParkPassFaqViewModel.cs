@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using NORROVIO.Helper;
+using NORROVIO.Utilities;
 using Prism.Navigation;
 using Xamarin.Forms;
 
@@ -30,6 +31,8 @@ namespace NORROVIO.ViewModels.Account.About
         }
 
         public Command ParkPassFaqCommnad { get; set; }
+
+        Models.APIResponseModel apiDealFailureResponse;
 
         #endregion
 

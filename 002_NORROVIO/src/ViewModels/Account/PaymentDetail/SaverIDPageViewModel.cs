@@ -278,12 +278,11 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             SaverID = Convert.ToString(temp.SaverID);
             if (string.IsNullOrEmpty(SaverID))
             {
-                if(obj == null)
-                {
-                    SaverIDVerificationAlert(CommonResources.SaverIDEmptyText);
-                    IsBusy = false;
-                    return;
-                }
+                SaverIDVerificationAlert(CommonResources.SaverIDEmptyText);
+                IsBusy = false;
+                return;
+            }
+            {
                 Regex r = new Regex(CommonResources.NumberNewRegex);
                 if (!r.IsMatch(temp.SaverID))
                 {

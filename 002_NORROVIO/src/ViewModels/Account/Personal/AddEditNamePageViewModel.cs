@@ -26,6 +26,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         private const string CHANGEPASS_FLAG = "changepassword";
         #endregion
         #region -: Variables :-
+        private APIResponseModel serviceFailureModel;
         CustomerModel customerName;
         private string firstName;
         public CustomerModel CustomerName

@@ -229,6 +229,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         string headerTitle = Constants.ChangePassword;
         string placeHolder1 = Constants.CurrentPassword;
         string placeHolder2 = Constants.NewPassword;
+        APIResponseModel _failureObject;
         #endregion
 
         #region Constructor
@@ -249,7 +250,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         /// </summary>
         public override void OnNavigatedTo(INavigationParameters parameters)
         {
-            if (parameters.ContainsKey(NORROVIOConstant.IsResetPassword))
+            if (parameters.ContainsKey(AppResources.ResetPasswordKey))
             {
                 IsResetPassword = true;
                 HeaderLeftText = string.Empty;
@@ -476,7 +477,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         if (IsResetPassword)
         {
             string sessionIdToProceed = SessionManager.Instance.ResetSessionId;
-            secureSessionToken = await SettingHelper.GetSecureStorageValue(NORROVIOConstant.SecureSessionToken);
+            secureSessionToken = await SettingHelper.GetSecureStorageValue(SecureStorageConstants.FORGOT_PASSWORD_KEY);
             if (string.IsNullOrWhiteSpace(secureSessionToken) || string.IsNullOrWhiteSpace(sessionIdToProceed))
             {
                 IsBusy = false;

@@ -1,10 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using NORROVIO.Constants;
+using static NORROVIO.Constants;
 using NORROVIO.Helper;
 using NORROVIO.Models;
-using StatusCode = NORROVIO.Constants.StatusCode;
+//using StatusCode = NORROVIO.Constants.StatusCode;
 using NORROVIO.Dependency;
 using NORROVIO.Interfaces.Base;
 using NORROVIO.Interfaces.Account;

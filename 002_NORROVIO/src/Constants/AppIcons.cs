@@ -1,0 +1,11 @@
+// generated-constants
+namespace NORROVIO.Views
+{
+    /// <summary>
+    /// Icons of the about pages' alerts.
+    /// </summary>
+    public static class AppIcons
+    {
+        public const string RedBorderTickIcon = "red_border_tick_icon.png";
+    }
+}

@@ -1,0 +1,36 @@
+// generated-constants
+namespace NORROVIO.Utilities
+{
+    /// <summary>
+    /// Texts, regular expressions and popup buttons of the saver-id page.
+    /// </summary>
+    public static class CommonResources
+    {
+        public const string ActivationCodeRegEx = "^[A-Za-z0-9]+$";
+        public const string ErrorMessageTitleServiceError = "The service is not available. Please try again later.";
+        public const string ErrorMessageVerifyOTPService = "Error message verify otp service";
+        public const string NumberNewRegex = "^[A-Za-z0-9]+$";
+        public const string SaverIDActivationCodeEmptyError = "Please enter the activation code.";
+        public const string SaverIDActivationPopupremindMeLater = "Remind me later";
+        public const string SaverIDActivationStartDateText = "This Saver ID can be used from";
+        public const string SaverIDAddNewSaverId = "Cancel";
+        public const string SaverIDAlertButtonText = "Add";
+        public const string SaverIDAlertTitle = "Add a Saver ID";
+        public const string SaverIDAlreadyInValidFormat = "Saver id already in valid format";
+        public const string SaverIDClear = "alert_icon.png";
+        public const string SaverIDEmptyInValid = "Please enter a valid Saver ID: letters and digits only.";
+        public const string SaverIDEmptyText = "Please enter a Saver ID.";
+        public const string SaverIDHelpInformation = "Saver id help information";
+        public const string SaverIDInValid = "This Saver ID is not recognised.";
+        public const string SaverIDIsAlreadyAddedToListError = "This Saver ID has already been added.";
+        public const string SaverIDLearnMoreInformation = "Saver id learn more information";
+        public const string SaverIDNotEligible = "You are not eligible for this Saver ID.";
+        public const string SaverIDOK = "OK";
+        public const string SaverIDPolicyInformation = "Saver id policy information";
+        public const string SaverIDReachedMaxUsageErrorText = "This Saver ID has reached its maximum usage.";
+        public const string SaverIDRemoveBackText = "Back";
+        public const string SaverIDRemoveHeaderQuestion = "Remove this Saver ID?";
+        public const string SaverIDRemoveQuestion = "alert_icon.png";
+        public const string SaverIDRemoveYesText = "Remove";
+    }
+}

@@ -1,0 +1,14 @@
+// generated-constants
+namespace NORROVIO.ViewModels.Account
+{
+    /// <summary>
+    /// States of the side menu a page leaves it in.
+    /// </summary>
+    public static class MasterMenuVM
+    {
+        public static class State
+        {
+            public const string IDLE = "Idle";
+        }
+    }
+}
