@@ -204,6 +204,12 @@ namespace NORROVIO
         public const string dashboard_Menu_RemoveAccount = "Remove account";
         public const string dashboard_Menu_SwitchUser = "Switch user";
         public const string dashboard_Menu_VerifyTopup = "Verify topup";
+        public const string dashboard_Menu_EditName = "Edit name";
+        public const string dashboard_Menu_EditMobile = "Edit mobile";
+        public const string dashboard_Menu_EditEmail = "Edit e-mail";
+        public const string dashboard_Menu_EditAddress = "Edit address";
+        public const string dashboard_Menu_ChangePassword = "Change password";
+        public const string dashboard_Menu_Notifications = "Notifications";
         public const string error_CustomerFrequestLogin = "Error customer frequest login";
         public const string img_AboutApp = "img_about_app.png";
         public const string img_Account = "img_account.png";

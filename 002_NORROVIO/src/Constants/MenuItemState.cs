@@ -41,5 +41,11 @@ namespace NORROVIO.ViewModels
         public const int BackFromAboutAppMenu = 34;
         public const int BackFromBarrierMenu = 35;
         public const int BackFromDetailMenu = 36;
+        public const int EditName = 37;
+        public const int EditMobile = 38;
+        public const int EditEmail = 39;
+        public const int EditAddress = 40;
+        public const int ChangePassword = 41;
+        public const int Notifications = 42;
     }
 }

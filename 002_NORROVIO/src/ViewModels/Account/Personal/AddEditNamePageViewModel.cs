@@ -26,7 +26,6 @@ namespace NORROVIO.ViewModels.Account.Personal
         private const string CHANGEPASS_FLAG = "changepassword";
         #endregion
         #region -: Variables :-
-        private APIResponseModel serviceFailureModel;
         CustomerModel customerName;
         private string firstName;
         public CustomerModel CustomerName
@@ -763,8 +762,8 @@ namespace NORROVIO.ViewModels.Account.Personal
                 IsBusy = false;
                 // The failure model is kept in the base class field, and the server's own message
                 // is shown.
-                serviceFailureModel = response.HelperFailureObject;
-                await PopupHelper.ValidateAlertPopup(serviceFailureModel.ErrorMessage,
+                apiFailureResponse = response.HelperFailureObject;
+                await PopupHelper.ValidateAlertPopup(apiFailureResponse.ErrorMessage,
                                     PopUpConstantMessage.EMAILMANDATORY,
                                     this.BaseViewModelCommand,
                                     AppPagesLabel.OKBUTTON,
@@ -810,7 +809,7 @@ namespace NORROVIO.ViewModels.Account.Personal
             else if (response.HelperResponseState == ServiceResponseState.Fail)
             {
                 IsBusy = false;
-                serviceFailureModel = response.HelperFailureObject;
+                apiFailureResponse = response.HelperFailureObject;
                 // Unlike the patch path, a failure here shows a generic validation message rather
                 // than the server's message.
                 await PopupHelper.ValidateAlertPopup(AppPagesMessage.VALIDATIONERROR,
