@@ -618,8 +618,8 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
                                                  CommonResources.SaverIDRemoveBackText,
                                                  CommonResources.SaverIDRemoveYesText,
                                                  null,
-                                                 Constants.SaverIDRemoveCommand,
-                                                 Constants.SaverIDDismissInfo);
+                                                 Constants.SaverIDDismissInfo,
+                                                 Constants.SaverIDRemoveCommand);
         }
 
         async void SaverIDRemoveAction()
