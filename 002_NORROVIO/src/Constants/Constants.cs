@@ -139,7 +139,7 @@ namespace NORROVIO
         public const string eBus = PayOnArrivalKey;
         public const string eCarPark = QRCodeKey;
         public const string NotificationColorResource = "NotificationColor";
-        public const string AccountMenuState = "Account menu state";
+        public const string AccountMenuState = Utilities.AppConstants.MasterMenu_CustomerCategoryType;
         public const string AlertOKCommand = "AlertOKCommand";
         public const string AlertTitle = "Alert";
         public const string CANCEL = "Cancel";
@@ -155,8 +155,8 @@ namespace NORROVIO
         public const string DiscardChangesMessage = "Discard the changes you have made?";
         public const string DiscardChangesTitle = "Discard changes";
         public const string Error = "Error";
-        public const string FacebookLink = "Facebook link";
-        public const string ForYouMasterMenu = "For you master menu";
+        public const string FacebookLink = "https://www.facebook.com/";
+        public const string ForYouMasterMenu = Utilities.AppConstants.MasterMenu_NoAction;
         public const string HideText = "Hide";
         public const string IncorrectPasswordOKCommand = "IncorrectPasswordOKCommand";
         public const string KeepEditing = "Keep editing";
@@ -194,8 +194,8 @@ namespace NORROVIO
         public const string SessionTimeoutOKCommand = "SessionTimeoutOKCommand";
         public const string ShowText = "Show";
         public const string TheNewPasswordYouHaveEnteredIsThesameAsYourOldOne = "The new password you have entered is the same as your old one.";
-        public const string TikTokLink = "Tik tok link";
-        public const string TwitterLink = "Twitter link";
+        public const string TikTokLink = "https://www.tiktok.com/";
+        public const string TwitterLink = "https://twitter.com/";
         public const string ValidationAlertOKCommand = "ValidationAlertOKCommand";
         public const string WarningIcon = "warning_icon.png";
     }

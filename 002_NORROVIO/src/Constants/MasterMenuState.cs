@@ -7,6 +7,6 @@ namespace NORROVIO.Helper
     public static class MasterMenuState
     {
         public const string GoBackParking = "Go back parking";
-        public const string None = "None";
+        public const string None = Utilities.AppConstants.MasterMenu_NoAction;
     }
 }

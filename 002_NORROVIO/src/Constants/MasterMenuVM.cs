@@ -8,7 +8,7 @@ namespace NORROVIO.ViewModels.Account
     {
         public static class State
         {
-            public const string IDLE = "Idle";
+            public const string IDLE = Utilities.AppConstants.MasterMenu_NoAction;
         }
     }
 }
