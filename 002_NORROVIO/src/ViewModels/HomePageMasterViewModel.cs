@@ -299,12 +299,36 @@ namespace NORROVIO.ViewModels
 
             PersonalDetailMenuItems = new ObservableCollection<MenuItem>
             {
-                new MenuItem { Id = MenuItemState.EditName, Title = AppResources.dashboard_Menu_EditName },
-                new MenuItem { Id = MenuItemState.EditMobile, Title = AppResources.dashboard_Menu_EditMobile },
-                new MenuItem { Id = MenuItemState.EditEmail, Title = AppResources.dashboard_Menu_EditEmail },
-                new MenuItem { Id = MenuItemState.EditAddress, Title = AppResources.dashboard_Menu_EditAddress },
-                new MenuItem { Id = MenuItemState.ChangePassword, Title = AppResources.dashboard_Menu_ChangePassword },
-                new MenuItem { Id = MenuItemState.Notifications, Title = AppResources.dashboard_Menu_Notifications },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditName,
+                    Title = AppResources.dashboard_Menu_EditName
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditMobile,
+                    Title = AppResources.dashboard_Menu_EditMobile
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditEmail,
+                    Title = AppResources.dashboard_Menu_EditEmail
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditAddress,
+                    Title = AppResources.dashboard_Menu_EditAddress
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.ChangePassword,
+                    Title = AppResources.dashboard_Menu_ChangePassword
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.Notifications,
+                    Title = AppResources.dashboard_Menu_Notifications
+                },
                 new MenuItem
                 {
                     Id = (int)MenuItemState.Information,
@@ -556,23 +580,23 @@ namespace NORROVIO.ViewModels
                     break;
                 // The edit page (AddEditNamePage) shows the one form its Flag names, filled from the
                 // signed-in account, as the details page (YourDetailsPageViewModel, left out) opened it.
-                case MenuItemState.EditName:
-                case MenuItemState.EditMobile:
-                case MenuItemState.EditEmail:
-                case MenuItemState.EditAddress:
+                case (int)MenuItemState.EditName:
+                case (int)MenuItemState.EditMobile:
+                case (int)MenuItemState.EditEmail:
+                case (int)MenuItemState.EditAddress:
                     var account = SessionManager.Instance.CustomerDetail.MppAccountInfo;
                     var details = new NavigationParameters();
-                    details.Add("Flag", itemMenu.Id == MenuItemState.EditName ? "name" : itemMenu.Id == MenuItemState.EditMobile ? "phone" : itemMenu.Id == MenuItemState.EditEmail ? "email" : "address");
+                    details.Add("Flag", itemMenu.Id == (int)MenuItemState.EditName ? "name" : itemMenu.Id == (int)MenuItemState.EditMobile ? "phone" : itemMenu.Id == (int)MenuItemState.EditEmail ? "email" : "address");
                     details.Add(PageNavigationConstants.EDITNAME, new CustomerModel { FirstName = account.FirstName, LastName = account.LastName });
                     details.Add(PageNavigationConstants.EDITAMOBILENUM, account.MobileNumber);
                     details.Add(PageNavigationConstants.EDITEMAIL, account.Email);
                     details.Add(PageNavigationConstants.EDITADDRESS, true);
                     NavigationService.NavigateAsync(new Uri(AppConstants.MyProfilePageUri, UriKind.RelativeOrAbsolute), details);
                     break;
-                case MenuItemState.ChangePassword:
+                case (int)MenuItemState.ChangePassword:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_CHANGEPASSWORDPAGE, UriKind.RelativeOrAbsolute));
                     break;
-                case MenuItemState.Notifications:
+                case (int)MenuItemState.Notifications:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_NOTIFICATIONPAGE, UriKind.RelativeOrAbsolute));
                     break;
                 default:
