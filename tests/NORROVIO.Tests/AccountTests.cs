@@ -59,9 +59,9 @@ namespace NORROVIO.Tests
         public void TheDefaultAddressIsSavedOnceItHasAPostcodeAndShownOnTheNextVisit()
         {
             var email = NewAccount();
-            var output = SignedIn(email, Menu(3, "type HouseNameEntry Rose Cottage", "type HouseNumberEntry 12", "type TownCityEntry London",
+            var output = SignedIn(email, Menu(6, "type HouseNameEntry Rose Cottage", "type HouseNumberEntry 12", "type TownCityEntry London",
                 "tap Save", "show", "tap OK", "type PostCodeEntry SW1A1AA", "tap Save", "wait 1500"));
-            var again = SignedIn(email, Menu(3, "show"));
+            var again = SignedIn(email, Menu(6, "show"));
 
             Assert.Contains("label: " + (AppPagesMessage.VALIDATIONERROR_NOTSAVED + AppPagesMessage.VALIDATIONERROR_POSTCODE).Trim(), output);
             Assert.Contains("entry HouseNameEntry: Rose Cottage\nentry HouseNumberEntry: 12\nentry StreetEntry:\nentry TownCityEntry: London\nentry CountyEntry:\nentry PostCodeEntry: SW1A1AA", again);
@@ -71,8 +71,8 @@ namespace NORROVIO.Tests
         public void TheNameAndEmailFormsRefuseAnEmptyNameAndAMalformedEmail()
         {
             var email = NewAccount();
-            var name = SignedIn(email, Menu(0, "show", "type FirstNameEntry  ", "tap Save", "show"));
-            var mail = SignedIn(email, Menu(2, "type EmailEntry ann@norrovio", "tap Save", "show"));
+            var name = SignedIn(email, Menu(3, "show", "type FirstNameEntry  ", "tap Save", "show"));
+            var mail = SignedIn(email, Menu(5, "type EmailEntry ann@norrovio", "tap Save", "show"));
 
             Assert.Contains("entry FirstNameEntry: Ann\nentry LastNameEntry: Lee", name);
             Assert.Contains("label: " + (AppPagesMessage.VALIDATIONERROR_NOTSAVED + AppPagesMessage.VALIDATIONERROR_FIRSTNAME).Trim(), name);
@@ -84,7 +84,7 @@ namespace NORROVIO.Tests
         public void APasswordChangeRefusesTheSamePasswordThenSavesTheNewOne()
         {
             var email = NewAccount();
-            var output = SignedIn(email, Menu(4, "type entCurrentPassword " + Password, "type entNewPassword parking123!", "tap Save", "show",
+            var output = SignedIn(email, Menu(7, "type entCurrentPassword " + Password, "type entNewPassword parking123!", "tap Save", "show",
                 "tap Ok", "type entNewPassword Changed456!", "tap Save", "wait 2000", "show"));
 
             Assert.Contains("label: " + Constants.TheNewPasswordYouHaveEnteredIsThesameAsYourOldOne, output);
@@ -98,7 +98,7 @@ namespace NORROVIO.Tests
         {
             var email = NewAccount();
             var wrong = new[] { "type entCurrentPassword Wrong123!", "type entNewPassword Changed456!", "tap Save", "wait 1000", "show", "tap Ok" };
-            var output = SignedIn(email, Menu(4, wrong.Concat(wrong).Concat(wrong).Append("show").ToArray()));
+            var output = SignedIn(email, Menu(7, wrong.Concat(wrong).Concat(wrong).Append("show").ToArray()));
 
             var alerts = output.Split("-- popup").Skip(1).Select(p => p.Split('\n')[2].Trim()).ToList();
             Assert.Equal(new[] { Constants.CurrentPasswordError, Constants.CurrentPasswordError, Constants.OldAndNewPasswordCannotBeSame }.Select(a => "label: " + a), alerts);
@@ -149,8 +149,8 @@ namespace NORROVIO.Tests
         public void NotificationChoicesAreKeptInTheLocalTableAndShownOnReturn()
         {
             var email = NewAccount();
-            var output = SignedIn(email, Menu(5, "toggle toggle", "tap Done", "wait 500", "show", "tap OK", "back", "wait 500")
-                .Concat(Menu(5, "show")).ToArray());
+            var output = SignedIn(email, Menu(8, "toggle toggle", "tap Done", "wait 500", "show", "tap OK", "back", "wait 500")
+                .Concat(Menu(8, "show")).ToArray());
 
             Assert.Contains("label: " + AppResources.NotificationSettingsSaveSuccessMessage, output);
             Assert.Contains("[0] Parking end | toggle: on\n  [1] Parking reminder | toggle: off\n  [2] Payment reminder | toggle: off\n  [3] Vehicle reminder | toggle: off",

@@ -16,7 +16,7 @@ namespace NORROVIO.Tests
         public void ResetLinkTakesAppToThePasswordResetRoute()
         {
             var output = HostProcess.Run("ncpparkpass://reset/4f1c2d", null, "show");
-            Assert.Contains("/HomePage/BaseNavigationPageView/ChangePasswordPage", output);
+            Assert.Contains("== ChangePasswordPage", output);
         }
     }
 }

@@ -301,6 +301,24 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
+                    Id = (int)MenuItemState.Information,
+                    Title = AppResources.dashboard_Menu_Information,
+                    MenuIcon =AppResources.img_Account
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.SignOut,
+                    Title =AppResources.dashboard_Menu_RemoveAccount,
+                    MenuIcon = AppResources.img_RemoveAccount
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.Logout,
+                    Title = AppResources.dashboard_Menu_Logout,
+                    MenuIcon = AppResources.img_Logout
+                },
+                new MenuItem
+                {
                     Id = (int)MenuItemState.EditName,
                     Title = AppResources.dashboard_Menu_EditName
                 },
@@ -328,24 +346,6 @@ namespace NORROVIO.ViewModels
                 {
                     Id = (int)MenuItemState.Notifications,
                     Title = AppResources.dashboard_Menu_Notifications
-                },
-                new MenuItem
-                {
-                    Id = (int)MenuItemState.Information,
-                    Title = AppResources.dashboard_Menu_Information,
-                    MenuIcon =AppResources.img_Account
-                },
-                new MenuItem
-                {
-                    Id = (int)MenuItemState.SignOut,
-                    Title =AppResources.dashboard_Menu_RemoveAccount,
-                    MenuIcon = AppResources.img_RemoveAccount
-                },
-                new MenuItem
-                {
-                    Id = (int)MenuItemState.Logout,
-                    Title = AppResources.dashboard_Menu_Logout,
-                    MenuIcon = AppResources.img_Logout
                 }
             };
 
