@@ -145,6 +145,13 @@ namespace NORROVIO
             containerRegistry.RegisterForNavigation<Views.Parking.ParkQRPage, ViewModels.Parking.ParkQRPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.Account.PaymentDetail.PostQRCodePage, ViewModels.Account.PaymentDetail.PostQRCodePageViewModel>();
             containerRegistry.RegisterForNavigation<Views.Account.SettingsPage, ViewModels.Account.SettingsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.Personal.AddEditNamePage, ViewModels.Account.Personal.AddEditNamePageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.Personal.ChangePasswordPage, ViewModels.Account.Personal.ChangePasswordPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.PaymentDetail.SaverIDPage, ViewModels.Account.PaymentDetail.SaverIDPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.NotificationsPage, ViewModels.Account.NotificationsPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.AppFaq, ViewModels.Account.About.AppFaqViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.ParkPassFaq, ViewModels.Account.About.ParkPassFaqViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Account.About.ImportantInfo, ViewModels.Account.About.ImportantInfoViewModel>();
         }
 
         private async Task LoadAppStateAsync()

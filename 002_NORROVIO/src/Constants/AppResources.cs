@@ -205,6 +205,12 @@ namespace NORROVIO
         public const string dashboard_Menu_RemoveAccount = "Remove account";
         public const string dashboard_Menu_SwitchUser = "Switch user";
         public const string dashboard_Menu_VerifyTopup = "Verify topup";
+        public const string dashboard_Menu_EditName = "Edit name";
+        public const string dashboard_Menu_EditMobile = "Edit mobile";
+        public const string dashboard_Menu_EditEmail = "Edit e-mail";
+        public const string dashboard_Menu_EditAddress = "Edit address";
+        public const string dashboard_Menu_ChangePassword = "Change password";
+        public const string dashboard_Menu_Notifications = "Notifications";
         public const string error_CustomerFrequestLogin = "Error customer frequest login";
         public const string img_AboutApp = "img_about_app.png";
         public const string img_Account = "img_account.png";
@@ -349,5 +355,10 @@ namespace NORROVIO
         public const string PostQRCodePage_TownCityContent = " Please enter your town or city.";
         public const string TAlert = "Sorry, we could not reach the service. Please try again.";
         public const string UriSeparator = "/";
+        public const string NotificationSettingsSaveSuccessMessage = "Notification settings save success";
+        public const string ParkingEnd = "Parking end";
+        public const string ParkingReminder = "Parking reminder";
+        public const string Payment_Reminder = "Payment reminder";
+        public const string VehicleReminder = "Vehicle reminder";
     }
 }

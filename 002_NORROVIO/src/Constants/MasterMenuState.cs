@@ -8,5 +8,6 @@ namespace NORROVIO.Helper
     {
         public const string GoBackParking = "Go back parking";
         public const string QuickPayment = "Quick payment";
+        public const string None = Utilities.AppConstants.MasterMenu_NoAction;
     }
 }

@@ -12,3 +12,11 @@ namespace NORROVIO.Enum { }
 namespace NORROVIO.Validations { }
 namespace NORROVIO.Entities { }
 namespace NORROVIO.Translate { }
+namespace NORROVIO.Dependency { }
+namespace NORROVIO.Interfaces.Base { }
+namespace NORROVIO.Interfaces.Account { }
+namespace NORROVIO.CustomException { }
+namespace NORROVIO.ServicesManager { }
+namespace NORROVIO.Views.Warranty { }
+namespace NORROVIO.Views.Shipping { }
+namespace NORROVIO.Views.BasePages { }

@@ -673,5 +673,14 @@ namespace NORROVIO.Utilities
         public const string InternetNotAvailable = "No internet connection. Your QR code needs one the first time it is shown.";
         public const string ServiceNotAvailable = "The service is not available. Please try again later.";
         public const string WriteSttingsPermissionRequired = "To show your QR code at full brightness, allow NORROVIO to change system settings.";
+        public const string APP_FAQ_API = "doc/about/appfaq";
+        public const string AppImportantInformation = "AppImportantInformation";
+        public const string App_FAQ = "App_FAQ";
+        public const string IMPORTANT_INFORMATION_API = "doc/about/importantinfo";
+        public const string INTERNET_ERROR_MESSAGE = NavigationConstants.CheckInternetConnectionMsg;
+        public const string OK = "Ok";
+        public const string PARK_PASS_FAQ_API = "doc/about/parkpassfaq";
+        public const string ParkPassFAQ = "ParkPassFAQ";
+        public const string RETRY = "Retry";
     }
 }

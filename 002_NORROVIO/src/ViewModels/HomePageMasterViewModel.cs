@@ -316,6 +316,36 @@ namespace NORROVIO.ViewModels
                     Id = (int)MenuItemState.Logout,
                     Title = AppResources.dashboard_Menu_Logout,
                     MenuIcon = AppResources.img_Logout
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditName,
+                    Title = AppResources.dashboard_Menu_EditName
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditMobile,
+                    Title = AppResources.dashboard_Menu_EditMobile
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditEmail,
+                    Title = AppResources.dashboard_Menu_EditEmail
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.EditAddress,
+                    Title = AppResources.dashboard_Menu_EditAddress
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.ChangePassword,
+                    Title = AppResources.dashboard_Menu_ChangePassword
+                },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.Notifications,
+                    Title = AppResources.dashboard_Menu_Notifications
                 }
             };
 
@@ -556,6 +586,27 @@ namespace NORROVIO.ViewModels
                     break;
                 case (int)MenuItemState.AutoPay:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_AUTOPAYPAGE, UriKind.RelativeOrAbsolute));
+                    break;
+                // The edit page (AddEditNamePage) shows the one form its Flag names, filled from the
+                // signed-in account, as the details page (YourDetailsPageViewModel, left out) opened it.
+                case (int)MenuItemState.EditName:
+                case (int)MenuItemState.EditMobile:
+                case (int)MenuItemState.EditEmail:
+                case (int)MenuItemState.EditAddress:
+                    var account = SessionManager.Instance.CustomerDetail.MppAccountInfo;
+                    var details = new NavigationParameters();
+                    details.Add("Flag", itemMenu.Id == (int)MenuItemState.EditName ? "name" : itemMenu.Id == (int)MenuItemState.EditMobile ? "phone" : itemMenu.Id == (int)MenuItemState.EditEmail ? "email" : "address");
+                    details.Add(PageNavigationConstants.EDITNAME, new CustomerModel { FirstName = account.FirstName, LastName = account.LastName });
+                    details.Add(PageNavigationConstants.EDITAMOBILENUM, account.MobileNumber);
+                    details.Add(PageNavigationConstants.EDITEMAIL, account.Email);
+                    details.Add(PageNavigationConstants.EDITADDRESS, true);
+                    NavigationService.NavigateAsync(new Uri(AppConstants.MyProfilePageUri, UriKind.RelativeOrAbsolute), details);
+                    break;
+                case (int)MenuItemState.ChangePassword:
+                    NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_CHANGEPASSWORDPAGE, UriKind.RelativeOrAbsolute));
+                    break;
+                case (int)MenuItemState.Notifications:
+                    NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_NOTIFICATIONPAGE, UriKind.RelativeOrAbsolute));
                     break;
                 default:
                     break;

@@ -278,12 +278,11 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
             SaverID = Convert.ToString(temp.SaverID);
             if (string.IsNullOrEmpty(SaverID))
             {
-                if(obj == null)
-                {
-                    SaverIDVerificationAlert(CommonResources.SaverIDEmptyText);
-                    IsBusy = false;
-                    return;
-                }
+                SaverIDVerificationAlert(CommonResources.SaverIDEmptyText);
+                IsBusy = false;
+                return;
+            }
+            {
                 Regex r = new Regex(CommonResources.NumberNewRegex);
                 if (!r.IsMatch(temp.SaverID))
                 {
@@ -619,8 +618,8 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
                                                  CommonResources.SaverIDRemoveBackText,
                                                  CommonResources.SaverIDRemoveYesText,
                                                  null,
-                                                 Constants.SaverIDRemoveCommand,
-                                                 Constants.SaverIDDismissInfo);
+                                                 Constants.SaverIDDismissInfo,
+                                                 Constants.SaverIDRemoveCommand);
         }
 
         async void SaverIDRemoveAction()
