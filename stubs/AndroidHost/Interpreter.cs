@@ -1,7 +1,7 @@
 // The host program: the phone's part and no more.
 // Interpreter: the commands a person, a script or a test gives the phone, one a line:
 //   show | type <entry> <text> | tap <button or label> | pick <list> <row> | toggle <switch> | back |
-//   web <data> | wait <ms> | quit
+//   web <data> | link <url> | network on|off | wait <ms> | quit
 // Each runs on the host's main thread; then the main looper is let settle (run until nothing has
 // run, the screen has not changed and no Task.Delay is about to fire, for the idle time). Lines
 // starting with # and blank lines are ignored. Everything here is Xamarin.Forms; the Android side
@@ -94,6 +94,8 @@ namespace NORROVIO.Host
                     case "swipe": output.Add(Swipe(rest)); break;
                     case "back": output.Add(Back()); break;
                     case "web": output.Add(Web(rest)); break;
+                    case "link": output.Add(Link(rest)); break;
+                    case "network": output.Add(Network(rest)); break;
                     case "wait": output.Add(Wait(rest, output)); break;
                     case "quit": output.Add(Quit(output)); break;
                     default: output.Add("error: unknown command " + command); settle = false; break;
@@ -702,6 +704,27 @@ namespace NORROVIO.Host
                     if (_phone.SendToWebPage(element, data))
                         return "ok";
             return "no web page";
+        }
+
+        /// <summary>A finger on a link in the web view shown: the view is told it is navigating to the address.</summary>
+        private string Link(string url)
+        {
+            foreach (var surface in ReadScreen().PopupsThenPage)
+                foreach (var view in surface.Visible.OfType<WebView>())
+                {
+                    ((IWebViewController)view).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, view.Source, url.Trim()));
+                    return "ok";
+                }
+            return "no web view";
+        }
+
+        /// <summary>The phone's connection turned off or on (NORROVIO_NETWORK, which the Essentials stand-in reads).</summary>
+        private string Network(string state)
+        {
+            if (state.Trim() != "on" && state.Trim() != "off")
+                return "error: network on|off";
+            Environment.SetEnvironmentVariable("NORROVIO_NETWORK", state.Trim() == "off" ? "none" : null);
+            return "ok";
         }
 
         private string Wait(string rest, List<string> output)

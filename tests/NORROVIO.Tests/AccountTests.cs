@@ -13,8 +13,7 @@ namespace NORROVIO.Tests
     /// notification preferences and the about pages, through the host as a person uses them, each
     /// on an account of its own.
     /// </summary>
-    [Collection("server")]
-    public class AccountTests
+    public class AccountTests : IClassFixture<ServerFixture>
     {
         private const string Password = "Parking123!";
         private static readonly string[] PersonalMenu = { "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 0" };
@@ -163,12 +162,16 @@ namespace NORROVIO.Tests
             var email = NewAccount();
             var dataDir = HostProcess.NewDataDir();
             var output = SignedInTo(email, dataDir, "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 1", "wait 1500", "show", "back",
-                "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 3", "wait 1500", "show");
+                "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 3", "wait 1500", "show", "link https://twitter.com/norrovio", "back",
+                "network off", "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 0", "pick PersonalDetailListView 0", "wait 1000", "show");
             var cached = File.ReadAllText(Path.Combine(dataDir, "preferences.json"));
 
             Assert.Contains("== AppFaq\nlabel: FAQ", output);
             Assert.Contains("== ParkPassFaq\nlabel: Park Pass FAQ", output);
-            Assert.DoesNotContain("-- popup", output);
+            Assert.DoesNotContain("-- popup", output.Substring(0, output.IndexOf("== ImportantInfo")));
+            Assert.Contains("[launcher] open https://twitter.com/norrovio", output);
+            // The important information was never fetched, and with the phone offline the app says so.
+            Assert.Contains("label: " + NavigationConstants.CheckInternetConnectionMsg, output.Substring(output.IndexOf("== ImportantInfo")));
             Assert.Contains("\"" + AppConstants.App_FAQ + "\": \"<!DOCTYPE html>", cached);
             Assert.Contains("How do I pay for parking?", cached);
             Assert.Contains("\"" + AppConstants.ParkPassFAQ + "\": \"<!DOCTYPE html>", cached);

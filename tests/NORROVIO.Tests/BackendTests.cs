@@ -14,8 +14,7 @@ namespace NORROVIO.Tests
     /// <summary>
     /// The client's half of the backend (ServiceHelper over HttpService) against the server's stand-in.
     /// </summary>
-    [Collection("server")]
-    public class BackendTests
+    public class BackendTests : IClassFixture<ServerFixture>
     {
         public BackendTests(ServerFixture server) => Environment.SetEnvironmentVariable("NORROVIO_API_URL", server.BaseUrl);
 

@@ -3,8 +3,7 @@ using Xunit;
 
 namespace NORROVIO.Tests
 {
-    [Collection("server")]
-    public class HomeTests
+    public class HomeTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture server;
 

@@ -20,8 +20,7 @@ namespace NORROVIO.Tests
     /// The map and car park search (MapPage, ParkListPage), through the host as a person uses them,
     /// and the rules they rest on.
     /// </summary>
-    [Collection("server")]
-    public class MapTests
+    public class MapTests : IClassFixture<ServerFixture>
     {
         private const string CentralLondon = "51.5074,-0.1278";
         private readonly ServerFixture server;

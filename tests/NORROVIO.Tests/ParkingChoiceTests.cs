@@ -11,8 +11,7 @@ namespace NORROVIO.Tests
     /// The parking choice pages (AutoPay, change payment, add vehicle), through the host as a person
     /// uses them, and the rules they rest on.
     /// </summary>
-    [Collection("server")]
-    public class ParkingChoiceTests
+    public class ParkingChoiceTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture server;
 

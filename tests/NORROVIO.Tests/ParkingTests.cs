@@ -9,8 +9,7 @@ namespace NORROVIO.Tests
     /// The parking details page (issue 9, pay for parking), through the host as a person uses it,
     /// and the checks a payment passes before it is sent.
     /// </summary>
-    [Collection("server")]
-    public class ParkingTests
+    public class ParkingTests : IClassFixture<ServerFixture>
     {
         private const string CentralLondon = "51.5074,-0.1278";
         private static readonly string[] ToDetails = { "type searchEntry LON001", "tap Pay for parking", "wait 1000" };

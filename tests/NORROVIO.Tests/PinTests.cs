@@ -2,8 +2,7 @@ using Xunit;
 
 namespace NORROVIO.Tests
 {
-    [Collection("server")]
-    public class PinTests
+    public class PinTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture server;
 

@@ -7,7 +7,7 @@ namespace NORROVIO.Tests
 {
     /// <summary>
     /// The backend's stand-in on a free loopback port, with its own data folder, for the tests of
-    /// one collection; the app reaches it through NORROVIO_API_URL.
+    /// one class (classes run side by side, each with its own server); the app reaches it through NORROVIO_API_URL.
     /// </summary>
     public sealed class ServerFixture : IDisposable
     {
@@ -24,10 +24,5 @@ namespace NORROVIO.Tests
         }
 
         public void Dispose() => server.Dispose();
-    }
-
-    [CollectionDefinition("server")]
-    public class ServerCollection : ICollectionFixture<ServerFixture>
-    {
     }
 }

@@ -13,8 +13,7 @@ namespace NORROVIO.Tests
     /// Parking sessions and the QR code (issue 10), through the host as a person uses them, each on
     /// an account of its own with sessions bought on the server.
     /// </summary>
-    [Collection("server")]
-    public class SessionTests
+    public class SessionTests : IClassFixture<ServerFixture>
     {
         private const string CentralLondon = "51.5074,-0.1278";
         private static readonly string[] ToQr = { "tap Menu", "pick MainMenuListView 4", "wait 1000" };

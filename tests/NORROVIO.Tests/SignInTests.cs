@@ -2,8 +2,7 @@ using Xunit;
 
 namespace NORROVIO.Tests
 {
-    [Collection("server")]
-    public class SignInTests
+    public class SignInTests : IClassFixture<ServerFixture>
     {
         internal static readonly string[] LogInAsDemo = { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!", "wait 1500" };
 

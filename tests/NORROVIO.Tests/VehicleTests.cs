@@ -13,8 +13,7 @@ namespace NORROVIO.Tests
     /// Vehicles and favourites (issue 11): the vehicle list, add, edit, remove, AutoPay per vehicle and
     /// the favourites page, through the host as a person uses them, on accounts of their own.
     /// </summary>
-    [Collection("server")]
-    public class VehicleTests
+    public class VehicleTests : IClassFixture<ServerFixture>
     {
         private static readonly string[] ToVehicles = { "tap Menu", "pick MainMenuListView 1", "pick BarrierDetailListView 1", "wait 1500" };
         private static readonly string[] ToAutoPayVehicles = { "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 2", "pick PaymentDetailListView 2", "wait 1500" };
