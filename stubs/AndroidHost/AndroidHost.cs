@@ -132,6 +132,7 @@ namespace NORROVIO.Host
             var phone = new Phone();
             try
             {
+                HttpWatch.Start();
                 _interpreter = new Interpreter(phone);
                 StartOutput = Boot(phone);
             }

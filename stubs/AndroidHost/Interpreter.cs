@@ -3,7 +3,8 @@
 //   show | type <entry> <text> | tap <button or label> | pick <list> <row> | toggle <switch> | back |
 //   web <data> | link <url> | network on|off | wait <ms> | quit
 // Each runs on the host's main thread; then the main looper is let settle (run until nothing has
-// run, the screen has not changed and no Task.Delay is about to fire, for the idle time). Lines
+// run, the screen has not changed, no Task.Delay is about to fire and no HTTP request of the app is
+// under way, for the idle time). Lines
 // starting with # and blank lines are ignored. Everything here is Xamarin.Forms; the Android side
 // comes in through IPhone.
 using System;
@@ -141,7 +142,7 @@ namespace NORROVIO.Host
                     AppError(output, e);
                     ran = true;
                 }
-                if (ran)
+                if (ran || HttpWatch.InFlight > 0)
                     lastActivity = clock.Elapsed;
 
                 if (clock.Elapsed - lastLook >= TimeSpan.FromMilliseconds(50) || (!ran && clock.Elapsed - lastActivity >= Idle))
@@ -154,7 +155,7 @@ namespace NORROVIO.Host
                         lastActivity = lastChange = clock.Elapsed;
                     }
                 }
-                if (clock.Elapsed - lastChange >= BusyIdle)
+                if (clock.Elapsed - lastChange >= BusyIdle && HttpWatch.InFlight == 0)
                     return;
                 if (clock.Elapsed - lastActivity >= Idle)
                 {
