@@ -41,13 +41,7 @@ namespace NORROVIO.Tests
         private bool SignsIn(string email, string password) => Post("account/authenticate", "{\"Email\":\"" + email + "\",\"Password\":\"" + password + "\"}").StartsWith("200");
 
         /// <summary>Signs the account in (a PIN already set up) and runs the commands; the data folder is kept for another run.</summary>
-        private string SignedInTo(string email, string dataDir, params string[] commands)
-        {
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry " + Password, "wait 2000" };
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), start.Concat(commands).ToArray());
-        }
+        private string SignedInTo(string email, string dataDir, params string[] commands) => server.SignedIn(email, HostProcess.WithPin(dataDir), commands);
 
         private string SignedIn(string email, params string[] commands) => SignedInTo(email, HostProcess.NewDataDir(), commands);
 

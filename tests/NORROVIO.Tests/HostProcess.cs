@@ -24,6 +24,19 @@ namespace NORROVIO.Tests
 
         public static string NewDataDir() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "norrovio-run-" + Guid.NewGuid().ToString("N"))).FullName;
 
+        /// <summary>
+        /// Gives the phone's data folder a PIN already set up and the QR page turned off as the first
+        /// page, so a log-in goes to the map; returns the folder.
+        /// </summary>
+        public static string WithPin(string dataDir)
+        {
+            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
+            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
+            return dataDir;
+        }
+
+        public static string PhoneWithPin() => WithPin(NewDataDir());
+
         public static string Run(string link, IDictionary<string, string> settings, params string[] commands) =>
             Run(link, NewDataDir(), settings, commands);
 

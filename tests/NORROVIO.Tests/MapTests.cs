@@ -35,13 +35,7 @@ namespace NORROVIO.Tests
             HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", position)), commands.Prepend("wait 2000").Prepend("tap Continue as guest").ToArray());
 
         /// <summary>Signs in with a PIN already set up, so the app goes to the map.</summary>
-        private string SignedIn(string email, string dataDir, params string[] commands)
-        {
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" };
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)), start.Concat(commands).ToArray());
-        }
+        private string SignedIn(string email, string dataDir, params string[] commands) => server.SignedIn(email, HostProcess.WithPin(dataDir), commands);
 
         private JsonNode Post(string path, object body)
         {

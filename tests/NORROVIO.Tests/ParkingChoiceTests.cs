@@ -22,14 +22,7 @@ namespace NORROVIO.Tests
         }
 
         /// <summary>Signs in with a PIN already set up, so the app goes to the map.</summary>
-        private string SignedIn(string email, params string[] commands)
-        {
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 1500" };
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), start.Concat(commands).ToArray());
-        }
+        private string SignedIn(string email, params string[] commands) => server.SignedIn(email, HostProcess.PhoneWithPin(), commands);
 
         private static readonly string[] ToAutoPay = { "tap Pay by phone", "type searchEntry LON005", "tap Pay for parking", "wait 1500" };
 

@@ -24,14 +24,8 @@ namespace NORROVIO.Tests
             HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", CentralLondon)), new[] { "tap Continue as guest" }.Concat(ToDetails).Concat(commands).ToArray());
 
         /// <summary>Signs the demo account in with a PIN already set up, so the app goes to the map.</summary>
-        private string SignedIn(params string[] commands)
-        {
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry demo@norrovio.test", "type PasswordEntry Parking123!", "wait 2000" };
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)), start.Concat(ToDetails).Concat(commands).ToArray());
-        }
+        private string SignedIn(params string[] commands) =>
+            server.SignedIn("demo@norrovio.test", HostProcess.PhoneWithPin(), ToDetails.Concat(commands).ToArray());
 
         private static string Navigation(string page) => $"Prism navigation to '{page}' failed";
 
@@ -60,24 +54,8 @@ namespace NORROVIO.Tests
         }
 
         /// <summary>Registers an account with the server, with a vehicle and (unless told) a card, and signs it in.</summary>
-        private string OwnAccount(string vehicle, string card, params string[] commands)
-        {
-            var email = "pay" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@norrovio.test";
-            var customer = System.Text.Json.JsonDocument.Parse(Post("customer/register", "{\"Email\":\"" + email + "\",\"Password\":\"Parking123!\",\"FirstName\":\"Pat\",\"VechileNo1\":\"" + vehicle + "\"}")).RootElement.GetProperty("CustomerId").GetString();
-            if (card != null)
-                Post("payment/card", "{\"customerId\":\"" + customer + "\",\"cardNumber\":\"" + card + "\",\"expiryDate\":\"12/30\"}");
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)),
-                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(ToDetails).Concat(commands).ToArray());
-        }
-
-        private string Post(string path, string json)
-        {
-            using var http = new System.Net.Http.HttpClient();
-            return http.PostAsync(server.BaseUrl + path, new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-        }
+        private string OwnAccount(string vehicle, string card, params string[] commands) =>
+            server.SignedIn(server.NewAccount("Pat", vehicle, card).Email, HostProcess.PhoneWithPin(), ToDetails.Concat(commands).ToArray());
 
         [Fact]
         public void ADeclinedPurchaseShowsTheAppsMessageAndClearsTheDuration()
@@ -116,7 +94,7 @@ namespace NORROVIO.Tests
             using var phone = new HostProcess.Session(null, server.Settings(("NORROVIO_POSITION", CentralLondon)));
             var page = phone.Run(new[] { "tap Continue as guest", "wait 1000" }.Concat(ToDetails).Concat(new[] { "tap Choose card", "tap Add Payment Method", "wait 1000", "show" }).ToArray());
             var customerId = System.Web.HttpUtility.ParseQueryString(new System.Uri(System.Text.RegularExpressions.Regex.Match(page, @"web: (\S+)").Groups[1].Value).Query)["customerId"];
-            Assert.Contains("Card added", Post("payment/card", "{\"customerId\":\"" + customerId + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}"));
+            Assert.Contains("Card added", server.Post("payment/card", "{\"customerId\":\"" + customerId + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}"));
 
             var output = phone.Run(new[] { "web true", "wait 2000" }.Concat(ToDetails).Concat(new[] {
                 "tap Choose vehicle", "tap Add a new vehicle", "type entVehicleNo GU12EST", "tap Save", "wait 2000", "tap Done",

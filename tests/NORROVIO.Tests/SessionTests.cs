@@ -24,40 +24,24 @@ namespace NORROVIO.Tests
             this.server = server;
         }
 
-        private string Post(string path, string json)
-        {
-            using var http = new HttpClient();
-            return http.PostAsync(server.BaseUrl + path, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
-        }
-
         /// <summary>A new account with a card; each registration given is bought two hours at the car park (DECLINE1 is declined).</summary>
         private (string Email, string CustomerId) Account(params (string CarPark, string Vrm)[] purchases)
         {
-            var email = "s" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@norrovio.test";
-            var customer = JsonDocument.Parse(Post("customer/register", "{\"Email\":\"" + email + "\",\"Password\":\"Parking123!\",\"FirstName\":\"Sam\",\"VechileNo1\":\"SA12 MPL\"}")).RootElement.GetProperty("CustomerId").GetString();
-            Post("payment/card", "{\"customerId\":\"" + customer + "\",\"cardNumber\":\"4111111111111111\",\"expiryDate\":\"12/30\"}");
+            var (email, customer) = server.NewAccount("Sam", "SA12 MPL");
             foreach (var (carPark, vrm) in purchases)
             {
-                var quote = JsonDocument.Parse(Post("tariff/gettariffs", "{\"Carparkcode\":\"" + carPark + "\"}")).RootElement.GetProperty("rates")[1].GetProperty("quoteId").GetString();
-                Post("pdsession", "{\"customerId\":\"" + customer + "\",\"quoteId\":\"" + quote + "\",\"locationId\":\"" + carPark + "\",\"VRM\":\"" + vrm + "\"}");
+                var quote = JsonDocument.Parse(server.Post("tariff/gettariffs", "{\"Carparkcode\":\"" + carPark + "\"}")).RootElement.GetProperty("rates")[1].GetProperty("quoteId").GetString();
+                server.Post("pdsession", "{\"customerId\":\"" + customer + "\",\"quoteId\":\"" + quote + "\",\"locationId\":\"" + carPark + "\",\"VRM\":\"" + vrm + "\"}");
             }
             return (email, customer);
         }
 
         private JsonElement[] Transactions(string customerId) =>
-            JsonDocument.Parse(Post("app/reports/report/customer/transactions", "{\"CustomerId\":\"" + customerId + "\"}")).RootElement.GetProperty("TransactionSummaryList").EnumerateArray().ToArray();
+            JsonDocument.Parse(server.Post("app/reports/report/customer/transactions", "{\"CustomerId\":\"" + customerId + "\"}")).RootElement.GetProperty("TransactionSummaryList").EnumerateArray().ToArray();
 
-        private static string NewPhone()
-        {
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"ProfilePin\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            return dataDir;
-        }
+        private static string NewPhone() => HostProcess.PhoneWithPin();
 
-        private string SignedIn(string email, string dataDir, params string[] commands) =>
-            HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", CentralLondon)),
-                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(commands).ToArray());
+        private string SignedIn(string email, string dataDir, params string[] commands) => server.SignedIn(email, dataDir, commands);
 
         [Fact]
         public void CurrentAndFailedSessionsAreListedWithTheirDetails()
@@ -140,7 +124,7 @@ namespace NORROVIO.Tests
             var settings = server.Settings(("NORROVIO_POSITION", CentralLondon), ("NORROVIO_WRITE_SETTINGS", "denied"));
 
             var output = HostProcess.Run(null, NewPhone(), settings,
-                new[] { "tap Log in", "type EmailEntry " + email, "type PasswordEntry Parking123!", "wait 2000" }.Concat(ToQr).Concat(new[] { "show", "tap Go to setup" }).ToArray());
+                ServerFixture.LogIn(email).Concat(ToQr).Concat(new[] { "show", "tap Go to setup" }).ToArray());
 
             Assert.Contains("label: " + AppConstants.WriteSttingsPermissionRequired, output);
             Assert.Contains("[android] start android.settings.action.MANAGE_WRITE_SETTINGS", output);

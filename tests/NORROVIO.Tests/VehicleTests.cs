@@ -56,14 +56,7 @@ namespace NORROVIO.Tests
                 .GetProperty("CustomParameters").GetProperty("FavCP" + i).GetString()));
 
         /// <summary>Signs the account in with a PIN already set up, so the app goes to the map.</summary>
-        private string SignedIn(Account account, params string[] commands)
-        {
-            var dataDir = HostProcess.NewDataDir();
-            File.WriteAllText(Path.Combine(dataDir, "securestorage.json"), "{\"" + AppResources.SetupPin + "\":\"1234\"}");
-            File.WriteAllText(Path.Combine(dataDir, "preferences.json"), "{\"show_qr_default\":false}");
-            var start = new[] { "tap Log in", "type EmailEntry " + account.Email, "type PasswordEntry Parking123!", "wait 2000" };
-            return HostProcess.Run(null, dataDir, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), start.Concat(commands).ToArray());
-        }
+        private string SignedIn(Account account, params string[] commands) => server.SignedIn(account.Email, HostProcess.PhoneWithPin(), commands);
 
         private static string LastShow(string output) => output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
 
