@@ -8,7 +8,7 @@ namespace NORROVIO
     {
         public const string AppInfo = "App info";
         public const string Cancel = "Cancel";
-        public const string CancelCommandParameter = "CancelCommandParameter";
+        public const string CancelCommandParameter = Utilities.NavigationConstants.CancelCommand;
         public const string ChangeSettingsCommandParameter = Utilities.NavigationConstants.CancelCommand;
         public const string GoToSetup = "Go to setup";
         public const string LoginPageName = Utilities.AppConstants.NAVIGATE_LOGINPAGE;
@@ -105,13 +105,13 @@ namespace NORROVIO
         public const string loginMessage = "Please log in with your e-mail and password next time.";
         public const string lookingForBranch = "Looking for branch";
         public const string loyalityCard = "Loyality card";
-        public const string my_mistake_1 = "my_mistake_1";
+        public const string my_mistake_1 = Utilities.NavigationConstants.OkCommand;
         public const string nationalannouncement = "Nationalannouncement";
         public const string okGotIt = "Ok got it";
         public const string payment = "Payment";
         public const string powered = "powered";
         public const string privacyPolicy = "Privacy policy";
-        public const string privacyPolicyGotIt = "Privacy policy got it";
+        public const string privacyPolicyGotIt = Utilities.Resource.Ok;
         public const string profile = "Profile";
         public const string pt_account_needs_a_vehicle = "Account needs a vehicle";
         public const string pt_choose_your_gender = "Choose your gender.";
@@ -133,7 +133,7 @@ namespace NORROVIO
         public const string submit = "Submit";
         public const string t_f_exclude_seconds = "t_f_exclude_seconds";
         public const string termsAndConditions = "Terms and conditions";
-        public const string termsAndConditionsGotIt = "Terms and conditions got it";
+        public const string termsAndConditionsGotIt = Utilities.Resource.Close;
         public const string vehicle = "Vehicle";
         public const string vehicleDeleted = "Vehicle deleted";
         public const string webcookies = "Webcookies";

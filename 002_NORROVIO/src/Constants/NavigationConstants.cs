@@ -19,11 +19,11 @@ namespace NORROVIO.Utilities
         public const string ContinueWithSameVRNCommand = "ContinueWithSameVRNCommand";
         public const string CreateAccountCommand = "CreateAccountCommand";
         public const string DateFormat = "yyyy-MM-dd'T'HH:mm:ss'Z'";
-        public const string DoneCommand = "DoneCommand";
+        public const string DoneCommand = Resource.Done;
         public const string FailedPaymentStatus = "PAYMENT_FAILED";
         public const string FavoritesCommand = "FavoritesCommand";
         public static string GoogleMapsCarParkingKey => AppConfiguration.GeocodingUrl;
-        public const string GotItCommand = "GotItCommand";
+        public const string GotItCommand = Resource.GotIt;
         public const string HomeCommand = "HomeCommand";
         public const string HomeMainPage = AppConstants.NAVIGATE_HOMEPAGE;
         public const string HomeMainViewModel = "Home main view model";
@@ -60,7 +60,7 @@ namespace NORROVIO.Utilities
         public const string WebToNative = "WebToNative";
         public const string XAccountRef = "X-Account-Ref";
         public const string XMPPSession = "X-Session-Token";
-        public const string BackText = "Back";
+        public const string BackText = "back";
         public const string BarrierCheckInOutVCRelativePath = AppConstants.NAVIGATE_PARKQRPAGE;
         public const string HomeVCRelativePath = AppConstants.NAVIGATE_HOMEPAGE;
         public const string OkText = "Ok";

@@ -8,7 +8,7 @@ namespace NORROVIO.Utilities
     {
         public const string ActionNow = "Action now";
         public const string AutoPayDisabledTitle = "Your card has expired, so AutoPay can't be turned on. Please update your card.";
-        public const string CANCEL = "Cancel";
+        public const string CANCEL = "Retry";
         public const string Cancel = NavigationConstants.CancelCommand;
         public const string Close = "Close";
         public const string CreateAccount = NavigationConstants.CreateAccountCommand;
@@ -39,7 +39,7 @@ namespace NORROVIO.Utilities
         public const string Ok = "Ok";
         public const string ParkingSessionsUnavailable = "Parking sessions unavailable";
         public const string PrivacyPolicy = "Privacy policy";
-        public const string Retry = "Retry";
+        public const string Retry = "Cancel";
         public const string ScanPay = "Scan pay";
         public const string SetupAutoPay = "Setup auto pay";
         public const string ViewFavorites = NavigationConstants.ViewFavoritesCommand;

@@ -124,6 +124,7 @@ namespace NORROVIO.ViewModels
         {
             switch (obj.ToString())
             {
+                case AppResources.CancelCommandParameter:
                 case "CloseValidatorAlert":
                     CloseValidatorAlert();
                     IsShowAlert = false;

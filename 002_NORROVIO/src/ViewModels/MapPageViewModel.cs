@@ -533,7 +533,7 @@ namespace NORROVIO.ViewModels
 
             if (SessionManager.Instance.CustomerVehicle == null)
             {
-                await PopupHelper.ValidateAlertPopup("No Vehicle", Constants.LocationKeyUpdateWithValues, MapPageCommand, "", null, null, Constants.Ok);
+                await PopupHelper.ValidateAlertPopup("No Vehicle", Constants.LocationKeyUpdateWithValues, MapPageCommand, Resource.Ok, null, null, Constants.Ok);
 
                 return;
             }
@@ -607,8 +607,8 @@ namespace NORROVIO.ViewModels
             if (string.IsNullOrEmpty(customerqr?.QRCode))
             {
                 await
-                    PopupHelper.ValidateAlertPopup("", Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, "",
-                        null, null, "");
+                    PopupHelper.ValidateAlertPopup("", Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, Resource.Ok,
+                        null, null, NavigationConstants.OkCommand);
             }
             else
             {
@@ -1053,7 +1053,7 @@ namespace NORROVIO.ViewModels
 
             if (!SettingHelper.IsConnected())
             {
-                await PopupHelper.ValidateAlertPopup(AppResources.TryAgain, Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, "", null, null, "", null, null, Constants.OffLine);
+                await PopupHelper.ValidateAlertPopup(AppResources.TryAgain, Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, Resource.Ok, null, null, NavigationConstants.OkCommand, null, null, Constants.OffLine);
                 // Offline the call returns the wide radius of 25 without touching ParkLocations,
                 // so the map keeps whatever pins it had.
                 return mapRadius;
@@ -1084,7 +1084,7 @@ namespace NORROVIO.ViewModels
 
             if (carParkLocations.Count <= 0)
             {
-                await PopupHelper.ValidateAlertPopup(AppResources.NoLocationsFoundNearby, Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, "", null, null, "", null, null, Constants.OffLine);
+                await PopupHelper.ValidateAlertPopup(AppResources.NoLocationsFoundNearby, Constants.LocationKeyUpdateWithValues, BaseViewModelCommand, Resource.Ok, null, null, NavigationConstants.OkCommand, null, null, Constants.OffLine);
             }
 
             ParkMapListManager.Instance.ParkLocations = carParkLocations.Distinct(new CarParkEqualityComparer()).ToList();

@@ -124,6 +124,7 @@ namespace NORROVIO.ViewModels.Authentication
                     IsFingerPrintLogin = false;
                     HandleTouchIDToManyAttempt();
                     break;
+                case AppResources.CancelCommandParameter:
                 case Constants.VALIDATION_PIN_CLOSE:
                     ClosePinValidationPopup();
                     break;
@@ -370,7 +371,7 @@ namespace NORROVIO.ViewModels.Authentication
             // there is no connection.
             if (!SettingHelper.IsConnected())
             {
-                PopupHelper.InternetConnectionAlert(StringResource.OK, LoginPinCommand);
+                PopupHelper.InternetConnectionAlert(Utilities.APIConstants.INTERNET_CONNECTIVITY_ALERT, LoginPinCommand);
                 return;
             }
             App.IsGuestUser = false;
@@ -401,7 +402,7 @@ namespace NORROVIO.ViewModels.Authentication
             else if (serviceHelperResponseModel.HelperResponseState == NORROVIO.Utilities.ServiceResponseState.None)
             {
                 IsBusy = false;
-                PopupHelper.ServiceNotAvailableAlert(StringResource.OK, BaseViewModelCommand);
+                PopupHelper.ServiceNotAvailableAlert(AppResources.ServiceError, BaseViewModelCommand);
             }
         }
 
@@ -570,7 +571,7 @@ namespace NORROVIO.ViewModels.Authentication
                 // A null response is treated as the service being unavailable, not as a failed
                 // login.
                 IsBusy = false;
-                PopupHelper.ServiceNotAvailableAlert(StringResource.OK, BaseViewModelCommand);
+                PopupHelper.ServiceNotAvailableAlert(AppResources.ServiceError, BaseViewModelCommand);
             }
         }
 

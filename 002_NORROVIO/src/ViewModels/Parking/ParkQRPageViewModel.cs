@@ -256,6 +256,9 @@ namespace NORROVIO.ViewModels.Parking
                     break;
                 case "ok":
                     break;
+                case NavigationConstants.BackText:
+                    CloseValidatorAlert();
+                    break;
                 default:
                     break;
             }
