@@ -157,7 +157,7 @@ namespace NORROVIO.Tests
             var dataDir = HostProcess.NewDataDir();
             var output = SignedInTo(email, dataDir, "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 1", "wait 1500", "show", "back",
                 "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 3", "wait 1500", "show", "link https://twitter.com/norrovio", "back",
-                "network off", "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 0", "pick PersonalDetailListView 0", "wait 1000", "show");
+                "network off", "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 0", "pick PersonalDetailListView 0", "wait 1000", "show", "tap OK", "show");
             var cached = File.ReadAllText(Path.Combine(dataDir, "preferences.json"));
 
             Assert.Contains("== AppFaq\nlabel: FAQ", output);
@@ -166,6 +166,7 @@ namespace NORROVIO.Tests
             Assert.Contains("[launcher] open https://twitter.com/norrovio", output);
             // The important information was never fetched, and with the phone offline the app says so.
             Assert.Contains("label: " + NavigationConstants.CheckInternetConnectionMsg, output.Substring(output.IndexOf("== ImportantInfo")));
+            Assert.DoesNotContain("-- popup", output.Substring(output.LastIndexOf("== ")));
             Assert.Contains("\"" + AppConstants.App_FAQ + "\": \"<!DOCTYPE html>", cached);
             Assert.Contains("How do I pay for parking?", cached);
             Assert.Contains("\"" + AppConstants.ParkPassFAQ + "\": \"<!DOCTYPE html>", cached);

@@ -61,8 +61,12 @@ namespace NORROVIO.Tests
         [Fact]
         public void GuestIsToldWhatNeedsAnAccount()
         {
-            var output = HostProcess.Run(null, server.Settings(London), "tap Continue as guest", "tap Menu", "pick MainMenuListView 1", "show");
+            var output = HostProcess.Run(null, server.Settings(London), "tap Continue as guest", "tap Menu", "pick MainMenuListView 1", "show",
+                "tap Cancel", "show", "pick MainMenuListView 1", "tap Retry", "wait 1000", "show");
             Assert.Contains("label: This is not available to guests. Log in or create an account to use it.", output);
+            var shows = output.Split("== ");
+            Assert.DoesNotContain("-- popup", shows[2]);
+            Assert.StartsWith("LoginPage", shows[3]);
         }
 
         private static string FirstLineOfLastShow(string output)

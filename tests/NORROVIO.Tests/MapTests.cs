@@ -139,10 +139,11 @@ namespace NORROVIO.Tests
         [Fact]
         public void FarFromEveryCarParkTheMapSaysNoneIsNearby()
         {
-            var output = AsGuest("51.752,-1.2577", "show");
+            var output = AsGuest("51.752,-1.2577", "show", "tap Ok", "show");
 
             Assert.Contains("map map: 1 pin", output);
             Assert.Contains("label: " + AppResources.NoLocationsFoundNearby, output);
+            Assert.DoesNotContain("-- popup", output.Substring(output.LastIndexOf("== ")));
         }
 
         [Fact]
@@ -157,9 +158,11 @@ namespace NORROVIO.Tests
         [Fact]
         public void ASearchOfTwoCharactersAsksForMore()
         {
-            var output = AsGuest(CentralLondon, "type searchEntry ab", "show");
+            var output = AsGuest(CentralLondon, "type searchEntry ab", "show", "tap Done", "type searchEntry Zzzqx", "show", "tap Done", "show");
 
             Assert.Contains("label: " + Resource.EnterMoreInfo, output);
+            Assert.Contains("label: " + Resource.Whoops, output);
+            Assert.DoesNotContain("-- popup", output.Substring(output.LastIndexOf("== ")));
         }
 
         // ---- the rules underneath

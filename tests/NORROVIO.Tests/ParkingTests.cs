@@ -45,10 +45,12 @@ namespace NORROVIO.Tests
         [Fact]
         public void ChosenDurationIsQuotedAndPaidForOnTheServer()
         {
-            var output = OwnAccount("PA12 YER", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show");
+            var output = OwnAccount("PA12 YER", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show",
+                "tap Thank you for signing up Pat, you’re all set to enjoy a park and pay experience!", "show");
 
             Assert.Contains("label: Duration\nlabel: Max ", output);
             Assert.Contains("you’re all set to enjoy a park and pay experience!", output);
+            Assert.DoesNotContain("-- popup", output.Substring(output.LastIndexOf("== ")));
             // The reminder is set for 15 minutes before the end of the hour bought.
             Assert.Matches(@"\[alarm\] in 4[345] min", output);
         }

@@ -12,8 +12,11 @@ namespace NORROVIO.Tests
         public void PinIsConfirmedThenTheFingerprintIsOffered()
         {
             var output = HostProcess.Run(null, server.Settings(),
-                SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 1234", "type PIN 1235", "show", "type PIN 1234", "show"));
+                SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 1234", "type PIN 1235", "show", "type PIN 1236", "show", "tap Close", "show", "type PIN 1234", "type PIN 1234", "show"));
             Assert.Contains("== ConfirmPinPage", output);
+            // The second mismatch's popup closes and goes back to set the PIN up again.
+            Assert.StartsWith("SetupPinPage", output.Split("== ")[3]);
+            Assert.DoesNotContain("-- popup", output.Split("== ")[3]);
             Assert.Contains("== TouchIDLanding", output);
             Assert.Contains("button: Enable fingerprint", output);
         }

@@ -46,12 +46,16 @@ namespace NORROVIO.Tests
         public void RegisteredAccountCanLogIn()
         {
             var email = "reg" + System.Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
-            var registration = HostProcess.Run(null, server.Settings(),
+            var registration = HostProcess.Run(null, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")),
                 "tap Log in", "tap Register", "tap Register", "show", "tap OK",
+                "tap Terms and conditions", "wait 1000", "tap Done", "tap Privacy policy", "wait 1000", "tap Done",
                 "pick title 0", "type firstName Jane", "type lastName Doe", "pick gender 0",
                 "type email " + email, "type mobile 07123456789", "type password Secret123", "type vehicle AB12CDE",
-                "toggle saverNo", "toggle marketingNo", "tap Register", "wait 2000");
+                "toggle saverNo", "toggle marketingNo", "tap Register", "wait 2000", "show");
             Assert.Contains("label: Please enter first name.", registration);
+            // The form check's, the terms' and the privacy policy's popups are closed by their buttons.
+            Assert.StartsWith("== MapPage", registration.Substring(registration.LastIndexOf("== ")));
+            Assert.DoesNotContain("-- popup", registration.Substring(registration.LastIndexOf("== ")));
 
             var logIn = HostProcess.Run(null, server.Settings(), "tap Log in", "type EmailEntry " + email, "type PasswordEntry Secret123", "wait 1500", "show");
             Assert.Contains("== SetupPinPage", logIn);

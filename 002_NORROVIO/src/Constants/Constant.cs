@@ -14,7 +14,7 @@ namespace NORROVIO
         public const string AddNewCard = "Add new card";
         public const string AlertConfirmButton = "Alert confirm button";
         public const string AlertLearnMore = "Alert learn more";
-        public const string AlertOkButton = "Alert ok button";
+        public const string AlertOkButton = Utilities.NavigationConstants.OkCommand;
         public const string AppNavigateToParkingTab = "App navigate to parking tab";
         public const string AutoPayEnableConfirm = "Auto pay enable confirm";
         public const string ChangeCard = "Change card";

@@ -143,7 +143,7 @@ namespace NORROVIO
         public const string REFRESH_LOGO = "Refresh logo";
         public const string TOGGLE_NAV_ICON = "Toggle nav icon";
         public const string AccountMenuState = Utilities.AppConstants.MasterMenu_CustomerCategoryType;
-        public const string AlertOKCommand = "AlertOKCommand";
+        public const string AlertOKCommand = Utilities.NavigationConstants.OkCommand;
         public const string AlertTitle = "Alert";
         public const string CANCEL = "Cancel";
         public const string CancelCommand = "CancelCommand";

@@ -361,6 +361,8 @@ namespace NORROVIO.ViewModels
             switch (tapped)
             {
                 case NavigationConstants.OkCommand:
+                case AppPagesLabel.OKBUTTON:
+                case Constants.CancelAlert:
                     PopupHelper.CloseValidateAlertPopup();
                     break;
                 case NavigationConstants.RetryCommand:

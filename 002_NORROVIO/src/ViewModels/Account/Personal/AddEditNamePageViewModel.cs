@@ -734,7 +734,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         {
             if (!SettingHelper.IsConnected())
             {
-                PopupHelper.InternetConnectionAlert(AppPagesLabel.OKBUTTON, this.BaseViewModelCommand);
+                PopupHelper.InternetConnectionAlert(NavigationConstants.CheckInternetConnectionMsg, this.BaseViewModelCommand);
                 return;
             }
             IsBusy = true;
@@ -778,7 +778,7 @@ namespace NORROVIO.ViewModels.Account.Personal
             {
                 IsBusy = false;
                 //Service Not available
-                PopupHelper.ServiceNotAvailableAlert(AppPagesLabel.OKBUTTON, this.BaseViewModelCommand);
+                PopupHelper.ServiceNotAvailableAlert(AppResources.ServiceError, this.BaseViewModelCommand);
             }
 
             // Every outcome except offline leaves the page, including failure and
@@ -790,7 +790,7 @@ namespace NORROVIO.ViewModels.Account.Personal
         {
             if (!SettingHelper.IsConnected())
             {
-                PopupHelper.InternetConnectionAlert(AppPagesLabel.OKBUTTON, this.BaseViewModelCommand);
+                PopupHelper.InternetConnectionAlert(NavigationConstants.CheckInternetConnectionMsg, this.BaseViewModelCommand);
                 return;
             }
             IsBusy = true;
@@ -827,7 +827,7 @@ namespace NORROVIO.ViewModels.Account.Personal
             {
                 IsBusy = false;
                 //Service Not available
-                PopupHelper.ServiceNotAvailableAlert(AppPagesLabel.OKBUTTON, this.BaseViewModelCommand);
+                PopupHelper.ServiceNotAvailableAlert(AppResources.ServiceError, this.BaseViewModelCommand);
             }
             // As with the patch path, the page is left after any reply, whether the create worked
             // or not.
