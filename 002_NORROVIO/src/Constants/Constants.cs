@@ -56,7 +56,7 @@ namespace NORROVIO
         }
         public static string AppVersionCheck() => "features/appversion";
         public static string GetCloseText() => "Close";
-        public static string GetCloseValidateAlert() => "CloseValidateAlert";
+        public static string GetCloseValidateAlert() => "Update required";
         public static string GetContentType() => "application/json";
         public static string GetContinueText() => "Later";
         public static string GetHardCodingVersion() => "1.0.0";
@@ -65,7 +65,7 @@ namespace NORROVIO
         public static string GetPreviousVersionMessage() => "Your version: {0}";
         public static string GetPrimaryUpdateApp() => "UpdateApp";
         public static string GetPrimaryVersionUpdateMessage() => "A new version of the app is required. Please update it to carry on.";
-        public static string GetSecondaryUpdateApp() => "CloseUpdateAlert";
+        public static string GetSecondaryUpdateApp() => "A new version is available";
         public static string GetSecondaryVersionUpdateMessage() => "A new version of the app is available.";
         public static string GetTextAlert() => "Alert";
         public static string GetTextOk() => "OK";
@@ -77,7 +77,7 @@ namespace NORROVIO
         public const string Favorites = "Favorites";
         public const string HeaderResourceRefenceString = "X-Account-Ref";
         public const string HeaderSessionKey = "X-Session-Token";
-        public const string ValidatingSetupPinHeader = "Validating setup pin header";
+        public const string ValidatingSetupPinHeader = "The PINs did not match. Enter the same PIN again.";
         public const string APPLICATION_JSON = "Application json";
         public const string AppAndroidPlatform = "Android";
         public const string AppiOSPlatform = "iOS";

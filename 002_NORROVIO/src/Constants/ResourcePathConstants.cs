@@ -15,13 +15,13 @@ namespace NORROVIO.Utilities
         public const string CustomerId = "CustomerId";
         public const string ExpiredCardIcon = "expired_card_icon.png";
         public const string GuestModeTermsandConditionKey = "GuestModeTermsandConditionKey";
-        public const string HasPIN = "HasPIN";
+        public const string HasPIN = NORROVIO.Constants.SECURE_PROFILE_PIN_KEY;
         public const string HasTouchID = "HasTouchID";
         public const string HomeMasterPage = "HomeMasterPage";
         public const string IsGuest = "IsGuest";
         public const string NoCardIcon = "no_card_icon.png";
         public const string PrivacyPolicyKey = "PrivacyPolicyKey";
-        public const string RefreshToken = "RefreshToken";
+        public const string RefreshToken = NORROVIO.Constants.MPP_CLIENT_USER_ID_KEY;
         public const string SessionToken = "SessionToken";
         public const string TermsandConditionKey = "TermsandConditionKey";
     }

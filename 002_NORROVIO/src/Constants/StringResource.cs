@@ -25,7 +25,7 @@ namespace NORROVIO.ViewModels
         public const string CheckingAlertTile2 = "The new PIN must differ from the old one.";
         public const string CheckingAlertTile3 = "The new PIN and its confirmation do not match.";
         public const string ErrorAlertTitle = "Please enter your old PIN.";
-        public const string FingerprintEnable = "HasTouchID";
+        public const string FingerprintEnable = Utilities.ResourcePathConstants.HasTouchID;
         public const string HomePageCommand = "Back";
         public const string InputErrorMessage = "alert_icon.png";
         public const string MainPage = Utilities.AppConstants.NAVIGATE_HOMEPAGE;

@@ -347,13 +347,13 @@ namespace NORROVIO.Utilities
         }
 
         /// <summary>
-        /// Records the signed-in state that the next start reads: whether a PIN and a fingerprint
-        /// are set up.
+        /// Records the signed-in state: whether a PIN is set up. The fingerprint choice is written
+        /// only where it is made (enrolment), since a PIN change turns fingerprint login on when
+        /// its key exists.
         /// </summary>
         internal static void SetPreferences()
         {
             Xamarin.Essentials.Preferences.Set(ResourcePathConstants.HasPIN, App.HasPIN);
-            Xamarin.Essentials.Preferences.Set(ResourcePathConstants.HasTouchID, App.HasTouchID);
         }
 
         internal static async Task SaveQRCode(string QRCode)

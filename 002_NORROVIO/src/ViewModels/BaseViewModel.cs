@@ -937,10 +937,11 @@ namespace NORROVIO.ViewModels
             App.IsPaymentSetuped = false;
 
             // Flags are overwritten to false only if they were already stored, so keys that were
-            // never written stay absent.
+            // never written stay absent. The fingerprint key is removed: a PIN change turns
+            // fingerprint login on whenever that key exists.
             if (Preferences.ContainsKey(ResourcePathConstants.HasTouchID))
             {
-                Preferences.Set(ResourcePathConstants.HasTouchID, false);
+                Preferences.Remove(ResourcePathConstants.HasTouchID);
             }
             if (Preferences.ContainsKey(ResourcePathConstants.HasPIN))
             {

@@ -545,6 +545,8 @@ namespace NORROVIO.ViewModels
                     NavigationService.NavigateAsync(new Uri(AppConstants.RemoveAccountPageUri, UriKind.RelativeOrAbsolute), NavigationPageParameters);
                     break;
                 case (int)MenuItemState.Logout:
+                    App.masterMenuState = AppConstants.MasterMenu_NoAction;
+                    ClearUserData();
                     NavigationService.NavigateAsync(new Uri(AppConstants.LogoutPageUri, UriKind.RelativeOrAbsolute));
                     break;
                 case (int)MenuItemState.SignOut:
