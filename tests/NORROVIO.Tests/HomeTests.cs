@@ -22,25 +22,32 @@ namespace NORROVIO.Tests
         [Fact]
         public void MenuEntryChangesTheDetailAndLogOutReturnsToLogIn()
         {
-            var output = HostProcess.Run(null, server.Settings(London), RegisterAndReachHome(
+            var phone = HostProcess.PhoneWithPin();
+            var output = server.SignedIn(server.NewAccount("Lou", "LO12GOU").Email, phone,
                 "show", "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 2", "pick PaymentDetailListView 0", "show",
-                "tap Menu", "tap Back", "pick AccountMenuListView 0", "pick PersonalDetailListView 2", "show"));
+                "tap Menu", "tap Back", "pick AccountMenuListView 0", "pick PersonalDetailListView 2", "show");
             Assert.Equal(2, output.Split("== MapPage: Find a car park").Length - 1);
             Assert.EndsWith("== LoginPage", FirstLineOfLastShow(output));
+            NextStartAsksForTheEmail(phone);
+        }
+
+        private void NextStartAsksForTheEmail(string phone)
+        {
+            var nextStart = HostProcess.Run(null, phone, server.Settings(), "show");
+            Assert.Contains("== LoginPage", nextStart);
+            Assert.DoesNotContain("LoginPinPage", nextStart);
         }
 
         [Fact]
         public void SwitchUserAsksThenClearsTheUser()
         {
-            var phone = HostProcess.NewDataDir();
-            var output = HostProcess.Run(null, phone, server.Settings(London), RegisterAndReachHome(
+            var phone = HostProcess.PhoneWithPin();
+            var output = server.SignedIn(server.NewAccount("Jane", "JA12NEE").Email, phone,
                 "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 4", "show", "tap Stay",
-                "pick AccountMenuListView 4", "tap Yes", "show"));
+                "pick AccountMenuListView 4", "tap Yes", "show");
             Assert.Contains("You are signed in as Jane. Do you want to switch user?", output);
             Assert.EndsWith("== LoginPage", FirstLineOfLastShow(output));
-
-            var nextStart = HostProcess.Run(null, phone, server.Settings(), "show");
-            Assert.Contains("== WelcomePage", nextStart);
+            NextStartAsksForTheEmail(phone);
         }
 
         [Fact]

@@ -11,26 +11,42 @@ namespace NORROVIO.Tests
         [Fact]
         public void PinIsConfirmedThenTheFingerprintIsOffered()
         {
-            var output = HostProcess.Run(null, server.Settings(),
-                SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 1234", "type PIN 1235", "show", "type PIN 1234", "show"));
+            var phone = HostProcess.NewDataDir();
+            var output = HostProcess.Run(null, phone, server.Settings(),
+                SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 1234", "type PIN 1235", "show", "type PIN 1234", "show", "tap Enable fingerprint", "show", "tap OK", "wait 1000"));
             Assert.Contains("== ConfirmPinPage", output);
+            Assert.Contains("label: The PINs did not match. Enter the same PIN again.", output);
             Assert.Contains("== TouchIDLanding", output);
+            Assert.Contains("label: Log in with your fingerprint?", output);
             Assert.Contains("button: Enable fingerprint", output);
+            Assert.Contains("label: Fingerprint log-in is on.", output);
+
+            var nextStart = HostProcess.Run(null, phone, server.Settings(), "wait 1500", "show");
+            Assert.Contains("[fingerprint] Authenticate", nextStart);
+            Assert.Contains("== ParkQRPage", nextStart);
         }
 
         [Fact]
         public void NextStartLogsInWithThePinAndLocksOutAfterTooManyWrongOnes()
         {
             var phone = HostProcess.NewDataDir();
-            HostProcess.Run(null, phone, server.Settings(), SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 2468", "type PIN 2468"));
+            HostProcess.Run(null, phone, server.Settings(), SignInTests.Steps(SignInTests.LogInAsDemo, "type PIN 2468", "type PIN 2468", "tap Not now", "wait 1000", "toggle showQRToggle"));
 
-            var pinLogIn = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 2468", "wait 1500", "show");
+            // Fingerprint declined: the PIN logs in, and after a PIN change the next start still asks for the PIN.
+            var pinLogIn = HostProcess.Run(null, phone, server.Settings(("NORROVIO_POSITION", "51.5074,-0.1278")), "show", "type PIN 2468", "wait 1500", "show",
+                "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 1", "type OldPinEntry 2468", "type NewPinEntry 1357", "type ConfirmNewPinEntry 1357", "tap Save", "tap OK");
             Assert.Contains("== LoginPinPage", pinLogIn);
-            Assert.Contains("== ParkQRPage", pinLogIn);
+            Assert.Contains("== MapPage", pinLogIn);
 
-            var wrong = HostProcess.Run(null, phone, server.Settings(), "type PIN 1111", "type PIN 1111", "type PIN 1111", "show", "tap Try again", "type PIN 1111", "type PIN 1111", "show");
+            var wrong = HostProcess.Run(null, phone, server.Settings(), "show", "type PIN 1111", "type PIN 1111", "type PIN 1111", "show", "tap Try again", "type PIN 1111", "type PIN 1111", "show");
+            Assert.StartsWith("== LoginPinPage", wrong.Substring(wrong.IndexOf("== ")));
+            Assert.DoesNotContain("[fingerprint]", wrong);
             Assert.Contains("label: That PIN is not right.", wrong);
             Assert.Contains("label: You have entered a wrong PIN too many times.", wrong);
+
+            var afterLockOut = HostProcess.Run(null, phone, server.Settings(), "show");
+            Assert.Contains("== LoginPage", afterLockOut);
+            Assert.DoesNotContain("LoginPinPage", afterLockOut);
         }
         [Fact]
         public void ChangePinChecksTheOldPinAndTheConfirmation()

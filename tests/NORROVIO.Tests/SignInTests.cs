@@ -50,11 +50,19 @@ namespace NORROVIO.Tests
                 "tap Log in", "tap Register", "tap Register", "show", "tap OK",
                 "pick title 0", "type firstName Jane", "type lastName Doe", "pick gender 0",
                 "type email " + email, "type mobile 07123456789", "type password Secret123", "type vehicle AB12CDE",
-                "toggle saverNo", "toggle marketingNo", "tap Register", "wait 2000");
+                "toggle saverYes", "type SaverIdEntry SAVE-10", "tap Enter saver id.", "show", "tap OK",
+                "type SaverIdEntry SAVE10", "tap Enter saver id.", "wait 1000", "show", "tap OK",
+                "toggle marketingNo", "tap Register", "wait 2000");
             Assert.Contains("label: Please enter first name.", registration);
+            Assert.Contains("label: A saver id has letters and numbers only.", registration);
+            Assert.Contains("label: Your saver id has been added.", registration);
 
-            var logIn = HostProcess.Run(null, server.Settings(), "tap Log in", "type EmailEntry " + email, "type PasswordEntry Secret123", "wait 1500", "show");
+            var phone = HostProcess.NewDataDir();
+            var logIn = HostProcess.Run(null, phone, server.Settings(), "tap Log in", "type EmailEntry " + email, "type PasswordEntry Secret123", "wait 1500", "show");
             Assert.Contains("== SetupPinPage", logIn);
+            var account = System.IO.File.ReadAllText(System.IO.Path.Combine(phone, "securestorage.json"));
+            Assert.Contains("AB12CDE", account);
+            Assert.DoesNotContain("BLANK_SPACE", account.ToUpperInvariant());
         }
 
         [Fact]

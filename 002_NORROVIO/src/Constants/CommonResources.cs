@@ -8,7 +8,7 @@ namespace NORROVIO.Utilities
     {
         public const string ActivationCodeRegEx = "^[A-Za-z0-9]+$";
         public const string ErrorMessageTitleServiceError = "The service is not available. Please try again later.";
-        public const string ErrorMessageVerifyOTPService = "Error message verify otp service";
+        public const string ErrorMessageVerifyOTPService = "We could not check your saver id. Please try again.";
         public const string NumberNewRegex = "^[A-Za-z0-9]+$";
         public const string SaverIDActivationCodeEmptyError = "Please enter the activation code.";
         public const string SaverIDActivationPopupremindMeLater = "Activate";

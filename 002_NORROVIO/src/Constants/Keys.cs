@@ -6,8 +6,8 @@ namespace NORROVIO.Views.Popups
     /// </summary>
     public static class Keys
     {
-        public const string APP_STORE_HREF = "App store href";
-        public const string GOOGLE_PLAY_HREF = "Google play href";
-        public const string MARKETPLACE_URL = "Marketplace url";
+        public const string APP_STORE_HREF = "https://apps.apple.com";
+        public const string GOOGLE_PLAY_HREF = "https://play.google.com";
+        public const string MARKETPLACE_URL = "market://";
     }
 }

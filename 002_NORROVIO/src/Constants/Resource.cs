@@ -32,12 +32,12 @@ namespace NORROVIO.Utilities
         public const string MyHistory = "My history";
         public const string MyVehicles = "My vehicles";
         public const string NORROVIOTermsAndConditions = "Norrovio terms and conditions";
-        public const string NoConnectivity = "No connectivity";
-        public const string NoPaymentInfoTile = "No payment info tile.";
-        public const string NoSelectedVehicle = "No selected vehicle.";
+        public const string NoConnectivity = "No internet connection. Please check it and try again.";
+        public const string NoPaymentInfoTile = "You have no payment card yet. Please add one.";
+        public const string NoSelectedVehicle = "Please choose a vehicle.";
         public const string NotNow = NavigationConstants.NotNowCommand;
         public const string Ok = "Ok";
-        public const string ParkingSessionsUnavailable = "Parking sessions unavailable";
+        public const string ParkingSessionsUnavailable = "Your parking sessions could not be loaded. Please try again.";
         public const string PrivacyPolicy = "Privacy policy";
         public const string Retry = "Retry";
         public const string ScanPay = "Scan pay";

@@ -33,11 +33,11 @@ namespace NORROVIO
         public const string GreyVipSymbol = "grey_vip_symbol.png";
         public const string HalfHoursDarkSymbol = "half_hours_dark_symbol.png";
         public const string HalfHoursDarkSymbolTransparent = "Half hours dark symbol transparent";
-        public const string KmSuffix = "Km suffix";
+        public const string KmSuffix = " km";
         public const string LBL_NoAction = "";
         public const string MaxDashSymbol = "Max 1 day";
         public const string MaximumSpaceSymbol = "Max ";
-        public const string MetreSuffix = "Metre suffix";
+        public const string MetreSuffix = " m";
         public const string MonthlyParkingEquipmentDesc = "Monthly parking equipment";
         public const string NANoteMessage = "";
         public const string ParkingCreditSymbol = "parking_credit_symbol.png";
