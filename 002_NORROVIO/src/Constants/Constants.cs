@@ -65,7 +65,7 @@ namespace NORROVIO
         public static string GetPreviousVersionMessage() => "Your version: {0}";
         public static string GetPrimaryUpdateApp() => "UpdateApp";
         public static string GetPrimaryVersionUpdateMessage() => "A new version of the app is required. Please update it to carry on.";
-        public static string GetSecondaryUpdateApp() => "A new version is available";
+        public static string GetSecondaryUpdateApp() => "Update available";
         public static string GetSecondaryVersionUpdateMessage() => "A new version of the app is available.";
         public static string GetTextAlert() => "Alert";
         public static string GetTextOk() => "OK";
