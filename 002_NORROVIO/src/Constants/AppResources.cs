@@ -211,6 +211,7 @@ namespace NORROVIO
         public const string dashboard_Menu_EditAddress = "Edit address";
         public const string dashboard_Menu_ChangePassword = "Change password";
         public const string dashboard_Menu_Notifications = "Notifications";
+        public const string dashboard_Menu_Favourites = "Favourite car parks";
         public const string error_CustomerFrequestLogin = "Error customer frequest login";
         public const string img_AboutApp = "img_about_app.png";
         public const string img_Account = "img_account.png";

@@ -42,6 +42,7 @@ namespace NORROVIO.ViewModels
         public const int BackFromBarrierMenu = 35;
         public const int BackFromDetailMenu = 36;
         public const int AutoPay = 43;
+        public const int Favourites = 44;
         public const int EditName = 37;
         public const int EditMobile = 38;
         public const int EditEmail = 39;

@@ -421,14 +421,14 @@ namespace NORROVIO.Utilities
         /// This is the absolute form of NAVIGATE_AUTOPAY_AUTOPAYPAGE, used when opening from the
         /// menu. NAVIGATE_AUTOPAYPAGE names a different page.
         /// </summary>
-        public const string NAVIGATE_MENU_AUTOPAYPAGE = "/HomePage/BaseNavigationPageView/AutoPayVehiclePage";
+        public const string NAVIGATE_MENU_AUTOPAYPAGE = "/HomePage/BaseNavigationPageView/MapPage/AutoPayVehiclePage";
         public const string NAVIGATE_AUTOPAY_AUTOPAYPAGE = "AutoPayVehiclePage";
         public const string NAVIGATE_ADDVEHICLE = "AddVehicle";
         public const string NAVIGATE_EDITVEHICLEPAGE = "EditVehicle";
         public const string NAVIGATE_PAYMENTMETHODPAGE = "PaymentMethodPage";
         public const string NAVIGATE_ADDEDITNAMEPAGEPAGE = "AddEditNamePage";
         public const string NAVIGATE_PARKINGSESSIONPAGE = "/HomePage/BaseNavigationPageView/ParkingSessionsPage";
-        public const string NAVIGATE_MENU_FAVOURITEPAGE = "/HomePage/BaseNavigationPageView/FavouritesPage";
+        public const string NAVIGATE_MENU_FAVOURITEPAGE = "/HomePage/BaseNavigationPageView/MapPage/MyFavorites";
         public const string NAVIGATE_FAVOURITEPAGE = "FavouritesPage";
         public const string NAVIGATE_POSTQRCODEPAGE = "/HomePage/BaseNavigationPageView/PostQRCodePage";
         public const string NAVIGATE_SETTINGSPAGE = "/HomePage/BaseNavigationPageView/SettingsPage";
@@ -635,11 +635,11 @@ namespace NORROVIO.Utilities
         public const string ApiStatus_Server_Busy = "SERVER_BUSY";
         public const string ApiStatus_Session_Not_Found = "SESSION_NOT_FOUND";
         public const string ApiStatus_Success = "SUCCESS";
-        public const string BarrierInputLicensePlatePageUri = "BaseNavigationPageView/ViewVehicle";
+        public const string BarrierInputLicensePlatePageUri = "BaseNavigationPageView/MapPage/ViewVehicle";
         public const string BarrierLiftPageUri = "BaseNavigationPageView/ParkQRPage";
         public const string Button_Cancel = "Yes, close it";
         public const string ContactUsPageUri = "ContactUsPageUri";
-        public const string CustomerOrderHistoryPageUri = "BaseNavigationPageView/ParkingSessionsPage";
+        public const string CustomerOrderHistoryPageUri = "BaseNavigationPageView/MapPage/ParkingSessionsPage";
         public const string CustomerServiceHistoryPageUri = "CustomerServiceHistoryPageUri";
         public const string HelpPageUri = "BaseNavigationPageView/AppFaq";
         public const string HomePageUri = NAVIGATE_LOGINPAGE;
@@ -656,9 +656,9 @@ namespace NORROVIO.Utilities
         public const string MasterMenu_PaymentType = "MasterMenu_PaymentType";
         public const string MasterMenu_PresonalDetailType = "MasterMenu_PresonalDetailType";
         public const string MasterMenu_RemittanceType = "MasterMenu_RemittanceType";
-        public const string MyProfilePageUri = "BaseNavigationPageView/AddEditNamePage";
+        public const string MyProfilePageUri = "BaseNavigationPageView/MapPage/AddEditNamePage";
         public const string NewOrderRegistrationPageUri = "BaseNavigationPageView/MapPage";
-        public const string PaymentPageUri = "BaseNavigationPageView/ChangePaymentPage";
+        public const string PaymentPageUri = "BaseNavigationPageView/MapPage/ChangePaymentPage";
         public const string PopUpButton_Retry = "No";
         public const string PopUpButton_SignOut = "Yes";
         public const string PopUpButton_Try = "Stay";
@@ -669,7 +669,7 @@ namespace NORROVIO.Utilities
         public const string SwitchLanguagePageUri = "SwitchLanguagePageUri";
         public const string TermsConditionPageUri = "BaseNavigationPageView/PrivacyPolicy";
         public const string UserContext = "UserContext";
-        public const string VerifyTopupPageUri = "BaseNavigationPageView/SaverIDPage";
+        public const string VerifyTopupPageUri = "BaseNavigationPageView/MapPage/SaverIDPage";
         public const string InternetNotAvailable = "No internet connection. Your QR code needs one the first time it is shown.";
         public const string ServiceNotAvailable = "The service is not available. Please try again later.";
         public const string WriteSttingsPermissionRequired = "To show your QR code at full brightness, allow NORROVIO to change system settings.";

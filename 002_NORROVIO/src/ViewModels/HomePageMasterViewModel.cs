@@ -233,6 +233,11 @@ namespace NORROVIO.ViewModels
                     Title =  AppResources.dashboard_Menu_AboutApp,
                     MenuIcon = AppResources.img_AboutApp
                 },
+                new MenuItem
+                {
+                    Id = (int)MenuItemState.Favourites,
+                    Title = AppResources.dashboard_Menu_Favourites
+                },
             };
 
             AccountMenuItems = new ObservableCollection<MenuItem>
@@ -435,7 +440,13 @@ namespace NORROVIO.ViewModels
                 // alert.
                 case AppConstants.PopUpButton_Try:
                 case AppConstants.PopUpButton_Retry:
+                // Got it is the button of the alert shown when the terms can't be fetched.
+                case Resource.GotIt:
                     ProceedRetryCase();
+                    break;
+                // The button of the terms popup that Terms condition opens.
+                case Resource.Close:
+                    HandlePrivacyPolicyOkGotIt();
                     break;
                 // Button_Cancel is the Yes button of the sign-out confirmation, so this starts the
                 // full sign-out with the server call.
@@ -460,9 +471,6 @@ namespace NORROVIO.ViewModels
         {
             switch (itemMenu.Id)
             {
-                case (int)MenuItemState.MyProfile:
-                    NavigationService.NavigateAsync(new Uri(AppConstants.MyProfilePageUri, UriKind.RelativeOrAbsolute));
-                    break;
                 case (int)MenuItemState.CardUpload:
                 // Card upload opens the barrier submenu rather than a page of its own, after the
                 // same guest check.
@@ -558,7 +566,7 @@ namespace NORROVIO.ViewModels
                     NavigationService.NavigateAsync(new Uri(AppConstants.HelpPageUri, UriKind.RelativeOrAbsolute));
                     break;
                 case (int)MenuItemState.TermsCondition:
-                    NavigationService.NavigateAsync(new Uri(AppConstants.TermsConditionPageUri, UriKind.RelativeOrAbsolute));
+                    HandleTermsandCondition(MenuPageCommand);
                     break;
                 case (int)MenuItemState.AboutUs:
                     NavigationService.NavigateAsync(new Uri(AppConstants.AboutUsPageUri, UriKind.RelativeOrAbsolute));
@@ -587,15 +595,19 @@ namespace NORROVIO.ViewModels
                 case (int)MenuItemState.AutoPay:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_AUTOPAYPAGE, UriKind.RelativeOrAbsolute));
                     break;
+                case (int)MenuItemState.Favourites:
+                    NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_FAVOURITEPAGE, UriKind.RelativeOrAbsolute));
+                    break;
                 // The edit page (AddEditNamePage) shows the one form its Flag names, filled from the
                 // signed-in account, as the details page (YourDetailsPageViewModel, left out) opened it.
+                case (int)MenuItemState.MyProfile:
                 case (int)MenuItemState.EditName:
                 case (int)MenuItemState.EditMobile:
                 case (int)MenuItemState.EditEmail:
                 case (int)MenuItemState.EditAddress:
                     var account = SessionManager.Instance.CustomerDetail.MppAccountInfo;
                     var details = new NavigationParameters();
-                    details.Add("Flag", itemMenu.Id == (int)MenuItemState.EditName ? "name" : itemMenu.Id == (int)MenuItemState.EditMobile ? "phone" : itemMenu.Id == (int)MenuItemState.EditEmail ? "email" : "address");
+                    details.Add("Flag", itemMenu.Id == (int)MenuItemState.EditMobile ? "phone" : itemMenu.Id == (int)MenuItemState.EditEmail ? "email" : itemMenu.Id == (int)MenuItemState.EditAddress ? "address" : "name");
                     details.Add(PageNavigationConstants.EDITNAME, new CustomerModel { FirstName = account.FirstName, LastName = account.LastName });
                     details.Add(PageNavigationConstants.EDITAMOBILENUM, account.MobileNumber);
                     details.Add(PageNavigationConstants.EDITEMAIL, account.Email);

@@ -588,6 +588,7 @@ namespace NORROVIO.ViewModels.Parking
         public void HandleGoBackButton()
         {
             // Tells the home page to refresh when the user leaves this page.
+            NavigationService.GoBackAsync();
             MessagingCenter.Send<string>(ConstantValues.ParkingSessionsPageKey, ConstantValues.RefreshHome);
         }
 

@@ -396,6 +396,7 @@ namespace NORROVIO.ViewModels.Vehicle
 
         public void HandleGoBack()
         {
+            NavigationService.GoBackAsync();
             MessagingCenter.Send(AppResources.ViewVehicleToPaymentsGoBack, AppResources.ViewVehicleToPaymentsGoBackNavigationPageMessageKey);
         }
 
