@@ -53,11 +53,13 @@ namespace NORROVIO.Tests
         {
             var email = NewAccount();
             var output = SignedIn(email, Menu(6, "type HouseNameEntry Rose Cottage", "type HouseNumberEntry 12", "type TownCityEntry London",
-                "tap Save", "show", "tap OK", "type PostCodeEntry SW1A1AA", "tap Save", "wait 1500"));
-            var again = SignedIn(email, Menu(6, "show"));
+                "tap Save", "show", "tap OK", "type PostCodeEntry SW1A1AA", "tap Save", "wait 1500", "show"));
+            var again = SignedIn(email, Menu(6, "show", "back", "wait 500", "show"));
 
             Assert.Contains("label: " + (AppPagesMessage.VALIDATIONERROR_NOTSAVED + AppPagesMessage.VALIDATIONERROR_POSTCODE).Trim(), output);
             Assert.Contains("entry HouseNameEntry: Rose Cottage\nentry HouseNumberEntry: 12\nentry StreetEntry:\nentry TownCityEntry: London\nentry CountyEntry:\nentry PostCodeEntry: SW1A1AA", again);
+            Assert.StartsWith("MapPage", output.Split("\n== ").Last());
+            Assert.StartsWith("MapPage", again.Split("\n== ").Last());
         }
 
         [Fact]
@@ -65,11 +67,14 @@ namespace NORROVIO.Tests
         {
             var email = NewAccount();
             var name = SignedIn(email, Menu(3, "show", "type FirstNameEntry  ", "tap Save", "show"));
-            var mail = SignedIn(email, Menu(5, "type EmailEntry ann@norrovio", "tap Save", "show"));
+            var mail = SignedIn(email, new[] { "tap Menu", "pick MainMenuListView 0", "wait 500", "show", "tap Close", "wait 500" }
+                .Concat(Menu(5, "type EmailEntry ann@norrovio", "tap Save", "show", "tap OK", "tap Close", "tap Continue", "wait 500", "show")).ToArray());
 
             Assert.Contains("entry FirstNameEntry: Ann\nentry LastNameEntry: Lee", name);
             Assert.Contains("label: " + (AppPagesMessage.VALIDATIONERROR_NOTSAVED + AppPagesMessage.VALIDATIONERROR_FIRSTNAME).Trim(), name);
             Assert.Contains("label: " + AppPagesMessage.VALIDATIONERROR, mail);
+            Assert.Contains("label: Edit name\nlabel: Save\nentry SalutationEntry:\nentry FirstNameEntry: Ann\nentry LastNameEntry: Lee", mail.Split("== AddEditNamePage")[1]);
+            Assert.StartsWith("MapPage", mail.Split("\n== ").Last());
             Assert.True(SignsIn(email, Password));
         }
 
@@ -128,7 +133,7 @@ namespace NORROVIO.Tests
                 "type SaverIdEntry NOPE1", "tap Add", "wait 1000", "show", "tap OK", "type SaverIdEntry SAVE10", "tap Add", "wait 1500",
                 "tap Add saver", "type SaverIdEntry save10", "tap Add", "wait 1000", "show", "tap OK", "tap Cancel",
                 "tap Add saver", "type SaverIdEntry STAFF25", "tap Add", "wait 1500", "type ActivationCodeEntry act2026", "tap Activate", "wait 1500", "show",
-                "tap Remove", "tap Remove", "wait 1500", "show");
+                "tap Remove", "tap Remove", "wait 1500", "show", "tap Back", "wait 500", "show");
 
             Assert.Contains("[0] ID: SAVE10 | [Remove] | Name: Everyday Saver", output);
             Assert.Contains("[1] ID: STAFF25 | [Remove]", output);
@@ -136,6 +141,7 @@ namespace NORROVIO.Tests
             Assert.Contains("label: " + CommonResources.SaverIDEmptyText, output);
             Assert.Contains("label: " + CommonResources.SaverIDInValid, output);
             Assert.Contains("label: " + CommonResources.SaverIDIsAlreadyAddedToListError, output);
+            Assert.StartsWith("MapPage", output.Split("\n== ").Last());
         }
 
         [Fact]
@@ -143,11 +149,12 @@ namespace NORROVIO.Tests
         {
             var email = NewAccount();
             var output = SignedIn(email, Menu(8, "toggle toggle", "tap Done", "wait 500", "show", "tap OK", "back", "wait 500")
-                .Concat(Menu(8, "show")).ToArray());
+                .Concat(Menu(8, "show", "tap Back", "wait 500", "show")).ToArray());
 
             Assert.Contains("label: " + AppResources.NotificationSettingsSaveSuccessMessage, output);
             Assert.Contains("[0] Parking end | toggle: on\n  [1] Parking reminder | toggle: off\n  [2] Payment reminder | toggle: off\n  [3] Vehicle reminder | toggle: off",
                 output.Split("== NotificationsPage").Last());
+            Assert.StartsWith("MapPage", output.Split("\n== ").Last());
         }
 
         [Fact]
@@ -155,15 +162,19 @@ namespace NORROVIO.Tests
         {
             var email = NewAccount();
             var dataDir = HostProcess.NewDataDir();
-            var output = SignedInTo(email, dataDir, "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 1", "wait 1500", "show", "back",
-                "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 3", "wait 1500", "show", "link https://twitter.com/norrovio", "back",
-                "network off", "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 0", "pick PersonalDetailListView 0", "wait 1000", "show");
+            var output = SignedInTo(email, dataDir, "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 2", "wait 1500", "show", "tap Done", "pick AboutAppListView 1", "wait 1500", "show", "back",
+                "tap Menu", "pick MainMenuListView 7", "pick AboutAppListView 3", "wait 1500", "show", "link https://twitter.com/norrovio", "tap Back", "wait 500", "show",
+                "network off", "tap Menu", "tap Back", "pick AccountMenuListView 0", "pick PersonalDetailListView 0", "wait 1000", "show");
             var cached = File.ReadAllText(Path.Combine(dataDir, "preferences.json"));
 
             Assert.Contains("== AppFaq\nlabel: FAQ", output);
             Assert.Contains("== ParkPassFaq\nlabel: Park Pass FAQ", output);
-            Assert.DoesNotContain("-- popup", output.Substring(0, output.IndexOf("== ImportantInfo")));
+            // Terms condition shows the terms, and its button closes them.
+            Assert.Contains("-- popup InputAlertDialogBase`1\nlabel: " + Resource.NORROVIOTermsAndConditions, output);
+            Assert.Contains("\"" + ResourcePathConstants.TermsandConditionKey + "\": \"<!DOCTYPE html>", cached);
+            Assert.DoesNotContain("-- popup", output.Substring(output.IndexOf("== AppFaq"), output.IndexOf("== ImportantInfo") - output.IndexOf("== AppFaq")));
             Assert.Contains("[launcher] open https://twitter.com/norrovio", output);
+            Assert.Contains("== MapPage", output.Substring(output.IndexOf("== ParkPassFaq")));
             // The important information was never fetched, and with the phone offline the app says so.
             Assert.Contains("label: " + NavigationConstants.CheckInternetConnectionMsg, output.Substring(output.IndexOf("== ImportantInfo")));
             Assert.Contains("\"" + AppConstants.App_FAQ + "\": \"<!DOCTYPE html>", cached);

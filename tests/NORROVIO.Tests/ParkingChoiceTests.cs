@@ -51,8 +51,10 @@ namespace NORROVIO.Tests
         [Fact]
         public void CardPageListsTheCustomersCardsAndLeadsToAddingOne()
         {
-            var output = SignedIn("demo@norrovio.test", "tap Menu", "pick MainMenuListView 3", "wait 1500", "show", "tap Add Payment Method", "wait 1000", "show");
+            var output = SignedIn("demo@norrovio.test", "tap Menu", "pick MainMenuListView 3", "wait 1500", "show", "tap Back", "wait 1000", "show",
+                "tap Menu", "pick MainMenuListView 3", "wait 1500", "tap Add Payment Method", "wait 1000", "show");
             Assert.Contains("[0] VISA | Payment Details | 1111", output);
+            Assert.Contains("== MapPage", output.Substring(output.IndexOf("== ChangePaymentPage")));
             Assert.StartsWith("== PaymentMethodPage", LastShow(output));
         }
 

@@ -87,8 +87,10 @@ namespace NORROVIO.Tests
             var (email, _) = Account(("LON003", "DECLINE1"));
 
             var output = SignedIn(email, NewPhone(), "tap Start a new parking session", "wait 1000", "tap Menu", "pick MainMenuListView 2", "wait 2000",
-                "tap Failed payments", "tap Park again", "wait 2000", "show");
+                "back", "wait 1000", "show", "tap Menu", "pick MainMenuListView 2", "wait 2000", "tap Failed payments", "tap Park again", "wait 2000", "show");
 
+            // The sessions page opened from the menu is left by the phone's back onto the map.
+            Assert.StartsWith("== MapPage", output.Substring(output.IndexOf("== ")));
             Assert.Contains("== ParkingDetailsPage: Kings Cross Pancras Road", output);
             Assert.Contains("label: DECLINE1", output);
         }

@@ -66,11 +66,12 @@ namespace NORROVIO.Tests
         [Fact]
         public void MyVehiclesAreListed()
         {
-            var output = SignedIn(NewAccount("LS11AAA", false), ToVehicles.Append("show").ToArray());
+            var output = SignedIn(NewAccount("LS11AAA", false), ToVehicles.Concat(new[] { "show", "tap Back", "wait 500", "show" }).ToArray());
 
             Assert.Contains("== ViewVehicle", output);
             Assert.Contains("[0] LS11AAA | Remove | radioButton: on | Default vehicle | AutoPay | toggleIsChecked: off", output);
             Assert.Contains("button: Add another vehicle", output);
+            Assert.StartsWith("== MapPage", LastShow(output));
         }
 
         [Fact]
@@ -134,9 +135,10 @@ namespace NORROVIO.Tests
         public void AutoPayIsTurnedOnFromTheListAndOffFromTheAutoPayVehiclesPage()
         {
             var account = NewAccount("AU11AAA", true);
-            var list = SignedIn(account, ToVehicles.Concat(new[] { "toggle toggleIsChecked", "wait 1500", "show" }).ToArray());
+            var list = SignedIn(account, ToVehicles.Concat(new[] { "toggle toggleIsChecked", "wait 1500", "show", "back", "wait 500", "show" }).ToArray());
             Assert.Contains("[0] AU11AAA | Remove | radioButton: on | Default vehicle | AutoPay | toggleIsChecked: on", list);
             Assert.Equal(new[] { "AU11AAA:True" }, ServerVehicles(account));
+            Assert.StartsWith("== MapPage", LastShow(list));
 
             var page = SignedIn(account, ToAutoPayVehicles.Concat(new[] { "show", "toggle autoPayToggle", "wait 1500", "show" }).ToArray());
             Assert.Contains("[0] AU11AAA | Auto Pay | autoPayToggle: on", page);
@@ -148,11 +150,12 @@ namespace NORROVIO.Tests
         public void AutoPayOnARegistrationHeldByAnotherAccountIsRefusedAndTurnedBackOff()
         {
             var account = NewAccount("AP21PAY", true);
-            var output = SignedIn(account, ToAutoPayVehicles.Concat(new[] { "toggle autoPayToggle", "wait 1500", "show" }).ToArray());
+            var output = SignedIn(account, ToAutoPayVehicles.Concat(new[] { "toggle autoPayToggle", "wait 1500", "show", "tap Back", "wait 500", "show" }).ToArray());
 
             Assert.Contains("label: " + Resource.EnableVRMInUse, output);
             Assert.Contains("[0] AP21PAY | Auto Pay | autoPayToggle: off", output);
             Assert.Equal(new[] { "AP21PAY:False" }, ServerVehicles(account));
+            Assert.StartsWith("== MapPage", LastShow(output));
         }
 
         [Fact]
@@ -195,13 +198,14 @@ namespace NORROVIO.Tests
         public void DiscardedChangesLeaveTheFavouritesAsTheyWereAndOneOpensOnTheMap()
         {
             var account = WithFiveFavourites();
-            var fromPlace = ToFavourites.Select(c => c == "type searchEntry LON001" ? "type searchEntry London Bridge" : c);
-            var output = SignedIn(account, fromPlace.Concat(new[] {
-                "swipe " + KingsCross + " -80", "tap Delete", "tap <Back", "show", "tap Discard changes", "wait 1000",
-                "tap favoriteButton", "wait 1000", "tap My favourites", "wait 1500", "show", "tap " + KingsCross, "wait 2000", "show" }).ToArray());
+            var toFavourites = new[] { "tap Menu", "pick MainMenuListView 8", "wait 1500" };
+            var output = SignedIn(account, toFavourites.Concat(new[] {
+                "swipe " + KingsCross + " -80", "tap Delete", "tap <Back", "show", "tap Discard changes", "wait 1000", "show" })
+                .Concat(toFavourites).Concat(new[] { "show", "tap " + KingsCross, "wait 2000", "show" }).ToArray());
 
             var shows = output.Split("== ").Skip(1).ToArray();
             Assert.Contains("label: " + ApplicationConstants.FavouriteSaveConfirmMsg, output);
+            Assert.StartsWith("MapPage", shows[1]);
             Assert.Contains("Kings Cross Pancras Road", shows[shows.Length - 2]);
             Assert.StartsWith("MapPage", shows[shows.Length - 1]);
             Assert.Contains("label: Kings Cross Pancras Road, N1C 4AG\nlabel: LON003", shows[shows.Length - 1]);

@@ -587,8 +587,8 @@ namespace NORROVIO.ViewModels.Parking
 
         public void HandleGoBackButton()
         {
-            // Tells the home page to refresh when the user leaves this page.
             NavigationService.GoBackAsync();
+            // Tells the home page to refresh when the user leaves this page.
             MessagingCenter.Send<string>(ConstantValues.ParkingSessionsPageKey, ConstantValues.RefreshHome);
         }
 
