@@ -587,6 +587,7 @@ namespace NORROVIO.ViewModels.Parking
 
         public void HandleGoBackButton()
         {
+            NavigationService.GoBackAsync();
             // Tells the home page to refresh when the user leaves this page.
             MessagingCenter.Send<string>(ConstantValues.ParkingSessionsPageKey, ConstantValues.RefreshHome);
         }
