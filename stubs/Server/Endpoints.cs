@@ -299,8 +299,9 @@ public static class Endpoints
         app.MapPost("tariff/gettariffs", (HttpRequest r) => Tariff(r, true));
 
         // ---- E15 parking purchase ---------------------------------------------------------------------
-        // Declined (402 DECLINED): registration DECLINE1, a card added with a number ending 0002, an
-        // expired card, or a charge over £100.00. The attempt is kept as a failed transaction.
+        // Declined (402 DECLINE, the status the app reads as a declined card): registration DECLINE1, a card
+        // added with a number ending 0002, an expired card, or a charge over £100.00. The attempt is kept as a
+        // failed transaction. The charge is the quote's amount less its discount, whatever the app sends.
         app.MapPost("pdsession", async (HttpRequest r) =>
         {
             var b = await Body(r) ?? throw BadInput("A purchase is needed");
@@ -315,18 +316,18 @@ public static class Endpoints
                 if (vrm.Length == 0) return Err(400, "FAILED", "Please choose a vehicle");
                 var card = c.Cards.FirstOrDefault(x => x.IsDefault) ?? c.Cards.FirstOrDefault();
                 if (card == null) return Err(402, "FAILED", "Please add a payment card first");
-                var amount = Dec(b.S("chargeAmount")) ?? q.Amount - q.Discount;
+                var amount = q.Amount - q.Discount;
                 var declined = vrm.Replace(" ", "") == "DECLINE1" || card.Declines || card.Expired(now) || amount > 100m;
                 var parent = st.S.Transactions.FirstOrDefault(t => t.TransactionId == b.S("ParentTransactionId") && t.CustomerId == c.CustomerId);
                 var t = new Txn
                 {
                     TransactionId = "TX" + st.S.NextId++, ParkingSessionId = parent?.ParkingSessionId ?? "PS" + st.S.NextId++, ParentTransactionId = parent?.TransactionId,
                     CompanyTransactionId = b.S("companyTransactionId"), CustomerId = c.CustomerId, CarParkCode = q.CarParkCode, VRM = vrm, Start = q.From, End = q.To,
-                    Amount = amount, InitialAmount = q.Amount, Discount = Dec(b.S("totalDiscountAmount")) ?? q.Discount, Failed = declined, QuoteId = q.Id, Created = now,
+                    Amount = amount, InitialAmount = q.Amount, Discount = q.Discount, Failed = declined, QuoteId = q.Id, Created = now,
                 };
                 st.S.Transactions.Add(t);
                 st.Quotes.Remove(q.Id);
-                if (declined) return Err(402, "DECLINED", "Your payment was declined. Please check your card or choose another tariff");
+                if (declined) return Err(402, "DECLINE", "Your payment was declined. Please check your card or choose another tariff");
                 Console.WriteLine($"[payment] {c.Email} paid {Money(amount)} at {t.CarParkCode} for {vrm} until {Iso(t.End)}");
                 return Json(new
                 {

@@ -32,13 +32,16 @@ namespace NORROVIO.Tests
         [Fact]
         public void TheDetailsShowTheCustomersVehicleAndCardAndOpenTheirChoosers()
         {
-            var output = SignedIn("show", "tap Choose duration", "wait 1000", "show", "back", "tap Choose vehicle", "show", "back", "tap Choose card", "show");
+            var output = SignedIn("show", "tap Choose duration", "wait 1000", "show", "back", "tap Choose vehicle", "wait 1500", "toggle textToggleDefault", "wait 1500",
+                "back", "tap Choose vehicle", "wait 1500", "show", "back", "tap Choose card", "show");
 
             Assert.Contains("== ParkingDetailsPage: London Bridge Tooley Street", output);
-            Assert.Contains("label: NV19 PKR", output);
+            Assert.Contains("label: NV19PKR", output);
             Assert.Contains("label: Card ending 1111", output);
             Assert.Contains("== DurationPricePage", output);
+            // LON001 takes AutoPay: the toggle shows, and the vehicle's AutoPay is on when the page reloads it from the server.
             Assert.Contains("== ChangeVehiclePage", output);
+            Assert.Contains("[0] NV19PKR | AutoPay | textToggleDefault: on", output);
             Assert.Contains("== ChangePaymentPage", output);
         }
 
@@ -58,12 +61,14 @@ namespace NORROVIO.Tests
             server.SignedIn(server.NewAccount("Pat", vehicle, card).Email, HostProcess.PhoneWithPin(), ToDetails.Concat(commands).ToArray());
 
         [Fact]
-        public void ADeclinedPurchaseShowsTheAppsMessageAndClearsTheDuration()
+        public void ADeclinedCardShowsTheAppsDeclineMessageAndTheFailedPaymentIsKept()
         {
-            var output = OwnAccount("DECLINE1", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "tap Swipe to pay", "wait 3000", "show");
+            var (email, customer) = server.NewAccount("Pat", "DECLINE1");
+            var output = server.SignedIn(email, HostProcess.PhoneWithPin(), ToDetails.Concat(new[] { "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "tap Swipe to pay", "wait 3000", "show" }).ToArray());
 
-            Assert.Contains("label: " + AppStrings.Choose_tariff_duration_before_paying, output.Substring(output.LastIndexOf("== ")));
+            Assert.Contains("label: " + AppStrings.Card_Decline_Error_Message, output.Substring(output.LastIndexOf("== ")));
             Assert.DoesNotContain("enjoy a park and pay experience", output);
+            Assert.Contains("\"Status\":\"PAYMENT_FAILED\"", server.Post("app/reports/report/customer/transactions", "{\"CustomerId\":\"" + customer + "\"}"));
         }
 
         [Fact]
@@ -86,6 +91,7 @@ namespace NORROVIO.Tests
                 "type searchEntry LON004", "tap Pay for parking", "wait 1500", "tap Choose duration", "wait 1500", "pick - 0", "wait 1000", "show");
 
             Assert.StartsWith("== DurationPricePage", output.Substring(output.LastIndexOf("== ")));
+            Assert.Contains("label: " + Constants.DurationPriceConstants.BACKEND_NOT_REACHABLE, output.Substring(output.LastIndexOf("== ")));
         }
 
         [Fact]
