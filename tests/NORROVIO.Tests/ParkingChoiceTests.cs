@@ -34,18 +34,21 @@ namespace NORROVIO.Tests
             var output = SignedIn("ap.holder@norrovio.test", ToAutoPay.Concat(new[] { "show", "tap Unfavourite", "wait 1000", "show" }).ToArray());
             var first = output.Substring(output.IndexOf("== AutoPayPage"));
             Assert.Contains("label: LON005", first);
-            Assert.Contains("AP21 PAY", first);
+            Assert.Contains("AP21PAY", first);
             Assert.Contains("image: Favourite", LastShow(output));
         }
 
         [Fact]
-        public void AVehicleAddedFromAutoPayReturnsThereAndAMalformedOneIsRefused()
+        public void AVehicleAddedFromAutoPayReturnsThereBesideTheOthersAndAMalformedOneIsRefused()
         {
-            var output = SignedIn("demo@norrovio.test", ToAutoPay.Concat(new[] {
-                "tap Add vehicle", "type entVehicleNo AB#12", "tap Save", "show", "tap Not now",
-                "type entVehicleNo ab12cde", "tap Save", "wait 1500", "show" }).ToArray());
+            var output = SignedIn("ap.holder@norrovio.test", ToAutoPay.Concat(new[] {
+                "tap Add another vehicle", "type entVehicleNo AB#12", "tap Save", "show", "tap Not now",
+                "type entVehicleNo ab12cde", "tap Save", "wait 1500", "show",
+                "tap Back", "wait 1500", "type searchEntry LON003", "tap Pay for parking", "wait 2000", "tap Choose vehicle", "wait 1500", "show" }).ToArray());
             Assert.Contains("Please enter a valid vehicle registration.", output);
-            Assert.StartsWith("== AutoPayPage", LastShow(output));
+            var shows = output.Split("== ");
+            Assert.StartsWith("AutoPayPage", shows[shows.Length - 2]);
+            Assert.Contains("[0] AP21PAY\n  [1] AB12CDE\n", LastShow(output));
         }
 
         [Fact]

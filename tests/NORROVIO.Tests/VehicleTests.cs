@@ -198,13 +198,14 @@ namespace NORROVIO.Tests
             var fromPlace = ToFavourites.Select(c => c == "type searchEntry LON001" ? "type searchEntry London Bridge" : c);
             var output = SignedIn(account, fromPlace.Concat(new[] {
                 "swipe " + KingsCross + " -80", "tap Delete", "tap <Back", "show", "tap Discard changes", "wait 1000",
-                "tap favoriteButton", "wait 1000", "tap My favourites", "wait 1500", "show", "tap " + KingsCross, "wait 2000", "show" }).ToArray());
+                "tap favoriteButton", "wait 1000", "tap My favourites", "wait 1500", "show", "tap \"Manchester Piccadilly Station Approach, M1 | 2PB\"", "wait 2000", "show" }).ToArray());
 
             var shows = output.Split("== ").Skip(1).ToArray();
             Assert.Contains("label: " + ApplicationConstants.FavouriteSaveConfirmMsg, output);
             Assert.Contains("Kings Cross Pancras Road", shows[shows.Length - 2]);
             Assert.StartsWith("MapPage", shows[shows.Length - 1]);
-            Assert.Contains("label: Kings Cross Pancras Road, N1C 4AG\nlabel: LON003", shows[shows.Length - 1]);
+            // A favourite far from the phone is added to the map and shown.
+            Assert.Contains("label: Manchester Piccadilly Station Approach, M1 2PB\nlabel: MAN001", shows[shows.Length - 1]);
             Assert.Equal("LON002,LON003,LON004,LON005,MAN001", ServerFavourites(account));
         }
     }

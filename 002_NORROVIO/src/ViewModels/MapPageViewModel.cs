@@ -402,6 +402,9 @@ namespace NORROVIO.ViewModels
             if (SessionManager.Instance.FindCarPark != null)
             {
                 ParkMapListManager.Instance.SelectedCarPark = SessionManager.Instance.FindCarPark;
+                // A car park not on the map (a favourite far away) is added to it, as a recent or favourite picked in the search is.
+                if (!ParkMapListManager.Instance.ParkLocations.Any(x => x.CarParkCode == SessionManager.Instance.FindCarPark.CarParkCode))
+                    ParkMapListManager.Instance.ParkLocations.Add(SessionManager.Instance.FindCarPark);
                 GetPreviousLocation();
                 SessionManager.Instance.FindCarPark = null;
             }

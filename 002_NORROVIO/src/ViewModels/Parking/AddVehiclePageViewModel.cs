@@ -86,6 +86,8 @@ namespace NORROVIO.ViewModels.Parking
                 IsBusy = true;
 
                 // The account's vehicles with the entered registration after them, as VRN slot patches.
+                if (SessionManager.Instance.VehicleDetail == null && !App.IsGuestUser)
+                    await GetMppCustomerDetail();
                 var vehicles = new List<VehicleModel>(SessionManager.Instance.VehicleDetail ?? new List<VehicleModel>());
                 vehicles.Add(new VehicleModel { VRN = VehicleNo, IsDefault = vehicles.Count == 0 });
                 string patchModelJson = Newtonsoft.Json.JsonConvert.SerializeObject(Extensions.GetVRNPatchList(vehicles));

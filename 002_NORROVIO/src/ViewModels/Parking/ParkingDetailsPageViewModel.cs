@@ -794,6 +794,7 @@ namespace NORROVIO.ViewModels.Parking
             {
                 NavigationPageParameters.Add(AppStrings.IsPaidParking, AppStrings.False);
             }
+            NavigationPageParameters.Add(nameof(ChangeVehiclePageViewModel.ShowAutoPay), SelectedCarPark.PaymentMethod.AutoPay);
 
             await NavigationService.NavigateAsync(AppStrings.VehiclePage, NavigationPageParameters);
         }

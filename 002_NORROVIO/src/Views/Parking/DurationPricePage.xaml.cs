@@ -22,6 +22,8 @@ namespace NORROVIO.Views.Parking
         }
         private void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if ((e.SelectedItem as Models.DurationModel)?.TariffDisabled == true)
+                (BindingContext as DurationPricePageViewModel)?.TariffDisabledCommand.Execute(null);
             ((ListView)sender).SelectedItem = null;
         }
         /// <summary>
