@@ -45,6 +45,6 @@ namespace NORROVIO.ViewModels
         public const string WarnningAlertTile4 = "The new PIN must have four digits.";
         public const string WarnningAlertTile5 = "The confirmed PIN must have four digits.";
         public const string FingerPrint = "FingerPrint";
-        public const string OK = "Ok";
+        public const string OK = "Your fingerprint was not recognised. Please log in again.";
     }
 }
