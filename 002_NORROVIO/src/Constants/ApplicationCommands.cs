@@ -11,7 +11,7 @@ namespace NORROVIO.Utilities
         public const string CloseValidatorAlert = "CloseValidatorAlert";
         public const string CloseValidatorAlert_NetworkAlert = "CloseValidatorAlert-NetworkAlert";
         public const string CloseValidatorAlert_Offline = "CloseValidatorAlert-Offline";
-        public const string GuestMode = "Guest mode";
-        public const string OfflineMode = "Offline mode";
+        public const string GuestMode = "GuestMode";
+        public const string OfflineMode = "OfflineMode";
     }
 }

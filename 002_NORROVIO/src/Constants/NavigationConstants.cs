@@ -63,7 +63,7 @@ namespace NORROVIO.Utilities
         public const string BackText = "back";
         public const string BarrierCheckInOutVCRelativePath = AppConstants.NAVIGATE_PARKQRPAGE;
         public const string HomeVCRelativePath = AppConstants.NAVIGATE_HOMEPAGE;
-        public const string OkText = "Ok";
+        public const string OkText = "okay";
         public const string PayNOWAuthorisationVCRelativePath = AppConstants.NAVIGATE_PARKINGSESSIONPAGE;
         public const string SetupFingerPrintVCRelativePath = "TouchIDLanding";
         public const string MapSearchVCRelativePath = AppConstants.NAVIGATE_HOMEPAGE;

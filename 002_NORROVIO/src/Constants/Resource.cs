@@ -28,9 +28,9 @@ namespace NORROVIO.Utilities
         public const string GuestModeMessage = "Create an account";
         public const string LearnMoreAutoPay = "Learn more auto pay";
         public const string LogInC = NavigationConstants.LogInOrCreateAnAccountCommand;
-        public const string MyAccount = "My account";
-        public const string MyHistory = "My history";
-        public const string MyVehicles = "My vehicles";
+        public const string MyAccount = NavigationConstants.MyAccountCommand;
+        public const string MyHistory = NavigationConstants.MyHistoryCommand;
+        public const string MyVehicles = NavigationConstants.MyVehiclesCommand;
         public const string NORROVIOTermsAndConditions = "Norrovio terms and conditions";
         public const string NoConnectivity = "No internet connection. Please check it and try again.";
         public const string NoPaymentInfoTile = "You have no payment card yet. Please add one.";
@@ -40,7 +40,7 @@ namespace NORROVIO.Utilities
         public const string ParkingSessionsUnavailable = "Your parking sessions could not be loaded. Please try again.";
         public const string PrivacyPolicy = "Privacy policy";
         public const string Retry = "Cancel";
-        public const string ScanPay = "Scan pay";
+        public const string ScanPay = NavigationConstants.ScanPayCommand;
         public const string SetupAutoPay = "Setup auto pay";
         public const string ViewFavorites = NavigationConstants.ViewFavoritesCommand;
         public const string ViewParking = "View parking";

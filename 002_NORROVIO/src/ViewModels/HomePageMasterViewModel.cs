@@ -804,7 +804,7 @@ namespace NORROVIO.ViewModels
                     // null or empty.
                     await PopupHelper.ValidateAlertPopup(
                         !string.IsNullOrEmpty(errorResponseModel.ErrorMessage) ? errorResponseModel.ErrorMessage : errorResponseModel.DisplayMessage,
-                         AppResources.popup_Button_Cancel, BaseViewModelCommand, AppResources.Done_Button);
+                         AppResources.popup_Button_Cancel, BaseViewModelCommand, AppResources.Done_Button, null, null, NavigationConstants.OkCommand);
                 }
             }
             else if (apiResponseModel.HelperResponseState == ServiceResponseState.None)
