@@ -154,10 +154,14 @@ namespace NORROVIO.Tests
         [Fact]
         public void OfflineWithNothingCachedTheQrPageSaysItNeedsTheInternet()
         {
-            var output = HostProcess.Run(null, server.Settings(("NORROVIO_NETWORK", "none")), "tap Log in", "tap Use offline", "wait 1000", "show");
+            var output = HostProcess.Run(null, server.Settings(("NORROVIO_NETWORK", "none")), "tap Log in", "tap Use offline", "wait 1000", "show",
+                "tap menu_icon.png", "wait 1500", "tap Menu", "wait 500", "show", "tap Cancel", "wait 500", "show");
 
             Assert.Contains("== ParkQRPage", output);
             Assert.Contains("label: " + AppConstants.InternetNotAvailable, output);
+            // The map's menu offline shows the offline alert, whose Cancel closes it.
+            Assert.Contains("button: View parking", output);
+            Assert.DoesNotContain("No internet connection.", output.Substring(output.LastIndexOf("== ")));
         }
 
         [Fact]
