@@ -6,6 +6,6 @@ namespace NORROVIO.Views
     /// </summary>
     public static class AppIcons
     {
-        public const string RedBorderTickIcon = "red_border_tick_icon.png";
+        public const string RedBorderTickIcon = "OK";
     }
 }
