@@ -115,9 +115,11 @@ namespace NORROVIO.Tests
             }
 
             var output = SignedIn("demo@norrovio.test", dataDir,
-                "tap Pay by phone", "show", "tap Park", "wait 1000", "type searchEntry LON005", "tap Pay for parking", "show", "back", "type searchEntry LON001", "tap Pay for parking", "show");
+                "tap Pay by phone", "show", "tap Park", "wait 1000", "type searchEntry LON005", "show", "tap Pay for parking", "show", "back", "type searchEntry LON001", "tap Pay for parking", "show");
 
             Assert.Contains("== ParkQRPage", output);
+            Assert.Contains("label: " + AppConstants.LABEL_EQUIPMENTTYPE_AUTOPAY_NAME, output);
+            Assert.Contains("label: " + Strings.EnableAutoPay, output);
             Assert.Contains("== AutoPayPage", output);
             Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }

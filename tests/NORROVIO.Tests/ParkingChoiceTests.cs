@@ -31,11 +31,11 @@ namespace NORROVIO.Tests
         [Fact]
         public void AutoPayPageListsTheAutoPayVehiclesAndFavouritesTheCarPark()
         {
-            var output = SignedIn("ap.holder@norrovio.test", ToAutoPay.Concat(new[] { "show", "tap Unfavourite", "wait 1000", "show" }).ToArray());
+            var output = SignedIn("ap.holder@norrovio.test", ToAutoPay.Concat(new[] { "show", "tap nonFavoriteYellow.png", "wait 1000", "show" }).ToArray());
             var first = output.Substring(output.IndexOf("== AutoPayPage"));
             Assert.Contains("label: LON005", first);
             Assert.Contains("AP21PAY", first);
-            Assert.Contains("image: Favourite", LastShow(output));
+            Assert.Contains("image: " + AppConstants.ICON_FAVOURITE_SELECTED, LastShow(output));
         }
 
         [Fact]

@@ -28,6 +28,6 @@ namespace NORROVIO.Utilities
         public const string Show_Only_Tariffs = "tariffs.json";
         public const string TryAgain = "Try again";
         public const string hour_tariff = "HH:mm";
-        public const string tariff_i_understand = "tariff_i_understand";
+        public const string tariff_i_understand = "I understand";
     }
 }

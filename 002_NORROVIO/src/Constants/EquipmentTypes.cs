@@ -6,8 +6,8 @@ namespace NORROVIO.Utilities
     /// </summary>
     public static class EquipmentTypes
     {
-        public const string NORROVIOMonthlyParking = "Norrovio monthly parking";
-        public const string NORROVIONcursions = "Norrovio ncursions";
-        public const string PayMondoTicket = "Pay mondo ticket";
+        public const string NORROVIOMonthlyParking = AppConstants.FLAG_EQUIPMENTTYPE_AUTOPAY;
+        public const string NORROVIONcursions = AppConstants.FLAG_EQUIPMENTTYPE_BARRIER;
+        public const string PayMondoTicket = AppConstants.FLAG_EQUIPMENTTYPE_PD;
     }
 }

@@ -26,7 +26,7 @@ namespace NORROVIO.Utilities
         public const string GotItCommand = Resource.GotIt;
         public const string HomeCommand = "HomeCommand";
         public const string HomeMainPage = AppConstants.NAVIGATE_HOMEPAGE;
-        public const string HomeMainViewModel = "Home main view model";
+        public const string HomeMainViewModel = "MapPageViewModel";
         public const string HomePage = "HomePage";
         public const string LocationCommand = "LocationCommand";
         public const string LogInOrCreateAnAccountCommand = "LogInOrCreateAnAccountCommand";
