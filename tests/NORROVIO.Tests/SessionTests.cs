@@ -160,7 +160,7 @@ namespace NORROVIO.Tests
             Assert.Contains("== ParkQRPage", output);
             Assert.Contains("label: " + AppConstants.InternetNotAvailable, output);
             // The map's menu offline shows the offline alert, whose Cancel closes it.
-            Assert.Contains("button: View parking", output);
+            Assert.Contains("button: " + Resource.FindParking, output);
             Assert.DoesNotContain("No internet connection.", output.Substring(output.LastIndexOf("== ")));
         }
 

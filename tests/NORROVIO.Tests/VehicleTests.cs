@@ -61,7 +61,7 @@ namespace NORROVIO.Tests
         private static string LastShow(string output) => output.Substring(output.LastIndexOf("== ", StringComparison.Ordinal));
 
         private static string[] Popups(string output) =>
-            output.Split("-- popup").Skip(1).Select(p => p.Split('\n').Skip(1).First(l => !l.EndsWith(".png")).Trim()).ToArray();
+            output.Split("-- popup").Skip(1).Select(p => p.Split('\n').Skip(1).TakeWhile(l => !l.StartsWith("button:")).Last().Trim()).ToArray();
 
         [Fact]
         public void MyVehiclesAreListed()

@@ -251,7 +251,7 @@ namespace NORROVIO
         public const string GMT = "GMT";
         public const string LatestLocationKey = "LatestLocationKey";
         public const string Lighting = "Lighting";
-        public const string LocationMessage = Utilities.ResourcePathConstants.AlertIcon;
+        public const string LocationMessage = "alert_icon.png";
         public const string LocationTitle = "Location is not allowed. Allow it in Settings to find the car parks near you.";
         public const string M = "M";
         public const string Monday = "Monday";
@@ -287,7 +287,7 @@ namespace NORROVIO
         public const string AddVehicle = "Add vehicle";
         public const string AddVehiclePage = Utilities.AppConstants.NAVIGATE_ADDVEHICLE;
         public const string Alert = "Alert";
-        public const string AlertIconAlligned = "alert_icon_alligned.png";
+        public const string AlertIconAlligned = "Please check";
         public const string AutoPayJourney = "AutoPayJourney";
         public const string AutoPayMoreInfo = "AutoPayMoreInfo";
         public const string Back = "Back";

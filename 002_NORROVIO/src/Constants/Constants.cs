@@ -110,7 +110,7 @@ namespace NORROVIO
         public const string CarParkKey = "CarParkKey";
         public const string FromTabSelectionKey = "FromTabSelectionKey";
         public const string GenerateCarParkBarcodeKey = "GenerateCarParkBarcodeKey";
-        public const string LocationKeyUpdateWithValues = Utilities.ResourcePathConstants.AlertIcon;
+        public const string LocationKeyUpdateWithValues = "alert_icon.png";
         public const string MapPageCategoryKey = "MapPageCategoryKey";
         public const string MapPageCategoryValue = "OnMarkerTap";
         public const string MapTabTitle = "Map";
@@ -126,7 +126,7 @@ namespace NORROVIO
         public const string GetBaseUri = "";
         public const string GetMethodType = "Get method type";
         public const string NetworkErrorAlert = "Network error";
-        public const string NetworkErrorImage = "network_error_image.png";
+        public const string NetworkErrorImage = "No connection";
         public const string NoInternetMessage = "No internet";
         public const string NoVehicleRegisteredMessage = "No vehicle registered.";
         public const string NonEvCarPark = "Non ev car park";
@@ -200,6 +200,6 @@ namespace NORROVIO
         public const string TikTokLink = "https://www.tiktok.com/";
         public const string TwitterLink = "https://twitter.com/";
         public const string ValidationAlertOKCommand = "ValidationAlertOKCommand";
-        public const string WarningIcon = "warning_icon.png";
+        public const string WarningIcon = "Please check";
     }
 }

@@ -22,11 +22,11 @@ namespace NORROVIO.Utilities
         public const string FavoriteReachingLimitDesc = "My favourites";
         public const string FavoriteReachingLimitTitle = "You can keep up to 5 favourite car parks. Remove one to add another.";
         public const string Favorites = NavigationConstants.FavoritesCommand;
-        public const string FindParking = "Find parking";
+        public const string FindParking = "Parking history";
         public const string GotIt = "Got it";
         public const string GuestMode = "This is not available to guests. Log in or create an account to use it.";
         public const string GuestModeMessage = "Create an account";
-        public const string LearnMoreAutoPay = "Learn more auto pay";
+        public const string LearnMoreAutoPay = "auto_pay_icon.png";
         public const string LogInC = NavigationConstants.LogInOrCreateAnAccountCommand;
         public const string MyAccount = NavigationConstants.MyAccountCommand;
         public const string MyHistory = NavigationConstants.MyHistoryCommand;

@@ -8,18 +8,18 @@ namespace NORROVIO.Utilities
     {
         public const string AccessToken = "AccessToken";
         public const string AccountReference = "ResourceReference";
-        public const string AlertIcon = "alert_icon.png";
-        public const string AutoPayIcon = "auto_pay_icon.png";
+        public const string AlertIcon = "Please note";
+        public const string AutoPayIcon = "AutoPay";
         public const string CUSTOMER_ID = "CustomerId";
-        public const string CardIcon = "card_icon.png";
+        public const string CardIcon = "Please check";
         public const string CustomerId = "CustomerId";
-        public const string ExpiredCardIcon = "expired_card_icon.png";
+        public const string ExpiredCardIcon = "Card expired";
         public const string GuestModeTermsandConditionKey = "GuestModeTermsandConditionKey";
         public const string HasPIN = NORROVIO.Constants.SECURE_PROFILE_PIN_KEY;
         public const string HasTouchID = "HasTouchID";
         public const string HomeMasterPage = "HomeMasterPage";
         public const string IsGuest = "IsGuest";
-        public const string NoCardIcon = "no_card_icon.png";
+        public const string NoCardIcon = "No payment card";
         public const string PrivacyPolicyKey = "PrivacyPolicyKey";
         public const string RefreshToken = NORROVIO.Constants.MPP_CLIENT_USER_ID_KEY;
         public const string SessionToken = "SessionToken";

@@ -6,7 +6,7 @@ namespace NORROVIO.ViewModels
     /// </summary>
     public static class StringResource
     {
-        public const string AlertIcon = "alert_icon.png";
+        public const string AlertIcon = "Sorry";
         public const string CloseButton = "Close";
         public const string ClosedHeader = "This account is closed.";
         public const string EmailEmptyText = "Please enter your e-mail address.";

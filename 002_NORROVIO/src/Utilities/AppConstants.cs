@@ -626,7 +626,7 @@ namespace NORROVIO.Utilities
         public const string zero = "0";
         public const string Close = "Close";
         public const string Confirm_Pin_Not_Matched_Error = "The PINs did not match. Please set up your PIN again.";
-        public const string Okay = ResourcePathConstants.AlertIcon;
+        public const string Okay = "alert_icon.png";
         public const string Once_More = "PIN not confirmed";
         public const string RegisterSuccessMessage = "registration_success.png";
         public const string RegisterSuccessSubText = "You are signed in as {0}.";
