@@ -198,10 +198,10 @@ namespace NORROVIO.Tests
         public void DiscardedChangesLeaveTheFavouritesAsTheyWereAndOneOpensOnTheMap()
         {
             var account = WithFiveFavourites();
-            var toFavourites = new[] { "tap Menu", "pick MainMenuListView 8", "wait 1500" };
-            var output = SignedIn(account, toFavourites.Concat(new[] {
+            var fromMenuToFavourites = new[] { "tap Menu", "pick MainMenuListView 8", "wait 1500" };
+            var output = SignedIn(account, fromMenuToFavourites.Concat(new[] {
                 "swipe " + KingsCross + " -80", "tap Delete", "tap <Back", "show", "tap Discard changes", "wait 1000", "show" })
-                .Concat(toFavourites).Concat(new[] { "show", "tap \"Manchester Piccadilly Station Approach, M1 | 2PB\"", "wait 2000", "show" }).ToArray());
+                .Concat(fromMenuToFavourites).Concat(new[] { "show", "tap \"Manchester Piccadilly Station Approach, M1 | 2PB\"", "wait 2000", "show" }).ToArray());
 
             var shows = output.Split("== ").Skip(1).ToArray();
             Assert.Contains("label: " + ApplicationConstants.FavouriteSaveConfirmMsg, output);
