@@ -46,7 +46,7 @@ namespace NORROVIO.Droid.Renderers
         {
             var inputMethodManager = Android.App.Application.Context.GetSystemService(Context.InputMethodService) as InputMethodManager;
             // Forced keeps the keyboard open even when focus moves, until HideKeyBoard closes it.
-            inputMethodManager.ShowSoftInput(this.Control.Parent as Android.Views.View, ShowFlags.Forced);
+            inputMethodManager.ShowSoftInput(this.Control, ShowFlags.Forced);
         }
 
         private void CloseKeyPad()
