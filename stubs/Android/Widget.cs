@@ -238,6 +238,9 @@ namespace Android.Widget
             }
         }
 
+        /// <summary>Every position has its row among the children, so the first shown is 0.</summary>
+        public int FirstVisiblePosition => 0;
+
         /// <summary>The adapter position of the row holding the view, or InvalidPosition.</summary>
         public int GetPositionForView(View view)
         {

@@ -123,9 +123,9 @@ namespace NORROVIO.Droid.Renderers
             swipingItemIndex = -1;
             // Assumes every row is 80 units tall; taller rows would be hit-tested wrongly.
             double rowHeight = 80 * density;
-            // Starts at child 2 and stops before the last child, which the loop treats as non-item
-            // views.
-            for (int i = 2; i < Control.ChildCount - 1; i++)
+            // Skips the first 2 list positions while they are on screen and stops before the last
+            // child, which the loop treats as non-item views.
+            for (int i = Math.Max(0, 2 - Control.FirstVisiblePosition); i < Control.ChildCount - 1; i++)
             {
                 var child = Control.GetChildAt(i);
                 if (child != null)
@@ -136,7 +136,7 @@ namespace NORROVIO.Droid.Renderers
 
                     if (location.Y > rowY && location.Y < rowY + rowHeight)
                     {
-                        swipingItemIndex = i - 2;//Skip first 2 views which are not list items
+                        swipingItemIndex = Control.FirstVisiblePosition + i - 2;//Skip first 2 views which are not list items
                         break;
                     }
                 }
