@@ -75,7 +75,8 @@ namespace NORROVIO.Droid.Renderers
         private void VideoView_Error(object sender, Android.Media.MediaPlayer.ErrorEventArgs e)
         {
             Android.Util.Log.Info("android","Video error");
-
+            e.Handled = true;
+            VideoView_Completion(sender, EventArgs.Empty);
         }
 
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
