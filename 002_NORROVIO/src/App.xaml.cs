@@ -56,7 +56,7 @@ namespace NORROVIO
             Log.Listeners.Add(new DelegateLogListener((category, message) => { }));
         }
 
-        protected override void OnInitialized()
+        protected override async void OnInitialized()
         {
             // Any exception during setup or the first navigation call is swallowed, leaving no
             // first page shown.
@@ -65,9 +65,8 @@ namespace NORROVIO
                 InitializeComponent();
 
                 AppNavigationService = NavigationService;
-                // Fire-and-forget: navigation below starts before the flags loaded here are set,
-                // so the Android branch reads IsFirstTimeUser at its default of true.
-                _ = LoadAppStateAsync();
+                // Navigation below waits until the flags loaded here are set.
+                await LoadAppStateAsync();
 
                 switch (Device.RuntimePlatform)
                 {
@@ -167,8 +166,9 @@ namespace NORROVIO
 
             VersionTracking.Track();
 
-            // Runs last, after all stored flags are set and the version is tracked.
-            await Container.Resolve<AppUpdateService>().StartAppUpdateService();
+            // Starts last, after all stored flags are set and the version is tracked; the first
+            // page is not held back while the version is fetched or its popup is open.
+            _ = Container.Resolve<AppUpdateService>().StartAppUpdateService();
         }
 
         protected override void OnStart()
