@@ -22,8 +22,12 @@ namespace NORROVIO.Common.Behaviours
         void HandleTextChanged(object sender, TextChangedEventArgs e)
         {
             string entryText = e.NewTextValue;
+            if (entryText == null)
+            {
+                return;
+            }
 
-            // If the new text value is null, this line throws.
+            // The new text value is not null at this point.
             if (entryText.Contains(Strings.DashSymbol))
             {
                 entryText = entryText.Replace(Strings.DashSymbol, Strings.EmptyString);
