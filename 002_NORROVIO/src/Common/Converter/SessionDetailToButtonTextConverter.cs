@@ -75,7 +75,7 @@ namespace NORROVIO.Common.Converter
                 {
                     return false;
                 }
-                else if (string.Compare(selectedInProgressSession.Status, "Complete", true) == 0)
+                else if (string.Compare(selectedInProgressSession.Status, "Complete", true) == 0 || string.Compare(selectedInProgressSession.Status, "COMPLETED", true) == 0)
                 {
                     // This check compares case-sensitively, unlike the string matches around it.
                     if (selectedInProgressSession.PaymentType == Strings.FreeRPGModeKey)
