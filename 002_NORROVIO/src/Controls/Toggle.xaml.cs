@@ -127,6 +127,7 @@ namespace NORROVIO.Controls
                 // Going through the property setter raises IsCheckedPropertyChanged, which swaps
                 // the images and updates any two-way binding.
                 IsChecked = !IsChecked;
+                CheckUnCheckAction?.Invoke(this);
             }
         }
     }
