@@ -44,14 +44,14 @@ namespace NORROVIO.Helper
             };
             // The field is assigned before the push so that a Close call made while the popup is
             // still animating in can already complete it.
-            popup = new InputAlertDialogBase<bool>(alert);
+            var dialog = popup = new InputAlertDialogBase<bool>(alert);
             popup.CloseWhenBackgroundIsClicked = true;
             popup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(popup, true);
 
             // The dialog's bool result comes from PageClosedTask. Either the popup content or
             // CloseAlertDialog completes it with true.
-            var result = await popup.PageClosedTask;
+            var result = await dialog.PageClosedTask;
             bool halt = result;
             // PopAsync removes whatever popup is on top of the stack. If another popup was pushed
             // after this one, that other popup is the one removed. The stack check avoids popping
@@ -83,18 +83,18 @@ namespace NORROVIO.Helper
                 alert.IsShowHeaderText = false;
             }
 
-            registerSuccessPopup = new InputAlertDialogBase<bool>(alert);
+            var dialog = registerSuccessPopup = new InputAlertDialogBase<bool>(alert);
             // Background tap is turned off only when alertText equals the literal resource key
             // name "RegisterSuccess". A localized text value will not match, so in that case a
             // background tap still closes the dialog.
             registerSuccessPopup.CloseWhenBackgroundIsClicked = alertText == nameof(Resources.SideBarStrings.RegisterSuccess) ? false : true;
             registerSuccessPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(registerSuccessPopup, true);
-            // A Close call during the push awaits can null the field. In that case the method
-            // returns true without awaiting the dialog.
-            if (registerSuccessPopup != null)
+            // A Close call during the push awaits can null the field, so the local reference is
+            // used; its task has then already been completed with true.
+            if (dialog != null)
             {
-                var result = await registerSuccessPopup.PageClosedTask;
+                var result = await dialog.PageClosedTask;
                 bool halt = result;
                 if (PopupNavigation.Instance.PopupStack.Any())
                 {
@@ -167,16 +167,16 @@ namespace NORROVIO.Helper
             alert.Command1Parameter = command1Parameter;
             alert.Command2Parameter = command2Parameter;
 
-            saverIdPopup = new InputAlertDialogBase<bool>(alert);
+            var dialog = saverIdPopup = new InputAlertDialogBase<bool>(alert);
             saverIdPopup.CloseWhenBackgroundIsClicked = true;
             saverIdPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(saverIdPopup, true);
-            // The field is re-checked after the push because CloseSaverID may have run during the
-            // animation. When that happens, true is returned and the dialog's own result is not
-            // awaited.
-            if (saverIdPopup != null)
+            // The local reference is used after the push because CloseSaverID may have run during
+            // the animation and nulled the field. When that happens, the task is already complete
+            // with true and the popup is still popped here.
+            if (dialog != null)
             {
-                var result = await saverIdPopup.PageClosedTask;
+                var result = await dialog.PageClosedTask;
                 bool halt = result;
                 if (PopupNavigation.Instance.PopupStack.Any())
                 {
@@ -259,15 +259,15 @@ namespace NORROVIO.Helper
             }
 
 
-            validateAlertPopup = new InputAlertDialogBase<bool>(alert);
+            var dialog = validateAlertPopup = new InputAlertDialogBase<bool>(alert);
             validateAlertPopup.CloseWhenBackgroundIsClicked = true;
             validateAlertPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(validateAlertPopup, true);
-            // The field can be nulled by CloseValidateAlertPopup during the push. In that case
-            // true is returned immediately.
-            if(validateAlertPopup != null)
+            // The field can be nulled by CloseValidateAlertPopup during the push, so the local
+            // reference is used; its task has then already been completed with true.
+            if(dialog != null)
             {
-                var result = await validateAlertPopup.PageClosedTask;
+                var result = await dialog.PageClosedTask;
                 bool halt = result;
                 if (PopupNavigation.Instance.PopupStack.Any())
                 {
@@ -308,14 +308,14 @@ namespace NORROVIO.Helper
             informationContent.HeaderText = headerText;
             informationContent.Button1BorderColor = button1BorderColor ?? (Color)App.Current.Resources[nameof(ColorResourcesEnum.PrimaryBorderColor)];
 
-            informationPopup = new InputAlertDialogBase<bool>(informationContent);
+            var dialog = informationPopup = new InputAlertDialogBase<bool>(informationContent);
             informationPopup.CloseWhenBackgroundIsClicked = true;
             informationPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(informationPopup, true);
 
-            // The result is read from the field after the push. If CloseInformationPopup runs in
-            // between and nulls the field, this line dereferences null.
-            var result = await informationPopup.PageClosedTask;
+            // The result is read from the local reference after the push, so CloseInformationPopup
+            // nulling the field in between does not matter.
+            var result = await dialog.PageClosedTask;
             bool halt = result;
             if (PopupNavigation.Instance.PopupStack.Any())
             {
@@ -342,14 +342,14 @@ namespace NORROVIO.Helper
 
         public static async Task<bool> TouchIDPopup(string headerText, string alertIcon, Command cmd, string button1Text = null, string button2Text = null, string command1Param = null, string command2Param = null, string footerText = null)
         {
-            touchIDPopup = new InputAlertDialogBase<bool>(new TouchIDPopup() { HeaderText = headerText, FooterText = footerText, AlertIcon = alertIcon, Button1Text = button1Text, Button2Text = button2Text, Command = cmd, Command1Parameter = command1Param, Command2Parameter = command2Param });
+            var dialog = touchIDPopup = new InputAlertDialogBase<bool>(new TouchIDPopup() { HeaderText = headerText, FooterText = footerText, AlertIcon = alertIcon, Button1Text = button1Text, Button2Text = button2Text, Command = cmd, Command1Parameter = command1Param, Command2Parameter = command2Param });
             touchIDPopup.CloseWhenBackgroundIsClicked = true;
             touchIDPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(touchIDPopup, true);
 
-            // As with the information popup, this has no null check on the field after the push,
-            // unlike SaverIDAlert and ValidateAlertPopup.
-            var result = await touchIDPopup.PageClosedTask;
+            // As with the information popup, the result is read from the local reference after
+            // the push.
+            var result = await dialog.PageClosedTask;
             bool halt = result;
             if (PopupNavigation.Instance.PopupStack.Any())
             {
@@ -379,12 +379,12 @@ namespace NORROVIO.Helper
 
         public static async Task<bool> TermPopup(string headerText, Command cmd, HtmlWebViewSource htmlText, string button1Text = null, string command1Param = null)
         {
-            termPopup = new InputAlertDialogBase<bool>(new TermPopup() { HeaderText = headerText, HtmlText = htmlText, Button1Text = button1Text, Command = cmd, Command1Parameter = command1Param});
+            var dialog = termPopup = new InputAlertDialogBase<bool>(new TermPopup() { HeaderText = headerText, HtmlText = htmlText, Button1Text = button1Text, Command = cmd, Command1Parameter = command1Param});
             termPopup.CloseWhenBackgroundIsClicked = true;
             termPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(termPopup, true);
 
-            var result = await termPopup.PageClosedTask;
+            var result = await dialog.PageClosedTask;
             bool halt = result;
             if (PopupNavigation.Instance.PopupStack.Any())
             {
