@@ -223,7 +223,7 @@ namespace NORROVIO.Utilities
                 }
 
                 //filling up remaining vehicle
-                for (int i = 1; i <= 3; i++)
+                for (int i = 1; i <= 4; i++)
                 {
                     if (vehicleModelList.Count >= i)
                     {
