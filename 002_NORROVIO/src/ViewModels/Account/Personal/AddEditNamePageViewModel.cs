@@ -181,6 +181,7 @@ namespace NORROVIO.ViewModels.Account.Personal
                 // session copy, not against this model.
                 FirstName = CustomerName.FirstName;
                 LastName = CustomerName.LastName;
+                selectedSalutation = SessionManager.Instance.CustomerDetail.MppAccountInfo.Salutation;
             }
             else if (string.Compare(Flag, PHONE_FLAG, true) == 0)
             {
@@ -422,7 +423,7 @@ namespace NORROVIO.ViewModels.Account.Personal
                     value = this.MobileNumber
                 });
                 // IsBusy is set here and set again inside OnPatchRequestUpdate. The offline path
-                // returns before clearing it.
+                // clears it before returning.
                 IsBusy = true;
                 await OnPatchRequestUpdate(request);
             }
@@ -507,7 +508,7 @@ namespace NORROVIO.ViewModels.Account.Personal
             // only if a value changes meanwhile.
             if (!string.IsNullOrWhiteSpace(FirstName))
             {
-                if (!Validator.isValidAlphabet(FirstName) && Validator.MaxEntryLength(FirstName))
+                if (!Validator.isValidAlphabet(FirstName) || !Validator.MaxEntryLength(FirstName))
                     sValidMsg = AppPagesMessage.VALIDATIONERROR_FIRSTNAME;
             }
             else
@@ -518,7 +519,7 @@ namespace NORROVIO.ViewModels.Account.Personal
 
             if (!string.IsNullOrWhiteSpace(LastName))
             {
-                if (!Validator.isValidAlphabet(LastName) && Validator.MaxEntryLength(LastName))
+                if (!Validator.isValidAlphabet(LastName) || !Validator.MaxEntryLength(LastName))
                     sValidMsg += AppPagesMessage.VALIDATIONERROR_LASTNAME;
             }
             else
@@ -728,12 +729,13 @@ namespace NORROVIO.ViewModels.Account.Personal
 
         /// <summary>
         /// Sends the patch list as JSON and updates the session from the reply. When offline it
-        /// returns before setting IsBusy or leaving, so the user keeps the unsaved input.
+        /// clears IsBusy and returns without leaving, so the user keeps the unsaved input.
         /// </summary>
         private async Task OnPatchRequestUpdate(List<PatchModel> request)
         {
             if (!SettingHelper.IsConnected())
             {
+                IsBusy = false;
                 PopupHelper.InternetConnectionAlert(NavigationConstants.CheckInternetConnectionMsg, this.BaseViewModelCommand);
                 return;
             }
