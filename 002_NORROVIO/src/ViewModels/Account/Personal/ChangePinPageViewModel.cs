@@ -179,10 +179,12 @@ namespace NORROVIO.ViewModels.Account.Personal
                 // The count starts at 0 and rises only after a mismatch. A third wrong old PIN
                 // therefore finds it at 2, clears the fields and offers the HomePageCommand
                 // button.
-                if (ValidationCount == 2)
+                if (ValidationCount >= 2)
                 {
                     ClearUserData();
                     _ = await PopupHelper.ValidateAlertPopup(StringResource.CheckingAlertTile1, StringResource.InputErrorMessage, ChangePinCommand, StringResource.NordanixBackground, null, null, StringResource.HomePageCommand, null, null, StringResource.OkCommand);
+
+                    return false;
                 }
                 _ = await PopupHelper.ValidateAlertPopup(StringResource.CheckingAlerageTile2, StringResource.InputErrorMessage, ChangePinCommand, StringResource.NordanixBackground, null, null, StringResource.ValidatorCancelCommand, null, null, StringResource.OkCommand);
                 // The count only rises after the alert awaits return. Nothing in this class resets
