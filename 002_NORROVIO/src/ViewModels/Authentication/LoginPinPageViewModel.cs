@@ -423,9 +423,8 @@ namespace NORROVIO.ViewModels.Authentication
 
                     var customers = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<MPPCustomerModel>>(result);
 
-                    // If the list is empty, currentCustomer stays null and the reads of
-                    // MppAccountInfo just below will throw. This path assumes the service returns
-                    // at least one customer.
+                    // If the list is empty, the service-unavailable alert is shown and nothing
+                    // further is read from the customer.
                     if (customers.Count > 0)
                     {
                         currentCustomer = customers.FirstOrDefault() as MPPCustomerModel;
@@ -437,6 +436,11 @@ namespace NORROVIO.ViewModels.Authentication
                         // After a successful load, the stored client user id is replaced. The next
                         // profile request reads this key as its session token.
                         await SettingHelper.StoreSecureStorageAsync(Constants.MPP_CLIENT_USER_ID_KEY, currentCustomer.MppAccountInfo.ClientUserId);
+                    }
+                    else
+                    {
+                        PopupHelper.ServiceNotAvailableAlert(AppResources.ServiceError, BaseViewModelCommand);
+                        return;
                     }
                     App.IsAppOffline = false;
                     SettingHelper.RemoveSecureStore(Constants.SECURE_FIRST_NAME_KEY);
