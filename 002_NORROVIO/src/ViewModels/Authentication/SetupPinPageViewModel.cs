@@ -151,6 +151,8 @@ namespace NORROVIO.ViewModels.Authentication
         #region Timer To Hide Success Alert
         private void StartTimerToHideSuccessMessageAlert()
         {
+            if (successMessageDisposeTimer != null)
+                successMessageDisposeTimer.Dispose();
             successMessageDisposeTimer = new Timer();
             // The alert closes itself and moves on after 3000 ms, that is three seconds, unless
             // the user closes it sooner.
