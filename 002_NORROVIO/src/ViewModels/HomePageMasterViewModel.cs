@@ -495,7 +495,7 @@ namespace NORROVIO.ViewModels
                     // not carried over.
                     NavigationPageParameters = new NavigationParameters();
                     NavigationPageParameters.Add(AppConstants.UserContext, AppConstants.MasterMenu_NoAction);
-                    NavigationService.NavigateAsync(new Uri(AppConstants.PaymentPageUri, UriKind.RelativeOrAbsolute));
+                    NavigationService.NavigateAsync(new Uri(AppConstants.PaymentPageUri, UriKind.RelativeOrAbsolute), NavigationPageParameters);
                     break;
                 // These ids are resolved in SetUpMenuUI. Some of them switch submenu and others
                 // navigate, so no guest check is applied to them here.
