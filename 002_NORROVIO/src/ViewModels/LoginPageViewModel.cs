@@ -414,7 +414,7 @@ namespace NORROVIO.ViewModels
                     var content = await response.Content.ReadAsStringAsync();
                     List<MPPCustomerModel> customerModel = JsonConvert.DeserializeObject<List<MPPCustomerModel>>(content);
 
-                    if (customerModel != null)
+                    if (customerModel != null && customerModel.Count > 0)
                     {
                         MPPCustomerModel cModel = null;
                         // Only the first account in the list is used; the full JSON is stored as
@@ -430,9 +430,7 @@ namespace NORROVIO.ViewModels
                             await SettingHelper.StoreSecureStorageAsync(SecureStorageConstants.SessionCustomerId, cModel.MppAccountInfo.ClientUserId);
                         }
 
-                        // Runs even when the customer list is empty, so cModel is still null here
-                        // and reading MppAccountInfo throws; only the Count > 0 branch above
-                        // assigns it.
+                        // The list is known to be non-empty here, so cModel was assigned above.
                         SettingHelper.RemoveSecureStore(SecureStorageConstants.SESSION_FIRST_NAME);
                         await SettingHelper.StoreSecureStorageAsync(SecureStorageConstants.SESSION_FIRST_NAME, cModel.MppAccountInfo.FirstName);
 
@@ -528,7 +526,7 @@ namespace NORROVIO.ViewModels
                     }
                     else
                     {
-                        // Reached when the body deserializes to null, for example a JSON null.
+                        // Reached when the body deserializes to null or to an empty list.
                         await PopupHelper.ValidateAlertPopup(StringResource.UnableToLoginText, StringResource.CloseButton, LoginCommand, StringResource.GotItText, null, null, ApplicationCommands.GuestMode, null, null, StringResource.AlertIcon, null, null, null, null, false, StringResource.NetworkErrorHeader);
                     }
                 }
