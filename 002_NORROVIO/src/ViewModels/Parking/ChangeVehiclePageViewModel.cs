@@ -286,8 +286,7 @@ namespace NORROVIO.ViewModels.Parking
                 }
                 else
                 {
-                    PopupHelper.ValidateAlertPopup(ErrorResponse.ErrorMessage != null && ErrorResponse.ErrorMessage != string.Empty ? ErrorResponse.ErrorMessage :
-                        ErrorResponse.DisplayMessage,
+                    PopupHelper.ValidateAlertPopup(AppResources.SomethingWentWrongMsg,
                       MppResources.ResourcesLibrary.Instance.GetResourceString("AlertTitleError"),
                       BaseViewModelCommand,
                       MppResources.ResourcesLibrary.Instance.GetResourceString("PopupOKPrompt"), null, null, Constant.AlertOkButton);
@@ -307,9 +306,10 @@ namespace NORROVIO.ViewModels.Parking
 
         private void UpdateAutoPayEnableForVehicle(string vrm, bool enabled)
         {
-            // FirstOrDefault returns null for an unknown vrm, and the next line would then throw.
+            // FirstOrDefault returns null for an unknown vrm, and no flag is changed then.
             var currentVehicle = VehicleList.Where(m => m.VRM == vrm).FirstOrDefault();
-            currentVehicle.AutoPayEnabled = enabled;
+            if (currentVehicle != null)
+                currentVehicle.AutoPayEnabled = enabled;
 
             // The list is rebuilt from the session copy to refresh the view. The flag change above
             // shows only if that vehicle object is also held in the session list.
@@ -392,13 +392,16 @@ namespace NORROVIO.ViewModels.Parking
                 }
                 else if (!selectedVehicle.AutoPayEnabled && !selectedCarPark.PaymentMethod.PayOnArrival)
                 {
-                    // When both conditions hold, the code goes back and then also navigates to the
+                    // When both conditions hold, the code goes back instead of navigating to the
                     // booking page.
                     if (ShowAutoPay && OriginPage == PageName.BookingPage)
                     {
                         NavigationService.GoBackAsync();
                     }
-                    NavigationService.NavigateAsync(PageName.BookingPage, NavigationPageParameters);
+                    else
+                    {
+                        NavigationService.NavigateAsync(PageName.BookingPage, NavigationPageParameters);
+                    }
                 }
                 else if (selectedCarPark.PaymentMethod.PayOnArrival)
                 {
@@ -406,7 +409,10 @@ namespace NORROVIO.ViewModels.Parking
                     {
                         NavigationService.GoBackAsync();
                     }
-                    NavigationService.NavigateAsync(PageName.PayOnArrivalPage, NavigationPageParameters);
+                    else
+                    {
+                        NavigationService.NavigateAsync(PageName.PayOnArrivalPage, NavigationPageParameters);
+                    }
                 }
                 else
                 {
