@@ -166,6 +166,7 @@ namespace NORROVIO.ViewModels.Parking
             if (!SettingHelper.IsConnected())
             {
                 PopupHelper.InternetConnectionAlert(Constants.DurationPriceConstants.NO_INTERNET_FOUND, BaseViewModelCommand);
+                IsBusy = false;
                 return;
             }
 
@@ -219,8 +220,7 @@ namespace NORROVIO.ViewModels.Parking
             {
                 GoBackToPreviousPage();
             }
-            // Not reached when offline, so IsBusy stays true and the list stays hidden in that
-            // case.
+            // Not reached when offline, so the list stays hidden in that case.
             IsBusy = false;
             ShowListView = true;
         }
@@ -263,9 +263,8 @@ namespace NORROVIO.ViewModels.Parking
         async void RefreshTariffs()
         {
             TariffModel tariffDetails = null;
-            // Runs on a worker thread, so TariffsList is replaced off the UI thread; the rebuilt
-            // items carry only duration, rate and raw date strings, not display rate, promotions
-            // or disabled flags.
+            // Fetches on a worker thread and replaces TariffsList on the UI thread; the rebuilt
+            // items carry the same fields as those built in LoadTariffs.
             await Task.Run(async () =>
             {
                 tariffDetails = await GetTariffDetail();
@@ -275,13 +274,20 @@ namespace NORROVIO.ViewModels.Parking
                     {
                         Duration = DurationHours(s.date_from, s.date_to),
                         Rate = s.amount,
+                        DisplayRate = DiscountedTariffIfSaverIsApplied(s.amount, s.discountedAmount, s.saverApplied),
                         Hours = s.duration.hours,
                         Minutes = s.duration.minutes,
                         Days = s.duration.days,
-                        StartTime = s.date_from,
-                        EndTime = s.date_to
+                        SaverApplied = s.saverApplied,
+                        TariffDisabled = s.tariffDisabled,
+                        StartTime = DateTime.Parse(s.date_from).ToLocalTime().ToString(AppResource.hour_tariff),
+                        EndTime = DateTime.Parse(s.date_to).ToLocalTime().ToString(AppResource.hour_tariff),
+                        PromotionsApplied = s.promotionsApplied,
+                        TotalDiscountAmount = s.totalDiscountAmount,
+                        DiscountedRate = s.discountedAmount,
+                        TariffRate = s.tariffRate
                     });
-                    TariffsList = new ObservalCollectionExtension<DurationModel>(tariff);
+                    Device.BeginInvokeOnMainThread(() => TariffsList = new ObservalCollectionExtension<DurationModel>(tariff));
                 }
             });
 
