@@ -264,10 +264,10 @@ namespace NORROVIO.ViewModels.Parking
                         // Keeps track of the location closest to the search location.
                         var distToDest = ParkMapListManager.GetDistanceBetweenInMiles(sourceLocation, parkPosition);
 
-                        // minRadius starts at 0, so the first site always becomes the nearest
+                        // The first site always becomes the nearest
                         // candidate. After that, only a strictly shorter distance replaces it, and
                         // on a tie the earlier site in the result stays.
-                        if (minRadius <= 0 || minRadius > distToDest)
+                        if (nearestCarPark == null || minRadius > distToDest)
                         {
                             minRadius = distToDest;
                             nearestCarPark = carParkModel;
