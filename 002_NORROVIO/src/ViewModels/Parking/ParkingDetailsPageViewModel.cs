@@ -573,7 +573,7 @@ namespace NORROVIO.ViewModels.Parking
                     // Without an explicit selection, the first stored card is shown. Unlike the
                     // vehicle, it is not written back as the selected card.
                     var defaultCardDetails = SessionManager.Instance.CardDetails.FirstOrDefault();
-                    SelectedCardNumber = GetHiddenCardNumber(defaultCardDetails.CardNumber);
+                    SelectedCardNumber = defaultCardDetails != null ? GetHiddenCardNumber(defaultCardDetails.CardNumber) : string.Empty;
                 }
                 else
                 {
@@ -814,6 +814,11 @@ namespace NORROVIO.ViewModels.Parking
         {
             if (await isValidData())
             {
+                if (PDQuoteID?.rates == null || !PDQuoteID.rates.Any())
+                {
+                    ServiceNotAvailableAlert();
+                    return;
+                }
                 // A new id is generated on each swipe, so every purchase attempt carries its own
                 // company transaction id.
                 objPDSessionModel.companyTransactionId =Guid.NewGuid().ToString();
