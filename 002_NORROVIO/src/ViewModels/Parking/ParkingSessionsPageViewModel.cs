@@ -302,6 +302,9 @@ namespace NORROVIO.ViewModels.Parking
 
             // Fetch from service and update ParkingSessionList
             ParkingSessionFullList = await GetParkingSessions(ParkSessionCommand, true);
+            // Truncated to the whole minute so that it lines up with the minute-truncated "now"
+            // used in CalculateParkingSessionTime.
+            lastLoadedTime = RefreshDateTime(DateTime.Now);
             // All is used only to run ParseParkingSession on every item; the callback always
             // returns true, so no item is skipped.
             ParkingSessionFullList.All(ParseParkingSession);
@@ -542,10 +545,6 @@ namespace NORROVIO.ViewModels.Parking
         void SetParkingSessionTimer()
         {
 
-            // Truncated to the whole minute so that it lines up with the minute-truncated "now"
-            // used in CalculateParkingSessionTime.
-            lastLoadedTime = RefreshDateTime(DateTime.Now);
-
             // A timer that exists but is stopped is neither disposed nor unhooked before being
             // replaced.
             if (minuteTimer != null && minuteTimer.Enabled)
@@ -567,15 +566,18 @@ namespace NORROVIO.ViewModels.Parking
         }
 
         /// <summary>
-        /// Runs on a System.Timers thread pool thread, not the UI thread;
+        /// Raised on a System.Timers thread pool thread; the work is run on the UI thread.
         /// CalculateParkingSessionTime always returns true so All visits every item.
         /// </summary>
         void OnMinuteTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            if (ParkingSessionList != null && ParkingSessionList.Any())
+            Device.BeginInvokeOnMainThread(() =>
             {
-                ParkingSessionList.All(CalculateParkingSessionTime);
-            }
+                if (ParkingSessionList != null && ParkingSessionList.Any())
+                {
+                    ParkingSessionList.All(CalculateParkingSessionTime);
+                }
+            });
         }
 
         private DateTime RefreshDateTime(DateTime dateTime)
@@ -636,9 +638,8 @@ namespace NORROVIO.ViewModels.Parking
                 {
                     parkingSession.TimeLeft = LanguageExtension.ParkingSessionSessionExpired;
                     parkingSession.IsExtendable = false;
-                    // The first expired session stops the shared timer, so later sessions in the
-                    // list stop counting down until the view is rebuilt.
-                    minuteTimer.Stop();
+                    // The shared timer is stopped only once every listed session shows as expired.
+                    if (ParkingSessionList.All(p => p.TimeLeft == LanguageExtension.ParkingSessionSessionExpired)) minuteTimer.Stop();
                     ParkingSessionList.ReportItemChange(parkingSession);
                 }
 
