@@ -518,19 +518,12 @@ namespace NORROVIO.ViewModels
             switch (command)
             {
                 case AppResources.register:
-                    // Navigation happens here only when saving succeeds. The online registration
-                    // path in HandleSaveDetailsAsync already navigates to the dashboard before it
-                    // returns true, so in that path the dashboard is navigated to twice.
-                    if (await HandleSaveDetailsAsync())
+                    // Navigation happens here only when guest saving succeeds. The online
+                    // registration path in HandleSaveDetailsAsync navigates to the dashboard
+                    // itself before it returns true.
+                    if (await HandleSaveDetailsAsync() && App.IsGuestPostRegisteration)
                     {
-                        if (App.IsGuestPostRegisteration)
-                        {
-                            await NavigationService.NavigateAsync(NORROVIOConstants.NavigationUris.PaymentMethodPage);
-                        }
-                        else
-                        {
-                            await NavigationService.NavigateAsync(NORROVIOConstants.NavigationUris.DashboardPage);
-                        }
+                        await NavigationService.NavigateAsync(NORROVIOConstants.NavigationUris.PaymentMethodPage);
                     }
                     break;
                 case AppResources.YES_CONTINUE:
@@ -847,20 +840,20 @@ namespace NORROVIO.ViewModels
             }
             else
             {
-                // A name or email error is reported only when the format check fails and
-                // MaxEntryLength is also true. Mobile number, password and vehicle registration
-                // are checked on format alone.
-                if (!Validator.isValidAlphabet(ObjUserProfile.FirstName) && Validator.MaxEntryLength(ObjUserProfile.FirstName))
+                // A name or email error is reported when the format check fails or the text is
+                // longer than MaxEntryLength allows. Mobile number, password and vehicle
+                // registration are checked on format alone.
+                if (!Validator.isValidAlphabet(ObjUserProfile.FirstName) || !Validator.MaxEntryLength(ObjUserProfile.FirstName))
                 {
                     validationMessage = AppResources.PleaseProvideCorrectFirstName;
                 }
-                if (!Validator.isValidAlphabet(ObjUserProfile.LastName) && Validator.MaxEntryLength(ObjUserProfile.LastName))
+                if (!Validator.isValidAlphabet(ObjUserProfile.LastName) || !Validator.MaxEntryLength(ObjUserProfile.LastName))
                 {
                     // Format messages are joined end to end, so several errors appear together in
                     // one popup after the common prefix.
                     validationMessage = validationMessage + AppResources.PleaseProvideCorrectLastName;
                 }
-                if (!Validator.isValidEmail(ObjUserProfile.Email) && Validator.MaxEntryLength(ObjUserProfile.Email))
+                if (!Validator.isValidEmail(ObjUserProfile.Email) || !Validator.MaxEntryLength(ObjUserProfile.Email))
                 {
                     validationMessage = validationMessage + AppResources.PleaseProvideCorrectEmail;
                 }
