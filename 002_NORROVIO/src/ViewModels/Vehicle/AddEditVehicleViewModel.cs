@@ -242,12 +242,15 @@ namespace NORROVIO.ViewModels.Vehicle
             }
             else
             {
-                // The selected vehicle is changed in place before the service call, so these
-                // values stay on it even if the save fails.
-                SelectedVehicleItem.DefaultEnabled = setAsDefault;
-                SelectedVehicleItem.VRM = vehicleNo;
-                SelectedVehicleItem.AutoPayEnabled = isAutoPay;
+                // The selected vehicle is changed in place only after the service call succeeds,
+                // so unsaved values do not stay on it.
                 isBackRequired = await AddEditCustomerVehicle(false);
+                if (isBackRequired)
+                {
+                    SelectedVehicleItem.DefaultEnabled = setAsDefault;
+                    SelectedVehicleItem.VRM = vehicleNo;
+                    SelectedVehicleItem.AutoPayEnabled = isAutoPay;
+                }
             }
 
             if (isBackRequired)
@@ -505,6 +508,7 @@ namespace NORROVIO.ViewModels.Vehicle
             // save.
             if (!CheckAnyDataChange())
             {
+                SessionManager.Instance.SelectedVehicle = null;
                 NavigationService.GoBackAsync();
                 return false;
             }
@@ -629,13 +633,6 @@ namespace NORROVIO.ViewModels.Vehicle
                 if ((CurrentEditVRM != null && string.Compare(CurrentEditVRM.VRM, VehicleNo, true) != 0 || CurrentEditVRM.DefaultEnabled != SetAsDefault) || CurrentEditVRM.AutoPayEnabled != IsAutoPay)
                 {
                     result = true;
-                }
-                else
-                {
-                    // This has a side effect: when editing and nothing has changed, the page
-                    // navigates back from inside this check.
-                    SessionManager.Instance.SelectedVehicle = null;
-                    NavigationService.GoBackAsync();
                 }
             }
             return result;
