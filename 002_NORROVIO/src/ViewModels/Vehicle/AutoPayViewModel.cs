@@ -262,7 +262,7 @@ namespace NORROVIO.ViewModels.Vehicle
             List<CustomerVehicle> vehicleList = new List<CustomerVehicle>();
             vehicleList.AddRange(SessionManager.Instance.CustomerVehicle);
             vehicleList.Add(new CustomerVehicle() { VRM = VehicleNo, DefaultEnabled = SetAsDefault, AutoPayEnabled = IsAutoPay });
-            string jsonVehicleRequestModel = JsonConvert.SerializeObject(vehicleList);
+            string jsonVehicleRequestModel = JsonConvert.SerializeObject(new CustomerVehicleRequest() { customerId = SessionManager.Instance.CustomerDetail.CustomerId, vehicles = vehicleList });
 
             var vehicleResponse = await ServiceHelper.UpdateCustomerInfoVRM(jsonVehicleRequestModel);
             if (vehicleResponse.HelperResponseState == ServiceResponseState.Success)
@@ -289,7 +289,7 @@ namespace NORROVIO.ViewModels.Vehicle
 
         /// <summary>
         /// In edit mode the vehicle being edited is left out, so keeping the same plate does not
-        /// count as a duplicate. This needs CurrentVRM to be set in edit mode, or it throws. An
+        /// count as a duplicate. This needs CurrentVRM to be set in edit mode, or no vehicle is left out. An
         /// empty or missing session list always gives false.
         /// </summary>
         public async Task<bool> IsDuplicateVRM(bool isAdd)
@@ -303,7 +303,7 @@ namespace NORROVIO.ViewModels.Vehicle
                 }
                 else
                 {
-                    Vrm = SessionManager.Instance.VehicleDetail.Where(x => x.VRN != CurrentVRM.VRN && x.VRN == VehicleNo).FirstOrDefault();
+                    Vrm = SessionManager.Instance.VehicleDetail.Where(x => x.VRN != CurrentVRM?.VRN && x.VRN == VehicleNo).FirstOrDefault();
                 }
 
                 if (Vrm != null)
