@@ -233,7 +233,7 @@ namespace NORROVIO.ViewModels.Vehicle
                 else
                 {
                     PopupHelper.ValidateAlertPopup(
-                      !string.IsNullOrEmpty(Response.ErrorMessage) ? Response.ErrorMessage : Response.DisplayMessage,
+                      AppResources.SomethingWentWrongMsg,
                       AppResources.ValidaterPopupTitle, ViewVehicleCommand, AppResources.ValidaterAlertOkBtnValue
                       , null, null, AppResources.CloseValidaterPopupAlert);
                 }
