@@ -114,9 +114,8 @@ namespace NORROVIO.ViewModels
             // Ticks make each guest email unique per attempt, so a retry never reuses an earlier
             // address.
             regModel.Email = AppResource.GuestUserFirstNameText + DateTime.Now.Ticks + AppResource.EmailValidatorText;
-            // The guest never sees these credentials; the password simply mirrors the generated
-            // email.
-            regModel.Password = regModel.Email;
+            // The guest never sees these credentials; the password is a separate random value.
+            regModel.Password = Guid.NewGuid().ToString();
             regModel.FirstName = AppResource.GuestUserFirstNameText;
             regModel.LastName = AppResource.GuestUserLastNameText;
             regModel.marketingAllowed = AppResource.FalseText;
