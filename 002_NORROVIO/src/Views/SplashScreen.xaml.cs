@@ -1,6 +1,7 @@
 using NORROVIO.ViewModels;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -13,11 +14,11 @@ namespace NORROVIO.Views
         {
             InitializeComponent();
         }
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // Blocks the UI thread for two seconds before start-up runs.
-            Thread.Sleep(2000);
+            // Waits two seconds without blocking the UI thread before start-up runs.
+            await Task.Delay(2000);
             LaunchApplication();
         }
         /// <summary>
