@@ -1525,7 +1525,7 @@ namespace NORROVIO.ViewModels
 
             _pinCollection.Clear();
 
-            double minDistance = 0.0;
+            double minDistance = double.MaxValue;
             var positionCenter = results.SearchLocation != default ? results.SearchLocation : MyPosition;
             var comparer = new CarParkEqualityComparer();
             var pinList = PinCollection.ToList();
@@ -1558,10 +1558,9 @@ namespace NORROVIO.ViewModels
 
                 var distance = ParkMapListManager.GetDistanceBetweenInMiles(positionCenter, position);
 
-                // minDistance starts at 0 and is treated as unset while it is 0; a car park
-                // sitting exactly on the search centre therefore never fixes the minimum and a
-                // later, farther one can replace it.
-                if (minDistance <= 0 || minDistance > distance)
+                // The first car park always becomes the nearest; after that only a strictly
+                // shorter distance replaces it.
+                if (minDistance > distance)
                 {
                     minDistance = distance;
                     nearestLocation = position;
