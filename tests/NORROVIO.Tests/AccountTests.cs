@@ -66,12 +66,14 @@ namespace NORROVIO.Tests
         public void TheNameAndEmailFormsRefuseAnEmptyNameAndAMalformedEmail()
         {
             var email = NewAccount();
-            var name = SignedIn(email, Menu(3, "show", "type FirstNameEntry  ", "tap Save", "show"));
+            var name = SignedIn(email, Menu(3, "show", "type FirstNameEntry  ", "tap Save", "show", "tap OK",
+                "type FirstNameEntry Ann", "type LastNameEntry " + new string('L', 256), "tap Save", "show"));
             var mail = SignedIn(email, new[] { "tap Menu", "pick MainMenuListView 0", "wait 500", "show", "tap Close", "wait 500" }
                 .Concat(Menu(5, "type EmailEntry ann@norrovio", "tap Save", "show", "tap OK", "tap Close", "tap Continue", "wait 500", "show")).ToArray());
 
             Assert.Contains("entry FirstNameEntry: Ann\nentry LastNameEntry: Lee", name);
             Assert.Contains("label: " + (AppPagesMessage.VALIDATIONERROR_NOTSAVED + AppPagesMessage.VALIDATIONERROR_FIRSTNAME).Trim(), name);
+            Assert.Contains("label: " + AppPagesMessage.VALIDATIONFIELDERROR.Trim(), name.Split("== AddEditNamePage")[3]);
             Assert.Contains("label: " + AppPagesMessage.VALIDATIONERROR, mail);
             Assert.Contains("label: Edit name\nlabel: Save\nentry SalutationEntry:\nentry FirstNameEntry: Ann\nentry LastNameEntry: Lee", mail.Split("== AddEditNamePage")[1]);
             Assert.StartsWith("MapPage", mail.Split("\n== ").Last());

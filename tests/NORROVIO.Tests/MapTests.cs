@@ -61,19 +61,22 @@ namespace NORROVIO.Tests
         [Fact]
         public void SearchByCodeOrPlaceMovesTheMapToTheMatches()
         {
-            var output = AsGuest(CentralLondon, "type searchEntry LON004", "show", "type searchEntry Greenwich", "show");
+            var output = AsGuest(CentralLondon, "type searchEntry LON004", "show", "type searchEntry Greenwich", "show", "type searchEntry SE1 2TF", "show");
 
             var screens = output.Split("== MapPage");
             Assert.Contains("map map: 2 pins", screens[1]);
             Assert.Contains("label: Canary Wharf Westferry Circus, E14 8RR", screens[1]);
             Assert.Contains("label: Greenwich Peninsula Millennium Way, SE10 0DX", screens[2]);
+            // The car park standing on the searched postcode is the nearest, at no distance at all.
+            Assert.Contains("label: London Bridge Tooley Street, SE1 2TF", screens[3]);
         }
 
         [Fact]
         public void TheListIsSearchedAndAPickedCarParkStartsItsPayment()
         {
-            var output = AsGuest(CentralLondon, "tap List", "type searchCarPark Canary Wharf", "show", "pick lvCarParkList 1", "show");
+            var output = AsGuest(CentralLondon, "tap List", "type searchCarPark SE1 2TF", "show", "type searchCarPark Canary Wharf", "show", "pick lvCarParkList 1", "show");
 
+            Assert.Contains("[2] London Bridge Tooley Street | 64 Tooley Street | 1.9 miles | P&D (selected)", output);
             Assert.Contains("[1] Canary Wharf Westferry Circus | Westferry Circus | 4.4 miles | P&D (selected)", output);
             Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace NORROVIO.Tests
@@ -68,6 +69,19 @@ namespace NORROVIO.Tests
             Assert.Contains("label: The new PIN and its confirmation do not match.", output);
             Assert.Contains("label: Your PIN has been changed.", output);
             Assert.Contains("\"" + AppResources.SetupPin + "\": \"5678\"", System.IO.File.ReadAllText(System.IO.Path.Combine(phone, "securestorage.json")));
+        }
+
+        [Fact]
+        public void AThirdWrongOldPinEndsTheChangeWithOneAlert()
+        {
+            var (email, _) = server.NewAccount("Pia", "PI12NOS");
+            var wrongOldPin = new[] { "type OldPinEntry 1111", "type NewPinEntry 5678", "type ConfirmNewPinEntry 5678", "tap Save" };
+            var output = server.SignedIn(email, HostProcess.PhoneWithPin(), new[] { "tap Menu", "pick MainMenuListView 6", "pick AccountMenuListView 1" }
+                .Concat(wrongOldPin).Append("tap OK").Concat(wrongOldPin).Append("tap OK").Concat(wrongOldPin).Concat(new[] { "show", "tap Back", "wait 1000", "show" }).ToArray());
+
+            var afterLockOut = output.Substring(output.IndexOf("label: " + ViewModels.StringResource.CheckingAlertTile1));
+            Assert.DoesNotContain("label: " + ViewModels.StringResource.CheckingAlerageTile2, afterLockOut);
+            Assert.DoesNotContain("-- popup", afterLockOut.Substring(afterLockOut.LastIndexOf("== ")));
         }
 
         [Fact]
