@@ -105,7 +105,7 @@ namespace NORROVIO
         public const string loginMessage = "Please log in with your e-mail and password next time.";
         public const string lookingForBranch = "Looking for branch";
         public const string loyalityCard = "Loyality card";
-        public const string my_mistake_1 = Utilities.NavigationConstants.OkCommand;
+        public const string OkCommand = Utilities.NavigationConstants.OkCommand;
         public const string nationalannouncement = "Nationalannouncement";
         public const string okGotIt = "Ok got it";
         public const string payment = "Payment";

@@ -614,7 +614,7 @@ namespace NORROVIO.ViewModels
                 case AppResources.submit:
                     IfAccountOrProfileNotUpdated();
                     break;
-                case AppResources.my_mistake_1:
+                case AppResources.OkCommand:
                     HideAlert();
                     IsShowPopUp = false;
                     break;
@@ -835,7 +835,7 @@ namespace NORROVIO.ViewModels
             if (!string.IsNullOrEmpty(validationMessage))
             {
                 await PopupHelper.ValidateAlertPopup(validationMessage, AppResources.ProfilePasswordWarning, BaseViewModelCommand, AppResources.BUTTON_NO_THANK,
-                    null, null, AppResources.my_mistake_1, null, null, AppResources.CancelText);
+                    null, null, AppResources.OkCommand, null, null, AppResources.CancelText);
                 return false;
             }
             else
@@ -872,7 +872,7 @@ namespace NORROVIO.ViewModels
                 if (!string.IsNullOrEmpty(validationMessage))
                 {
                     await PopupHelper.ValidateAlertPopup(AppResources.ThereWasProblemWithYourFormat + validationMessage, AppResources.ProfilePasswordWarning, BaseViewModelCommand, AppResources.BUTTON_NO_THANK,
-                        null, null, AppResources.my_mistake_1, null, null, AppResources.CancelText);
+                        null, null, AppResources.OkCommand, null, null, AppResources.CancelText);
                     return false;
                 }
             }
@@ -895,7 +895,7 @@ namespace NORROVIO.ViewModels
             if (!string.IsNullOrEmpty(validationMessage))
             {
                 await PopupHelper.ValidateAlertPopup(validationMessage, AppResources.ProfilePasswordWarning, BaseViewModelCommand, AppResources.BUTTON_NO_THANK,
-                    null, null, AppResources.my_mistake_1, null, null, AppResources.CancelText);
+                    null, null, AppResources.OkCommand, null, null, AppResources.CancelText);
                 return false;
             }
             #endregion
@@ -904,13 +904,13 @@ namespace NORROVIO.ViewModels
             else if (!SaverNoChecked && !SaverYesChecked)
             {
                 await PopupHelper.ValidateAlertPopup(AppResources.PleaseSelectAtLeastOneOptionError, AppResources.ProfilePasswordWarning, BaseViewModelCommand, AppResources.BUTTON_NO_THANK,
-                    null, null, AppResources.my_mistake_1, null, null, AppResources.CancelText);
+                    null, null, AppResources.OkCommand, null, null, AppResources.CancelText);
                 return false;
             }
             else if (!YesChecked && !NoChecked)
             {
                 await PopupHelper.ValidateAlertPopup(AppResources.PleaseSelectOptionError, AppResources.ProfilePasswordWarning, BaseViewModelCommand, AppResources.BUTTON_NO_THANK,
-                    null, null, AppResources.my_mistake_1, null, null, AppResources.CancelText);
+                    null, null, AppResources.OkCommand, null, null, AppResources.CancelText);
                 return false;
             }
             #endregion
