@@ -76,7 +76,6 @@ namespace NORROVIO
         public const string ProfilePasswordWarning = "profile_password_warning.png";
         public const string SERVICE_INTERNET_ERROR = "No internet connection. Please check it and try again.";
         public const string ShowSuccessPopup = "ShowSuccessPopup";
-        public const string SorryTrippy = "Submit";
         public const string SuccessPopupMessage = "Your card has been saved.";
         public const string SuccessPopupTitle = "Card saved";
         public const string TEXT_GET_SOON_SAVER = "Saver id";

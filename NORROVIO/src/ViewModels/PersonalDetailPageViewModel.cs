@@ -737,7 +737,7 @@ namespace NORROVIO.ViewModels
                                 IsBusy = false;
                                 requiresActivation = true;
                                 await PopupHelper.SaverIDAlert(null, cmdParam.SaverID, null, AppResources.AddAnotherBuddie, null, AppResources.profile, AppResources.loyalityCard,
-                                    AppResources.SorryTrippy, AppResources.ACTIVATION_CODE_REQUIRED, ExecuteCommand, SaverIdCommand, null, AppResources.saverSwitch, true, true);
+                                    AppResources.submit, AppResources.ACTIVATION_CODE_REQUIRED, ExecuteCommand, SaverIdCommand, null, AppResources.saverSwitch, true, true);
                                 break;
                             case 4:
                                 ShowAlert(AppResources.pt_saver_id_has_already_been_used, false);
