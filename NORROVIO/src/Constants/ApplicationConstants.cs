@@ -12,11 +12,11 @@ namespace NORROVIO.Utilities
         public const string FavoriteCommandParam_OK = "OK";
         public const string FavoriteCommandParam_Save = "Save";
         public const string FavoriteSaveSuccessMsg = "Your favourites have been saved.";
-        public const string FavoriteValidateOKMsg = "alert_icon.png";
+        public const string FavoriteValidateOKIcon = "alert_icon.png";
         public const string FavoritesPageParam_Drag = "FavoritesDrag";
         public const string FavoritesPageParam_Swipe = "FavoritesSwipe";
         public const string FavouriteSaveConfirmMsg = "Do you want to save the changes to your favourites?";
-        public const string FavouriteSaveConfirmMsg2 = "alert_icon.png";
+        public const string FavouriteSaveConfirmIcon = "alert_icon.png";
         public const string FindParkingPageUrl = AppConstants.NAVIGATE_HOMEPAGE;
         public const string GenericServiceNotAvailableMsg = NORROVIO.AppResources.ServiceError;
         public const string MessagingCenter_NavigationBarClick = "NavigationBarClick";

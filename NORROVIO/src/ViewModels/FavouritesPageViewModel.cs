@@ -332,7 +332,7 @@ namespace NORROVIO.ViewModels
                     // retry.
                     SessionManager.Instance.Favorites = new ObservableCollection<FavoriteModel>(favourites);
                     HasPendingChanges = false;
-                    await PopupHelper.ValidateAlertPopup(ApplicationConstants.FavoriteSaveSuccessMsg, ApplicationConstants.FavoriteValidateOKMsg, FavouritesCommand, ApplicationConstants.FavoriteCommandParam_OK, null, null, ApplicationConstants.FavoriteCommandParam_OK, null, null);
+                    await PopupHelper.ValidateAlertPopup(ApplicationConstants.FavoriteSaveSuccessMsg, ApplicationConstants.FavoriteValidateOKIcon, FavouritesCommand, ApplicationConstants.FavoriteCommandParam_OK, null, null, ApplicationConstants.FavoriteCommandParam_OK, null, null);
                 }
                 else
                 {
@@ -348,7 +348,7 @@ namespace NORROVIO.ViewModels
             // example after repeated back presses.
             if (PopupHelper.validateAlertPopup == null)
             {
-                await PopupHelper.ValidateAlertPopup(ApplicationConstants.FavouriteSaveConfirmMsg, ApplicationConstants.FavouriteSaveConfirmMsg2, FavouritesCommand, ApplicationConstants.FavoriteCommandParam_Save, ApplicationConstants.FavoriteCommandParam_DiscardChanges, null, ApplicationConstants.FavoriteCommandParam_Cancel, ApplicationConstants.FavoriteCommandParam_DiscardChanges, null, ApplicationConstants.FavAddConfirmMsg);
+                await PopupHelper.ValidateAlertPopup(ApplicationConstants.FavouriteSaveConfirmMsg, ApplicationConstants.FavouriteSaveConfirmIcon, FavouritesCommand, ApplicationConstants.FavoriteCommandParam_Save, ApplicationConstants.FavoriteCommandParam_DiscardChanges, null, ApplicationConstants.FavoriteCommandParam_Cancel, ApplicationConstants.FavoriteCommandParam_DiscardChanges, null, ApplicationConstants.FavAddConfirmMsg);
             }
         }
 
