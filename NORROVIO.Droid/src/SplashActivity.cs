@@ -71,25 +71,25 @@ namespace NORROVIO.Droid
             // Picks a splash video by screen density, e.g. 1.5 gives the hdpi clip and 2.625 gives
             // the xxhdpi clip. Densities above 2.0 all use the xxhdpi clip.
             float density = Resources.DisplayMetrics.Density;
-            string od = "android.resource://" + PackageName + "/";
+            string videoPath = "android.resource://" + PackageName + "/";
             if (density <= MDPI)
             {
-                od += Resource.Raw.Splashmdpi.ToString();
+                videoPath += Resource.Raw.Splashmdpi.ToString();
             }
             else if (density > MDPI
               && density <= HDPI)
             {
-                od += Resource.Raw.Splashhdpi.ToString();
+                videoPath += Resource.Raw.Splashhdpi.ToString();
             }
             else if (density > HDPI && density <= XHDPI)
             {
-                od += Resource.Raw.Splashxhdpi.ToString();
+                videoPath += Resource.Raw.Splashxhdpi.ToString();
             }
             else
             {
-                od += Resource.Raw.Splashxxhdpi.ToString();
+                videoPath += Resource.Raw.Splashxxhdpi.ToString();
             }
-            var uri = Android.Net.Uri.Parse(od);
+            var uri = Android.Net.Uri.Parse(videoPath);
             videoView.SetVideoURI(uri);
         }
     }
