@@ -9,7 +9,7 @@ using Xunit;
 namespace NORROVIO.Tests
 {
     /// <summary>
-    /// The account pages (issue 12): personal details, change and reset password, saver ids,
+    /// The account pages: personal details, change and reset password, saver ids,
     /// notification preferences and the about pages, through the host as a person uses them, each
     /// on an account of its own.
     /// </summary>

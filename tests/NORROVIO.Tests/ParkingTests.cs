@@ -6,7 +6,7 @@ using Xunit;
 namespace NORROVIO.Tests
 {
     /// <summary>
-    /// The parking details page (issue 9, pay for parking), through the host as a person uses it,
+    /// The parking details page (pay for parking), through the host as a person uses it,
     /// and the checks a payment passes before it is sent.
     /// </summary>
     public class ParkingTests : IClassFixture<ServerFixture>

@@ -10,7 +10,7 @@ using Xunit;
 namespace NORROVIO.Tests
 {
     /// <summary>
-    /// Parking sessions and the QR code (issue 10), through the host as a person uses them, each on
+    /// Parking sessions and the QR code, through the host as a person uses them, each on
     /// an account of its own with sessions bought on the server.
     /// </summary>
     public class SessionTests : IClassFixture<ServerFixture>

@@ -10,7 +10,7 @@ using Xunit;
 namespace NORROVIO.Tests
 {
     /// <summary>
-    /// Vehicles and favourites (issue 11): the vehicle list, add, edit, remove, AutoPay per vehicle and
+    /// Vehicles and favourites: the vehicle list, add, edit, remove, AutoPay per vehicle and
     /// the favourites page, through the host as a person uses them, on accounts of their own.
     /// </summary>
     public class VehicleTests : IClassFixture<ServerFixture>
