@@ -22,8 +22,8 @@ namespace NORROVIO.Droid.DServices
         public BrightnessModel GetBrightness()
         {
             BrightnessModel objBrightness = new BrightnessModel();
-            objBrightness.BrightnessLevel = Settings.System.GetInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightness);
-            objBrightness.Mode = Settings.System.GetInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightnessMode);
+            objBrightness.BrightnessLevel = Settings.System.GetInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightness);
+            objBrightness.Mode = Settings.System.GetInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightnessMode);
             return objBrightness;
         }
 
@@ -39,11 +39,11 @@ namespace NORROVIO.Droid.DServices
                     // manual level.
                     if (objBrightness.Mode == 1) //Change mode to 0, from 1(Mode 1 means automatic brightness is on)
                     {
-                        Settings.System.PutInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightnessMode, 0);
+                        Settings.System.PutInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightnessMode, 0);
                     }
                     
                     // Maximum brightness while a scan code is displayed.
-                    Settings.System.PutInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightness, FULLBRIGHTNESSLEVEL); //Set brightness level to max            
+                    Settings.System.PutInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightness, FULLBRIGHTNESSLEVEL); //Set brightness level to max            
                                                                                                                                                                      
                 }
                 else//TO RESET BRIGHTNESS TO PREVIOUS LEVEL
@@ -52,11 +52,11 @@ namespace NORROVIO.Droid.DServices
                     // leaves the mode as it is.
                     if (objBrightness.Mode == 1)
                     {
-                        Settings.System.PutInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightnessMode, 1);//Change back again to mode 1 if mode was 1 
+                        Settings.System.PutInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightnessMode, 1);//Change back again to mode 1 if mode was 1 
                     }
                         // Restores the level captured by GetBrightness before the scan page raised
                         // it.
-                        Settings.System.PutInt(((Context)CrossCurrentActivity.Current.Activity).ContentResolver, Settings.System.ScreenBrightness, (int)objBrightness.BrightnessLevel);//Change level to current level                                                                                                                       
+                        Settings.System.PutInt(CrossCurrentActivity.Current.Activity.ContentResolver, Settings.System.ScreenBrightness, (int)objBrightness.BrightnessLevel);//Change level to current level                                                                                                                       
                 }
             }
         }

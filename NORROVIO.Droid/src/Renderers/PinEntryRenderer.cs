@@ -37,7 +37,7 @@ namespace NORROVIO.Droid.Renderers
 
             if (this.Control != null)
             {
-                (e.NewElement as PinEntry).KeyBoardConroller = (IKeyBoardConroller)this;
+                (e.NewElement as PinEntry).KeyBoardConroller = this;
                 Control.SetBackgroundColor(Android.Graphics.Color.Transparent);
             }
         }

@@ -788,9 +788,8 @@ namespace NORROVIO.Helper
             {
                 if (favorites == null)
                 {
-                    // The session value is cast with "as", so a Favorites list of another
-                    // collection type becomes null and the loop below throws.
-                    favorites = SessionManager.Instance.Favorites as ObservableCollection<FavoriteModel>;
+                    // A null Favorites list in the session makes the loop below throw.
+                    favorites = SessionManager.Instance.Favorites;
                 }
 
                 // The result starts as Success, so when nothing needs fetching the method returns

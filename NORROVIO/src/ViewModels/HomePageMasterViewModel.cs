@@ -156,19 +156,19 @@ namespace NORROVIO.ViewModels
                     IsShowMainMenu = true;
                     break;
                 case AppConstants.MasterMenu_CustomerCategoryType:
-                    SetUpMenuUI((int)MenuItemState.AccountType);
+                    SetUpMenuUI(MenuItemState.AccountType);
                     break;
                 case AppConstants.MasterMenu_PresonalDetailType:
-                    SetUpMenuUI((int)MenuItemState.PresonalDetailCategory);
+                    SetUpMenuUI(MenuItemState.PresonalDetailCategory);
                     break;
                 case AppConstants.MasterMenu_PaymentType:
-                    SetUpMenuUI((int)MenuItemState.PaymentCategory);
+                    SetUpMenuUI(MenuItemState.PaymentCategory);
                     break;
                 case AppConstants.MasterMenu_RemittanceType:
-                    SetUpMenuUI((int)MenuItemState.AboutAppCategory);
+                    SetUpMenuUI(MenuItemState.AboutAppCategory);
                     break;
                 case AppConstants.MasterMenu_BarrierLiftType:
-                    SetUpMenuUI((int)MenuItemState.BarrierLiftCategory);
+                    SetUpMenuUI(MenuItemState.BarrierLiftCategory);
                     break;
                 // Unknown or unset state shows the main menu rather than an empty panel.
                 default:
@@ -187,55 +187,55 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.MyProfile,
+                    Id = MenuItemState.MyProfile,
                     Title = AppResources.dashboard_Menu_MyProfile,
                     MenuIcon= AppResources.img_MyProfile
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.CardUpload,
+                    Id = MenuItemState.CardUpload,
                     Title = AppResources.dashboard_Menu_CardUpload,
                     MenuIcon=  AppResources.img_CardUpload
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.OrderHistory,
+                    Id = MenuItemState.OrderHistory,
                     Title =  AppResources.dashboard_Menu_OrderHistory,
                     MenuIcon = AppResources.img_OrderHistory
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.PaymentType,
+                    Id = MenuItemState.PaymentType,
                     Title = AppResources.dashboard_Menu_Payment,
                     MenuIcon = AppResources.img_Payment
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.BarrierLift,
+                    Id = MenuItemState.BarrierLift,
                     Title = AppResources.dashboard_Menu_BarrierLift,
                     MenuIcon = AppResources.img_BarrierLift
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.VerifyTopup,
+                    Id = MenuItemState.VerifyTopup,
                     Title = AppResources.dashboard_Menu_VerifyTopup,
                     MenuIcon = AppResources.img_VerifyTopup
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.AccountType,
+                    Id = MenuItemState.AccountType,
                     Title =AppResources.dashboard_Menu_Account,
                     MenuIcon = AppResources.img_Account
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.AboutApp,
+                    Id = MenuItemState.AboutApp,
                     Title =  AppResources.dashboard_Menu_AboutApp,
                     MenuIcon = AppResources.img_AboutApp
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.Favourites,
+                    Id = MenuItemState.Favourites,
                     Title = AppResources.dashboard_Menu_Favourites
                 },
             };
@@ -244,25 +244,25 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.PresonalDetailCategory,
+                    Id = MenuItemState.PresonalDetailCategory,
                     Title = AppResources.dashboard_Menu_CustomerService,
                     MenuIcon = AppResources.img_Account
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.ProfileSetting,
+                    Id = MenuItemState.ProfileSetting,
                     Title = AppResources.dashboard_Menu_ProfileSetting,
                     MenuIcon = AppResources.img_ProfileSetting
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.PaymentCategory,
+                    Id = MenuItemState.PaymentCategory,
                     Title = AppResources.dashboard_Menu_PaymentDetail,
                     MenuIcon = AppResources.img_PaymentDetail
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.AboutAppCategory,
+                    Id = MenuItemState.AboutAppCategory,
                     Title = AppResources.dashboard_Menu_AboutAppDetail,
                     MenuIcon = AppResources.img_AboutApp
                 },
@@ -274,14 +274,14 @@ namespace NORROVIO.ViewModels
             if (App.IsGuestUser)
                 AccountMenuItems.Add(new MenuItem
                 {
-                    Id = (int)MenuItemState.Login,
+                    Id = MenuItemState.Login,
                     Title = AppResources.dashboard_Menu_Login,
                     MenuIcon = AppResources.img_Account
                 });
             else
                 AccountMenuItems.Add(new MenuItem
                 {
-                    Id = (int)MenuItemState.SwitchUser,
+                    Id = MenuItemState.SwitchUser,
                     Title =AppResources.dashboard_Menu_SwitchUser,
                     MenuIcon = AppResources.img_SwitchUser
                 });
@@ -290,13 +290,13 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.ScanQRBarrierLift,
+                    Id = MenuItemState.ScanQRBarrierLift,
                     Title = AppResources.dashboard_Detail_ScanQR,
                     MenuIcon = AppResources.img_CardUpload
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.InputPlateBarrierLift,
+                    Id = MenuItemState.InputPlateBarrierLift,
                     Title = AppResources.dashboard_Detail_InputPlate,
                     MenuIcon= AppResources.img_CardUpload
                 },
@@ -306,50 +306,50 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.Information,
+                    Id = MenuItemState.Information,
                     Title = AppResources.dashboard_Menu_Information,
                     MenuIcon =AppResources.img_Account
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.SignOut,
+                    Id = MenuItemState.SignOut,
                     Title =AppResources.dashboard_Menu_RemoveAccount,
                     MenuIcon = AppResources.img_RemoveAccount
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.Logout,
+                    Id = MenuItemState.Logout,
                     Title = AppResources.dashboard_Menu_Logout,
                     MenuIcon = AppResources.img_Logout
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.EditName,
+                    Id = MenuItemState.EditName,
                     Title = AppResources.dashboard_Menu_EditName
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.EditMobile,
+                    Id = MenuItemState.EditMobile,
                     Title = AppResources.dashboard_Menu_EditMobile
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.EditEmail,
+                    Id = MenuItemState.EditEmail,
                     Title = AppResources.dashboard_Menu_EditEmail
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.EditAddress,
+                    Id = MenuItemState.EditAddress,
                     Title = AppResources.dashboard_Menu_EditAddress
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.ChangePassword,
+                    Id = MenuItemState.ChangePassword,
                     Title = AppResources.dashboard_Menu_ChangePassword
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.Notifications,
+                    Id = MenuItemState.Notifications,
                     Title = AppResources.dashboard_Menu_Notifications
                 }
             };
@@ -359,22 +359,22 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.ContactUs,
+                    Id = MenuItemState.ContactUs,
                     Title = AppResources.dashboard_Detail_ContactUs
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.Help,
+                    Id = MenuItemState.Help,
                     Title = AppResources.dashboard_Detail_Help
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.TermsCondition,
+                    Id = MenuItemState.TermsCondition,
                     Title = AppResources.dashboard_Detail_TermsCondition
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.AboutUs,
+                    Id = MenuItemState.AboutUs,
                     Title = AppResources.dashboard_Detail_AboutUs
                 },
             };
@@ -383,19 +383,19 @@ namespace NORROVIO.ViewModels
             {
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.NewPayment,
+                    Id = MenuItemState.NewPayment,
                     Title =  AppResources.dashboard_Detail_NewPayment,
                     MenuIcon = AppResources.img_NewPayment
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.VerifyTopupPayment,
+                    Id = MenuItemState.VerifyTopupPayment,
                     Title = AppResources.dashboard_Menu_VerifyTopup,
                     MenuIcon = AppResources.img_VerifyTopup
                 },
                 new MenuItem
                 {
-                    Id = (int)MenuItemState.AutoPay,
+                    Id = MenuItemState.AutoPay,
                     Title = AppResources.dashboard_Detail_AutoPay,
                     MenuIcon = AppResources.img_Payment
                 }
@@ -414,12 +414,12 @@ namespace NORROVIO.ViewModels
             switch (status)
             {
                 case AppConstants.MasterMenu_BackFromAccount:
-                    SetUpMenuUI((int)MenuItemState.MainMenuCategory);
+                    SetUpMenuUI(MenuItemState.MainMenuCategory);
                     break;
                 case AppConstants.MasterMenu_BackFromPersonalDetail:
                 // Both detail submenus are opened from the account menu, so Back returns there.
                 case AppConstants.MasterMenu_BackFromPaymentDetail:
-                    SetUpMenuUI((int)MenuItemState.BackFromDetailMenu);
+                    SetUpMenuUI(MenuItemState.BackFromDetailMenu);
                     break;
                 case AppConstants.MasterMenu_BackFromAboutApp:
                     // The flag is cleared before leaving, so a later visit to About through the
@@ -427,13 +427,13 @@ namespace NORROVIO.ViewModels
                     if (IsGoBackFromHelpMenu)
                     {
                         IsGoBackFromHelpMenu = false;
-                        SetUpMenuUI((int)MenuItemState.MainMenuCategory);
+                        SetUpMenuUI(MenuItemState.MainMenuCategory);
                         return;
                     }
-                    SetUpMenuUI((int)MenuItemState.BackFromAboutAppMenu);
+                    SetUpMenuUI(MenuItemState.BackFromAboutAppMenu);
                     break;
                 case AppConstants.MasterMenu_BackFromBarrierLift:
-                    SetUpMenuUI((int)MenuItemState.BackFromBarrierMenu);
+                    SetUpMenuUI(MenuItemState.BackFromBarrierMenu);
                     break;
                 // Try is the Stay button of the Switch User popup, and Retry is the No button of
                 // the sign-out popup and the button of the error alerts. Both only close the
@@ -471,21 +471,21 @@ namespace NORROVIO.ViewModels
         {
             switch (itemMenu.Id)
             {
-                case (int)MenuItemState.CardUpload:
+                case MenuItemState.CardUpload:
                 // Card upload opens the barrier submenu rather than a page of its own, after the
                 // same guest check.
-                case (int)MenuItemState.BarrierLiftMenu:
+                case MenuItemState.BarrierLiftMenu:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
                         return;
                     }
-                    SetUpMenuUI((int)MenuItemState.BarrierLiftCategory);
+                    SetUpMenuUI(MenuItemState.BarrierLiftCategory);
                     break;
-                case (int)MenuItemState.OrderHistory:
+                case MenuItemState.OrderHistory:
                     NavigationService.NavigateAsync(new Uri(AppConstants.CustomerOrderHistoryPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.PaymentType:
+                case MenuItemState.PaymentType:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
@@ -499,17 +499,17 @@ namespace NORROVIO.ViewModels
                     break;
                 // These ids are resolved in SetUpMenuUI. Some of them switch submenu and others
                 // navigate, so no guest check is applied to them here.
-                case (int)MenuItemState.AccountType:
-                case (int)MenuItemState.ContactUsMenu:
-                case (int)MenuItemState.HelpMenu:
-                case (int)MenuItemState.BarrierLift:
-                case (int)MenuItemState.VerifyTopup:
-                case (int)MenuItemState.AboutApp:
-                case (int)MenuItemState.AboutAppCategory:
+                case MenuItemState.AccountType:
+                case MenuItemState.ContactUsMenu:
+                case MenuItemState.HelpMenu:
+                case MenuItemState.BarrierLift:
+                case MenuItemState.VerifyTopup:
+                case MenuItemState.AboutApp:
+                case MenuItemState.AboutAppCategory:
                     SetUpMenuUI(itemMenu.Id);
                     break;
-                case (int)MenuItemState.PresonalDetailCategory:
-                case (int)MenuItemState.PaymentCategory:
+                case MenuItemState.PresonalDetailCategory:
+                case MenuItemState.PaymentCategory:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
@@ -517,7 +517,7 @@ namespace NORROVIO.ViewModels
                     }
                     SetUpMenuUI(itemMenu.Id);
                     break;
-                case (int)MenuItemState.ProfileSetting:
+                case MenuItemState.ProfileSetting:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
@@ -525,7 +525,7 @@ namespace NORROVIO.ViewModels
                     }
                     NavigationService.NavigateAsync(new Uri(AppConstants.ProfileSettingPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.CustomerServiceHistory:
+                case MenuItemState.CustomerServiceHistory:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
@@ -533,53 +533,53 @@ namespace NORROVIO.ViewModels
                     }
                     NavigationService.NavigateAsync(new Uri(AppConstants.CustomerServiceHistoryPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.Login:
+                case MenuItemState.Login:
                     // An absolute Uri makes Prism replace the navigation stack, so the guest
                     // starts a fresh login flow with no way back into the menu.
                     NavigationService.NavigateAsync(new Uri(AppConstants.HomePageUri, UriKind.Absolute));
                     break;
-                case (int)MenuItemState.SwitchUser:
+                case MenuItemState.SwitchUser:
                     // Only asks for confirmation here. The actual switch happens when the popup's
                     // button comes back through MenuPageCommand.
                     SwitchUserMenuClicked();
                     break;
-                case (int)MenuItemState.SwitchLanguage:
+                case MenuItemState.SwitchLanguage:
                     NavigationService.NavigateAsync(new Uri(AppConstants.SwitchLanguagePageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.Information:
+                case MenuItemState.Information:
                     NavigationService.NavigateAsync(new Uri(AppConstants.InformationMasterDetailPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.RemoveAccount:
+                case MenuItemState.RemoveAccount:
                     NavigationService.NavigateAsync(new Uri(AppConstants.RemoveAccountPageUri, UriKind.RelativeOrAbsolute), NavigationPageParameters);
                     break;
-                case (int)MenuItemState.Logout:
+                case MenuItemState.Logout:
                     App.masterMenuState = AppConstants.MasterMenu_NoAction;
                     ClearUserData();
                     NavigationService.NavigateAsync(new Uri(AppConstants.LogoutPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.SignOut:
+                case MenuItemState.SignOut:
                     // Only asks for confirmation. The Yes button leads to DismissMasterMenu.
                     SignOutClicked();
                     break;
-                case (int)MenuItemState.ContactUs:
+                case MenuItemState.ContactUs:
                     NavigationService.NavigateAsync(new Uri(AppConstants.ContactUsPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.Help:
+                case MenuItemState.Help:
                     NavigationService.NavigateAsync(new Uri(AppConstants.HelpPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.TermsCondition:
+                case MenuItemState.TermsCondition:
                     HandleTermsandCondition(MenuPageCommand);
                     break;
-                case (int)MenuItemState.AboutUs:
+                case MenuItemState.AboutUs:
                     NavigationService.NavigateAsync(new Uri(AppConstants.AboutUsPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.NewPayment:
+                case MenuItemState.NewPayment:
                     // Marks the new order as started from the menu rather than from another flow.
                     NavigationPageParameters = new NavigationParameters();
                     NavigationPageParameters.Add(AppConstants.UserContext, AppConstants.MasterMenu_NoAction);
                     NavigationService.NavigateAsync(new Uri(AppConstants.NewOrderRegistrationPageUri, UriKind.RelativeOrAbsolute), NavigationPageParameters);
                     break;
-                case (int)MenuItemState.VerifyTopupPayment:
+                case MenuItemState.VerifyTopupPayment:
                     if (IsInValidGuestMenu())
                     {
                         ShowInValidGuestMenuAlert(itemMenu.Id);
@@ -587,39 +587,39 @@ namespace NORROVIO.ViewModels
                     }
                     NavigationService.NavigateAsync(new Uri(AppConstants.VerifyTopupPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.ScanQRBarrierLift:
+                case MenuItemState.ScanQRBarrierLift:
                     // BarrierLiftMenu is passed as the context for the QR handling.
-                    HandleQrCode((int)MenuItemState.BarrierLiftMenu);
+                    HandleQrCode(MenuItemState.BarrierLiftMenu);
                     break;
-                case (int)MenuItemState.InputPlateBarrierLift:
+                case MenuItemState.InputPlateBarrierLift:
                     NavigationService.NavigateAsync(new Uri(AppConstants.BarrierInputLicensePlatePageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.AutoPay:
+                case MenuItemState.AutoPay:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_AUTOPAYPAGE, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.Favourites:
+                case MenuItemState.Favourites:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_MENU_FAVOURITEPAGE, UriKind.RelativeOrAbsolute));
                     break;
                 // The edit page (AddEditNamePage) shows the one form its Flag names, filled from the
                 // signed-in account, as the details page (YourDetailsPageViewModel, left out) opened it.
-                case (int)MenuItemState.MyProfile:
-                case (int)MenuItemState.EditName:
-                case (int)MenuItemState.EditMobile:
-                case (int)MenuItemState.EditEmail:
-                case (int)MenuItemState.EditAddress:
+                case MenuItemState.MyProfile:
+                case MenuItemState.EditName:
+                case MenuItemState.EditMobile:
+                case MenuItemState.EditEmail:
+                case MenuItemState.EditAddress:
                     var account = SessionManager.Instance.CustomerDetail.MppAccountInfo;
                     var details = new NavigationParameters();
-                    details.Add("Flag", itemMenu.Id == (int)MenuItemState.EditMobile ? "phone" : itemMenu.Id == (int)MenuItemState.EditEmail ? "email" : itemMenu.Id == (int)MenuItemState.EditAddress ? "address" : "name");
+                    details.Add("Flag", itemMenu.Id == MenuItemState.EditMobile ? "phone" : itemMenu.Id == MenuItemState.EditEmail ? "email" : itemMenu.Id == MenuItemState.EditAddress ? "address" : "name");
                     details.Add(PageNavigationConstants.EDITNAME, new CustomerModel { FirstName = account.FirstName, LastName = account.LastName });
                     details.Add(PageNavigationConstants.EDITAMOBILENUM, account.MobileNumber);
                     details.Add(PageNavigationConstants.EDITEMAIL, account.Email);
                     details.Add(PageNavigationConstants.EDITADDRESS, true);
                     NavigationService.NavigateAsync(new Uri(AppConstants.MyProfilePageUri, UriKind.RelativeOrAbsolute), details);
                     break;
-                case (int)MenuItemState.ChangePassword:
+                case MenuItemState.ChangePassword:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_CHANGEPASSWORDPAGE, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.Notifications:
+                case MenuItemState.Notifications:
                     NavigationService.NavigateAsync(new Uri(AppConstants.NAVIGATE_NOTIFICATIONPAGE, UriKind.RelativeOrAbsolute));
                     break;
                 default:
@@ -636,62 +636,62 @@ namespace NORROVIO.ViewModels
         {
             switch (state)
             {
-                case (int)MenuItemState.MainMenuCategory:
+                case MenuItemState.MainMenuCategory:
                     IsShowPersonalDetailMenu = IsShowAccountMenu = IsShowAboutApp = IsShowPaymentDetail = IsShowBarrierDetail = false;
                     IsShowMainMenu = true;
                     App.masterMenuState = AppConstants.MasterMenu_NoAction;
                     break;
-                case (int)MenuItemState.BackFromDetailMenu:
-                case (int)MenuItemState.BackFromAboutAppMenu:
-                case (int)MenuItemState.BackFromBarrierMenu:
+                case MenuItemState.BackFromDetailMenu:
+                case MenuItemState.BackFromAboutAppMenu:
+                case MenuItemState.BackFromBarrierMenu:
                     // All flags are cleared first, so the account menu is the only one left
                     // visible whichever submenu was open.
                     IsShowPersonalDetailMenu = IsShowAccountMenu = IsShowMainMenu = IsShowAboutApp = IsShowPaymentDetail = IsShowBarrierDetail = false;
                     IsShowAccountMenu = true;
                     App.masterMenuState = AppConstants.MasterMenu_CustomerCategoryType;
                     break;
-                case (int)MenuItemState.AccountType:
+                case MenuItemState.AccountType:
                     App.masterMenuState = AppConstants.MasterMenu_CustomerCategoryType;
                     IsShowAccountMenu = true;
                     IsShowPersonalDetailMenu = IsShowMainMenu = IsShowAboutApp = IsShowPaymentDetail = IsShowBarrierDetail = false;
                     break;
-                case (int)MenuItemState.PresonalDetailCategory:
+                case MenuItemState.PresonalDetailCategory:
                     IsShowPersonalDetailMenu = true;
                     IsShowAccountMenu = IsShowMainMenu = IsShowAboutApp = IsShowPaymentDetail = IsShowBarrierDetail = false;
                     App.masterMenuState = AppConstants.MasterMenu_PresonalDetailType;
                     break;
-                case (int)MenuItemState.PaymentCategory:
+                case MenuItemState.PaymentCategory:
                     IsShowPaymentDetail = true;
                     IsShowAccountMenu = IsShowMainMenu = IsShowAboutApp = IsShowPersonalDetailMenu = IsShowBarrierDetail = false;
                     App.masterMenuState = AppConstants.MasterMenu_PaymentType;
                     break;
-                case (int)MenuItemState.AboutAppCategory:
+                case MenuItemState.AboutAppCategory:
                     IsShowAboutApp = true;
                     IsShowPersonalDetailMenu = IsShowMainMenu = IsShowAccountMenu = IsShowPaymentDetail = IsShowBarrierDetail = false;
                     // The About submenu is stored under the Remittance key, and CheckMenuRedirect
                     // maps that key back to AboutAppCategory.
                     App.masterMenuState = AppConstants.MasterMenu_RemittanceType;
                     break;
-                case (int)MenuItemState.BarrierLiftCategory:
+                case MenuItemState.BarrierLiftCategory:
                     IsShowBarrierDetail = true;
                     IsShowPersonalDetailMenu = IsShowMainMenu = IsShowAccountMenu = IsShowPaymentDetail = IsShowAboutApp = false;
                     App.masterMenuState = AppConstants.MasterMenu_BarrierLiftType;
                     break;
-                case (int)MenuItemState.ContactUsMenu:
+                case MenuItemState.ContactUsMenu:
                     NavigationService.NavigateAsync(new Uri(AppConstants.ContactUsPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.HelpMenu:
+                case MenuItemState.HelpMenu:
                     NavigationService.NavigateAsync(new Uri(AppConstants.HelpPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.BarrierLift:
+                case MenuItemState.BarrierLift:
                     NavigationService.NavigateAsync(new Uri(AppConstants.BarrierLiftPageUri, UriKind.RelativeOrAbsolute));
                     break;
-                case (int)MenuItemState.VerifyTopup:
+                case MenuItemState.VerifyTopup:
                     NavigationService.NavigateAsync(new Uri(AppConstants.VerifyTopupPageUri, UriKind.RelativeOrAbsolute));
                     break;
                 // Shows the same panel as AboutAppCategory. It also sets IsGoBackFromHelpMenu,
                 // because this entry comes from the main menu and Back should return there.
-                case (int)MenuItemState.AboutApp:
+                case MenuItemState.AboutApp:
                     IsShowAboutApp = true;
                     IsGoBackFromHelpMenu = true;
                     IsShowPersonalDetailMenu = IsShowMainMenu = IsShowAccountMenu = IsShowPaymentDetail = IsShowBarrierDetail = false;

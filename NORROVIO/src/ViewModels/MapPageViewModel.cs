@@ -1337,7 +1337,7 @@ namespace NORROVIO.ViewModels
             // Each feature is relabelled with its display text and given a fixed position; a
             // matched property with no case here keeps orderby at its default and sorts ahead of
             // the rest.
-            foreach (var item in (List<FeaturesModel>)features)
+            foreach (var item in features)
             {
                 var key = item.Feature;
                 switch (key)

@@ -427,7 +427,7 @@ namespace NORROVIO.ViewModels.Authentication
                     // further is read from the customer.
                     if (customers.Count > 0)
                     {
-                        currentCustomer = customers.FirstOrDefault() as MPPCustomerModel;
+                        currentCustomer = customers.FirstOrDefault();
 
                         SettingHelper.RemoveSecureStore(Constants.MPP_ACCOUNT);
                         await SettingHelper.StoreSecureStorageAsync(Constants.MPP_ACCOUNT, result);

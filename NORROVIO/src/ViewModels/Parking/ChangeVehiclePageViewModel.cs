@@ -272,9 +272,9 @@ namespace NORROVIO.ViewModels.Parking
             }
             else if (request.HelperResponseState == ServiceResponseState.Fail)
             {
-                // The cast assumes a failed response always carries this model type; a null or
-                // other type would throw here.
-                var model = (APIV2ResponseModel<UpdateVRMResponseCode>)request.HelperResponseObject;
+                // A failed response is assumed to carry a model; a null one throws at the
+                // ResponseCode check below.
+                var model = request.HelperResponseObject;
 
                 IsBusy = false;
                 if (model.ResponseCode == UpdateVRMResponseCode.AUTOPAY_VRM_IN_USE)

@@ -897,7 +897,7 @@ namespace NORROVIO.ViewModels.Parking
                     }
 
                     //to show notification 15min before park end date time
-                    TimeSpan interval = (TimeSpan)(purchaseSessionResponse.endDateTime - DateTime.UtcNow);
+                    TimeSpan interval = purchaseSessionResponse.endDateTime - DateTime.UtcNow;
                     // The reminder fires 15 minutes before the end. For example, an end 60 minutes
                     // away gives a 45-minute delay. An end 20 minutes away gives 5, which is not
                     // scheduled because only delays over 10 minutes are used.

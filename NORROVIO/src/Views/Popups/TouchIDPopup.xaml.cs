@@ -62,13 +62,13 @@ namespace NORROVIO.Views.Popups
 
         public object Command1Parameter
         {
-            get { return (object)GetValue(Command1ParameterProperty); }
+            get { return GetValue(Command1ParameterProperty); }
             set { SetValue(Command1ParameterProperty, value); }
         }
 
         public object Command2Parameter
         {
-            get { return (object)GetValue(Command2ParameterProperty); }
+            get { return GetValue(Command2ParameterProperty); }
             set { SetValue(Command2ParameterProperty, value); }
         }
     }

@@ -605,7 +605,7 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
         /// </summary>
         async void SaverIDRemove(SaversModel obj)
         {
-            SelectedSaversItem = (SaversModel)obj;
+            SelectedSaversItem = obj;
 
             if (IsPopupBusy)
                 return;

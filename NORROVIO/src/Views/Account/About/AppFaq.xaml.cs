@@ -37,7 +37,7 @@ namespace NORROVIO.Views.Account.About
         protected override bool OnBackButtonPressed()
         {
             App.masterMenuState = "AppTabbedPage";
-            ((BindingContext as ViewModels.BaseViewModel) as ViewModels.BaseViewModel).NavigateBackToMainPage(null);
+            (BindingContext as ViewModels.BaseViewModel).NavigateBackToMainPage(null);
             // Returning true stops the default back pop; navigation goes to the main tabbed page
             // instead.
             return true;
