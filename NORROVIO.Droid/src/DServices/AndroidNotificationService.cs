@@ -51,7 +51,6 @@ namespace NORROVIO.Droid.DServices
     {
         public override void OnReceive(Context context, Intent intent)
         {
-            string transactionId = intent.GetStringExtra("transactionId");
             string channelId = intent.GetStringExtra("channelId");
             string notificationMessage = intent.GetStringExtra("notificationMessage");
             string notificationTitle = intent.GetStringExtra("notificationTitle");

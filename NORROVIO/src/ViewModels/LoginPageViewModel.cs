@@ -454,7 +454,7 @@ namespace NORROVIO.ViewModels
                             // Set again because the steps above may clear the busy indicator; it
                             // stays on while navigation runs.
                             IsBusy = true;
-                            var barrierSessionResponse = await GetParkingSessions(LoginCommand, false);
+                            await GetParkingSessions(LoginCommand, false);
                             IsBusy = true;
                             SettingHelper.RemoveSecureStore(SecureStorageConstants.SESSION_CUSTOMER_CONTACT_NUMBER);
                             await SettingHelper.StoreSecureStorageAsync(SecureStorageConstants.SESSION_CUSTOMER_CONTACT_NUMBER, SessionManager.Instance.CustomerDetail.CustomerId);
