@@ -27,7 +27,7 @@ namespace NORROVIO.Helper
 
             // The interval is 840000 ms, i.e. 14 × 60 × 1000, so a refresh fires every fourteen
             // minutes while the timer runs.
-            RefreshSessionTokenTimer.Interval = 840000; ////14 Minutes = 840000 milliseconds
+            RefreshSessionTokenTimer.Interval = AppConstants.REFRESHTOKEN_TIMER_INTERVAL; ////14 Minutes = 840000 milliseconds
             // The handler is attached on every call, so starting the timer again without stopping
             // it adds another handler and each tick then runs one refresh per call made.
             RefreshSessionTokenTimer.Elapsed += delegate

@@ -36,7 +36,7 @@ namespace NORROVIO.ViewModels
         /// <summary>
         /// The default position is used until a real location is set.
         /// </summary>
-        private Position _myPosition = new Position(51.509865, -0.118092);
+        private Position _myPosition = new Position(AppConstants.LONDON_LATITUDE, AppConstants.LONDON_LONGITUDE);
 
         internal BrightnessModel objBrightness = new BrightnessModel();
 
@@ -697,7 +697,7 @@ namespace NORROVIO.ViewModels
         {
             List<CarParkModel> temp = new List<CarParkModel>();
             // This asks for at most 10 results, matching by text only.
-            string Url = String.Format(NavigationConstants.SearchCarParkURL, 10, searchText);
+            string Url = String.Format(NavigationConstants.SearchCarParkURL, AppConstants.RETRUN_SEARCH_COUNT, searchText);
             IsBusy = true;
             HttpResponseMessage response = await HttpService.HttpClientGetAsync(Url, null, AppSettingsManager.CarParkAPIKey);
             if (response != null)

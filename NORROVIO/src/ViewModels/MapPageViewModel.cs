@@ -1045,14 +1045,14 @@ namespace NORROVIO.ViewModels
             {
                 // After a tap the map zooms close around the tapped pin, or the user's position
                 // when no pin matched.
-                ParkMapListManager.Instance.MapRadius = 1;
+                ParkMapListManager.Instance.MapRadius = AppConstants.DEFAULT_MAP_RADIUS;
                 ParkMapListManager.SetMapSpan(tappedCarPark?.Position ?? MyPosition, ParkMapListManager.Instance.MapRadius);
             }
         }
 
         private async Task<int> GetCarParkLocation(double latitude, double longitude)
         {
-            int mapRadius = 25;
+            int mapRadius = AppConstants.MAP_RADIUS_25_MILE;
 
             if (!SettingHelper.IsConnected())
             {
@@ -1066,18 +1066,18 @@ namespace NORROVIO.ViewModels
 
             // First asks for car parks within 3 of the position; only if none come back does it
             // widen to 25, and the returned radius tells the map which of the two to zoom to.
-            var urlParameters = string.Format(AppResources.CarParkLocationsUrlParams, latitude, longitude, 3);
+            var urlParameters = string.Format(AppResources.CarParkLocationsUrlParams, latitude, longitude, AppConstants.MAP_RADIUS_3_MILE);
 
             var carParkLocations = await GetCarParkLocations(urlParameters);
 
             if (carParkLocations.Count <= 0)
             {
-                urlParameters = string.Format(AppResources.CarParkLocationsUrlParams, latitude, longitude, 25);
+                urlParameters = string.Format(AppResources.CarParkLocationsUrlParams, latitude, longitude, AppConstants.MAP_RADIUS_25_MILE);
                 carParkLocations = await GetCarParkLocations(urlParameters);
             }
             else
             {
-                mapRadius = 3;
+                mapRadius = AppConstants.MAP_RADIUS_3_MILE;
             }
 
             // Earlier search results are merged in and duplicates removed by
@@ -1569,7 +1569,7 @@ namespace NORROVIO.ViewModels
 
             PinCollection = new ObservableCollection<MapPinControl>(pinList.ToList());
 
-            ParkMapListManager.Instance.MapRadius = 25;
+            ParkMapListManager.Instance.MapRadius = AppConstants.MAP_RADIUS_25_MILE;
 
             // Zoom rules: a single result is centred and selected; if even the nearest is over 25
             // away nothing is selected; from 3 to 25 the nearest is selected at radius 25; under 3
@@ -1595,7 +1595,7 @@ namespace NORROVIO.ViewModels
             else
             {
                 ShowPinParkingInformation(nearestLocation, false);
-                ParkMapListManager.Instance.MapRadius = 3;
+                ParkMapListManager.Instance.MapRadius = AppConstants.MAP_RADIUS_3_MILE;
             }
 
             ParkMapListManager.SetMapSpan(results.SearchLocation != default ? positionCenter : nearestLocation, ParkMapListManager.Instance.MapRadius);

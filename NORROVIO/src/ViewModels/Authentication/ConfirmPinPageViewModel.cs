@@ -194,7 +194,7 @@ namespace NORROVIO.ViewModels.Authentication
         void SuccessTimerAction()
         {
             successMessageDisposeTimer = new System.Timers.Timer();
-            successMessageDisposeTimer.Interval = 3000;
+            successMessageDisposeTimer.Interval = AppConstants.SUCCESS_MESSAGE_TIMER_INTERVAL;
             // Elapsed fires on a thread-pool thread, so the handler sends navigation back to the
             // main thread.
             successMessageDisposeTimer.Elapsed += CloseSuccessDialog;

@@ -156,7 +156,7 @@ namespace NORROVIO.ViewModels.Authentication
             successMessageDisposeTimer = new Timer();
             // The alert closes itself and moves on after 3000 ms, that is three seconds, unless
             // the user closes it sooner.
-            successMessageDisposeTimer.Interval = 3000; // In Milliseconds
+            successMessageDisposeTimer.Interval = AppConstants.SUCCESS_MESSAGE_TIMER_INTERVAL; // In Milliseconds
             successMessageDisposeTimer.Elapsed += AutoHideSuccessMessage;
             successMessageDisposeTimer.Start();
         }

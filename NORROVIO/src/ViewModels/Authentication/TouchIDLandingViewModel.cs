@@ -203,7 +203,7 @@ namespace NORROVIO.ViewModels.Authentication
         {
             successMessageDisposeTimer = new Timer();
             // Three seconds before the success alert closes itself and navigation starts.
-            successMessageDisposeTimer.Interval = 3000; // In Milliseconds
+            successMessageDisposeTimer.Interval = AppConstants.SUCCESS_MESSAGE_TIMER_INTERVAL; // In Milliseconds
             successMessageDisposeTimer.Elapsed += AutoHideSuccessMessage;
             successMessageDisposeTimer.Start();
         }

@@ -403,7 +403,7 @@ namespace NORROVIO.ViewModels.Parking
             RefreshTariffTimer = new Timer();
             // 10 * 60 * 1000 ms = 600,000 ms, so the refresh fires every ten minutes;
             // System.Timers raises Elapsed on a thread-pool thread, not the UI thread.
-            RefreshTariffTimer.Interval = 10 * 60 * 1000; 
+            RefreshTariffTimer.Interval = AppConstants.REFRESH_TARIFFLIST_TIMER_INTERVAL; 
             RefreshTariffTimer.Elapsed += RefreshTariffTimer_Elapsed;
             RefreshTariffTimer.Start();
 

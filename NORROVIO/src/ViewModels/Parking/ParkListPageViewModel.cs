@@ -278,7 +278,7 @@ namespace NORROVIO.ViewModels.Parking
                 // Sorts the list, based on the calculated distance.
                 ParkingLists = new ObservableCollection<CarParkModel>(ParkMapListManager.Instance.ParkLocations.OrderBy(x => x.Distance));
 
-                ParkMapListManager.Instance.MapRadius = 25;
+                ParkMapListManager.Instance.MapRadius = AppConstants.MAP_RADIUS_25_MILE;
 
                 // Below 25 miles the nearest site is selected and the map keeps the 25-mile radius
                 // set just above. Below 3 miles the radius is narrowed to 3, so a site 2 miles
@@ -299,7 +299,7 @@ namespace NORROVIO.ViewModels.Parking
                     SelectedParkingItem = nearestCarPark;
 
                     // Do the following for very close car parks (less than 3 miles away).
-                    ParkMapListManager.Instance.MapRadius = 3;
+                    ParkMapListManager.Instance.MapRadius = AppConstants.MAP_RADIUS_3_MILE;
                 }
 
                 // Updates the map radius and centers it to the search result - or to the nearest car park.
