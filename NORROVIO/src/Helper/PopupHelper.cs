@@ -91,19 +91,14 @@ namespace NORROVIO.Helper
             registerSuccessPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(registerSuccessPopup, true);
             // A Close call during the push awaits can null the field, so the local reference is
-            // used; its task has then already been completed with true.
-            if (dialog != null)
+            // awaited; its task has then already been completed with true.
+            var result = await dialog.PageClosedTask;
+            bool halt = result;
+            if (PopupNavigation.Instance.PopupStack.Any())
             {
-                var result = await dialog.PageClosedTask;
-                bool halt = result;
-                if (PopupNavigation.Instance.PopupStack.Any())
-                {
-                    await PopupNavigation.Instance.PopAsync(true);
-                }
-                return halt;
+                await PopupNavigation.Instance.PopAsync(true);
             }
-            else
-                return true;
+            return halt;
         }
 
         /// <summary>
@@ -171,21 +166,16 @@ namespace NORROVIO.Helper
             saverIdPopup.CloseWhenBackgroundIsClicked = true;
             saverIdPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(saverIdPopup, true);
-            // The local reference is used after the push because CloseSaverID may have run during
-            // the animation and nulled the field. When that happens, the task is already complete
-            // with true and the popup is still popped here.
-            if (dialog != null)
+            // The local reference is awaited after the push because CloseSaverID may have run
+            // during the animation and nulled the field. When that happens, the task is already
+            // complete with true and the popup is still popped here.
+            var result = await dialog.PageClosedTask;
+            bool halt = result;
+            if (PopupNavigation.Instance.PopupStack.Any())
             {
-                var result = await dialog.PageClosedTask;
-                bool halt = result;
-                if (PopupNavigation.Instance.PopupStack.Any())
-                {
-                    await PopupNavigation.Instance.PopAsync(true);
-                }
-                return halt;
+                await PopupNavigation.Instance.PopAsync(true);
             }
-            else
-                return true;
+            return halt;
         }
 
         public static async Task<bool> CloseSaverID()
@@ -264,19 +254,14 @@ namespace NORROVIO.Helper
             validateAlertPopup.BackgroundInputTransparent = true;
             await PopupNavigation.Instance.PushAsync(validateAlertPopup, true);
             // The field can be nulled by CloseValidateAlertPopup during the push, so the local
-            // reference is used; its task has then already been completed with true.
-            if(dialog != null)
+            // reference is awaited; its task has then already been completed with true.
+            var result = await dialog.PageClosedTask;
+            bool halt = result;
+            if (PopupNavigation.Instance.PopupStack.Any())
             {
-                var result = await dialog.PageClosedTask;
-                bool halt = result;
-                if (PopupNavigation.Instance.PopupStack.Any())
-                {
-                    await PopupNavigation.Instance.PopAsync(true);
-                }
-                return halt;
+                await PopupNavigation.Instance.PopAsync(true);
             }
-            else
-            return true;
+            return halt;
         }
 
         public static async Task<bool> CloseValidateAlertPopup()
