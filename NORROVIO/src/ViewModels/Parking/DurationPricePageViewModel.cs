@@ -176,35 +176,7 @@ namespace NORROVIO.ViewModels.Parking
                 // Select is lazy; every enumeration of tariff re-runs the projection and builds
                 // new DurationModel objects, so the items checked by Any below are not the ones
                 // held in TariffsList.
-                var tariff = tariffDetails.rates.Select(s =>
-                {
-                    DurationModel item = (new DurationModel
-                    {
-
-                        Duration = DurationHours(s.date_from, s.date_to),
-                        Rate = s.amount,
-                        DisplayRate = DiscountedTariffIfSaverIsApplied(s.amount, s.discountedAmount, s.saverApplied),
-                        Hours = s.duration.hours,
-                        Minutes = s.duration.minutes,
-                        Days = s.duration.days,
-                        SaverApplied = s.saverApplied,
-                        TariffDisabled = s.tariffDisabled
-                    });
-                    // date_from and date_to are parsed and turned to local time before being
-                    // formatted with the hour_tariff pattern; an unparsable string throws out of
-                    // this async void method.
-                    DateTime resTime = DateTime.Parse(s.date_from);
-                    resTime = resTime.ToLocalTime();
-                    item.StartTime = resTime.ToString(AppResource.hour_tariff);
-                    resTime = DateTime.Parse(s.date_to);
-                    resTime = resTime.ToLocalTime();
-                    item.EndTime = resTime.ToString(AppResource.hour_tariff);
-                    item.PromotionsApplied = s.promotionsApplied;
-                    item.TotalDiscountAmount = s.totalDiscountAmount;
-                    item.DiscountedRate = s.discountedAmount;
-                    item.TariffRate = s.tariffRate;
-                    return item;
-                });
+                var tariff = tariffDetails.rates.Select(ToDurationModel);
                 TariffsList = new ObservalCollectionExtension<DurationModel>(tariff);
 
 
@@ -223,6 +195,38 @@ namespace NORROVIO.ViewModels.Parking
             // Not reached when offline, so the list stays hidden in that case.
             IsBusy = false;
             ShowListView = true;
+        }
+
+        /// <summary>
+        /// A rate of the car park's tariff as the list shows it.
+        /// </summary>
+        private DurationModel ToDurationModel(Rate s)
+        {
+            DurationModel item = (new DurationModel
+            {
+                Duration = DurationHours(s.date_from, s.date_to),
+                Rate = s.amount,
+                DisplayRate = DiscountedTariffIfSaverIsApplied(s.amount, s.discountedAmount, s.saverApplied),
+                Hours = s.duration.hours,
+                Minutes = s.duration.minutes,
+                Days = s.duration.days,
+                SaverApplied = s.saverApplied,
+                TariffDisabled = s.tariffDisabled
+            });
+            // date_from and date_to are parsed and turned to local time before being
+            // formatted with the hour_tariff pattern; an unparsable string throws out of
+            // the async void method that lists the rates.
+            DateTime resTime = DateTime.Parse(s.date_from);
+            resTime = resTime.ToLocalTime();
+            item.StartTime = resTime.ToString(AppResource.hour_tariff);
+            resTime = DateTime.Parse(s.date_to);
+            resTime = resTime.ToLocalTime();
+            item.EndTime = resTime.ToString(AppResource.hour_tariff);
+            item.PromotionsApplied = s.promotionsApplied;
+            item.TotalDiscountAmount = s.totalDiscountAmount;
+            item.DiscountedRate = s.discountedAmount;
+            item.TariffRate = s.tariffRate;
+            return item;
         }
 
         /// <summary>
@@ -263,30 +267,14 @@ namespace NORROVIO.ViewModels.Parking
         async void RefreshTariffs()
         {
             TariffModel tariffDetails = null;
-            // Fetches on a worker thread and replaces TariffsList on the UI thread; the rebuilt
-            // items carry the same fields as those built in LoadTariffs.
+            // Fetches on a worker thread and replaces TariffsList on the UI thread; the items are
+            // built as in LoadTariffs.
             await Task.Run(async () =>
             {
                 tariffDetails = await GetTariffDetail();
                 if (tariffDetails.rates != null)
                 {
-                    var tariff = tariffDetails.rates.Select(s => new DurationModel
-                    {
-                        Duration = DurationHours(s.date_from, s.date_to),
-                        Rate = s.amount,
-                        DisplayRate = DiscountedTariffIfSaverIsApplied(s.amount, s.discountedAmount, s.saverApplied),
-                        Hours = s.duration.hours,
-                        Minutes = s.duration.minutes,
-                        Days = s.duration.days,
-                        SaverApplied = s.saverApplied,
-                        TariffDisabled = s.tariffDisabled,
-                        StartTime = DateTime.Parse(s.date_from).ToLocalTime().ToString(AppResource.hour_tariff),
-                        EndTime = DateTime.Parse(s.date_to).ToLocalTime().ToString(AppResource.hour_tariff),
-                        PromotionsApplied = s.promotionsApplied,
-                        TotalDiscountAmount = s.totalDiscountAmount,
-                        DiscountedRate = s.discountedAmount,
-                        TariffRate = s.tariffRate
-                    });
+                    var tariff = tariffDetails.rates.Select(ToDurationModel);
                     Device.BeginInvokeOnMainThread(() => TariffsList = new ObservalCollectionExtension<DurationModel>(tariff));
                 }
             });
