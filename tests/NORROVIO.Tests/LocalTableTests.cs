@@ -35,6 +35,17 @@ namespace NORROVIO.Tests
         }
 
         [Fact]
+        public async Task CachedSessionsAreReadAfterTheirInsertEnds()
+        {
+            var table = new ParkingSessionTable();
+            await table.DeleteAll();
+            await table.InsertAllParkingSession(new List<ParkingSessionModel> { new ParkingSessionModel { TransactionId = "T1", VRN = "SA12 MPL" } });
+            await table.InsertParkingSession(new ParkingSessionModel { TransactionId = "T2" });
+
+            Assert.Equal(new[] { "T1", "T2" }, (await table.GetParkingSessions()).Select(p => p.TransactionId));
+        }
+
+        [Fact]
         public async Task CachedQrIsTheFirstRowSaved()
         {
             var table = new CustomerQrTable();

@@ -95,16 +95,19 @@ namespace NORROVIO.Tests
         public void FavouriteAndRecentCarParksAreOfferedInTheSearchAndOneIsPicked()
         {
             var email = $"map{Guid.NewGuid():N}@norrovio.test";
-            var customer = (string)Post("customer/register", new { Email = email, Password = "Parking123!", FirstName = "Fay", CustomParameters = new { FavCP1 = "LON004" } })["CustomerId"];
+            var customer = (string)Post("customer/register", new { Email = email, Password = "Parking123!", FirstName = "Fay", CustomParameters = new { FavCP1 = "LON004", FavCP2 = "LON005" } })["CustomerId"];
             Post("payment/card", new { customerId = customer, cardNumber = "4111111111111111", expiryDate = "12/30" });
             var quote = Post("tariff/gettariff", new { Carparkcode = "LON003", CustomerId = customer, StartDateTime = DateTime.UtcNow.AddHours(-3).ToString("yyyy-MM-ddTHH:mm:ssZ"), EndDateTime = DateTime.UtcNow.AddHours(-1).ToString("yyyy-MM-ddTHH:mm:ssZ") });
             Post("pdsession", new { customerId = customer, quoteId = (string)quote["rates"][0]["quoteId"], locationId = "LON003", VRM = "AB12 CDE" });
 
-            var output = SignedIn(email, HostProcess.NewDataDir(), "tap Search", "show", "tap Canary Wharf Westferry Circus", "show");
+            var output = SignedIn(email, HostProcess.NewDataDir(), "tap Search", "show", "tap Canary Wharf Westferry Circus", "show",
+                "back", "tap Search", "tap Greenwich Peninsula Millennium Way", "wait 1500", "show");
 
             Assert.Matches(new Regex(@"list favoritesList:\n\s+\[0\] Canary Wharf Westferry Circus\n"), output);
             Assert.Matches(new Regex(@"list recentsList:\n\s+\[0\] Kings Cross Pancras Road\n"), output);
             Assert.Contains("== " + AppConstants.NAVIGATE_PARKINGDETAILPAGE, output);
+            // A QR-code car park (Ticketless ANPR, no pay on arrival) pays for parking as its pin does.
+            Assert.StartsWith("AutoPayPage", output.Split("\n== ").Last());
         }
 
         [Fact]

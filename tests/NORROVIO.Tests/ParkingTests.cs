@@ -48,9 +48,13 @@ namespace NORROVIO.Tests
         [Fact]
         public void ChosenDurationIsQuotedAndPaidForOnTheServer()
         {
-            var output = OwnAccount("PA12 YER", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show",
+            var output = OwnAccount("PA12 YER", "4111111111111111", "tap Choose duration", "wait 1500", "pick - 3", "wait 2000", "show",
+                "tap Choose duration", "wait 1500", "pick - 0", "wait 2000", "show", "tap Swipe to pay", "wait 3000", "show",
                 "tap Thank you for signing up Pat, you’re all set to enjoy a park and pay experience!", "show");
 
+            // A stay that ends on another day (a whole day, or an hour late in the evening) is quoted too.
+            Assert.Contains("label: Duration\nlabel: Max 1 day\nlabel: £32.00", output);
+            Assert.DoesNotContain(AppResources.ServerError, output);
             Assert.Contains("label: Duration\nlabel: Max ", output);
             Assert.Contains("you’re all set to enjoy a park and pay experience!", output);
             Assert.DoesNotContain("-- popup", output.Substring(output.LastIndexOf("== ")));

@@ -146,7 +146,8 @@ namespace NORROVIO.Tests
                 "type entry 1234", "wait 3000", "tap Start a new parking session", "wait 1000", "tap Menu", "pick MainMenuListView 4", "wait 2000");
             var qr = HostProcess.Run(null, phone, offline, "tap Log in with password", "tap Use offline", "wait 2000", "show");
 
-            Assert.Contains("[0] London Bridge Tooley Street  SE1 2TF | ", sessions);
+            Assert.Contains("[0] London Bridge Tooley Street  SE1 2TF | SA12 MPL | ", sessions);
+            Assert.Contains("| [Details] | [Favourite] | [Extend]", sessions);
             Assert.Contains("== ParkQRPage", qr);
             Assert.DoesNotContain("label: " + AppConstants.InternetNotAvailable, qr);
         }

@@ -27,7 +27,7 @@ namespace NORROVIO.Utilities
         public const string SeeTheTariffsHere = "See the tariffs here";
         public const string Show_Only_Tariffs = "tariffs.json";
         public const string TryAgain = "Try again";
-        public const string hour_tariff = "HH:mm";
+        public const string hour_tariff = "dd MMM yyyy HH:mm";
         public const string tariff_i_understand = "I understand";
     }
 }

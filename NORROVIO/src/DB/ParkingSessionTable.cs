@@ -40,19 +40,15 @@ namespace NORROVIO.DB
         }
 
 
-        /// <summary>
-        /// The insert is started but not awaited, so this returns before the row is written, and a
-        /// read straight after may not see it.
-        /// </summary>
-        public void InsertParkingSession(ParkingSessionModel ParkingSessionModel)
+        public Task<int> InsertParkingSession(ParkingSessionModel ParkingSessionModel)
         {
-            sqlConnection.InsertAsync(ParkingSessionModel);
+            return sqlConnection.InsertAsync(ParkingSessionModel);
         }
 
-        public void InsertAllParkingSession(List<ParkingSessionModel> ParkingSessions)
+        public Task<int> InsertAllParkingSession(List<ParkingSessionModel> ParkingSessions)
         {
             // true makes the batch one transaction.
-            sqlConnection.InsertAllAsync(ParkingSessions,true);
+            return sqlConnection.InsertAllAsync(ParkingSessions,true);
         }
 
         public Task<int> DeleteAll(){

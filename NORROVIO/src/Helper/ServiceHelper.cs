@@ -19,27 +19,27 @@ namespace NORROVIO.Helper
         public static void RefreshSessionTokenTimerStart()
         {
             // The timer object is created once and reused, so stopping and starting again keeps
-            // the same instance and its handlers.
+            // the same instance and its handler.
             if (RefreshSessionTokenTimer == null)
             {
                 RefreshSessionTokenTimer = new System.Timers.Timer();
+                // The handler is attached once, with the timer, so each tick runs one refresh
+                // however often the timer is started again.
+                RefreshSessionTokenTimer.Elapsed += delegate
+                {
+                    if (RefreshSessionTokenTimer != null)
+                    {
+                        // The refresh is queued on the thread pool so the timer thread never waits on
+                        // network or secure storage work; the tick does not wait for the previous
+                        // refresh to finish.
+                        Task.Run(() => RefreshSessionToken());
+                    }
+                };
             }
 
             // The interval is 840000 ms, i.e. 14 × 60 × 1000, so a refresh fires every fourteen
             // minutes while the timer runs.
             RefreshSessionTokenTimer.Interval = AppConstants.REFRESHTOKEN_TIMER_INTERVAL; ////14 Minutes = 840000 milliseconds
-            // The handler is attached on every call, so starting the timer again without stopping
-            // it adds another handler and each tick then runs one refresh per call made.
-            RefreshSessionTokenTimer.Elapsed += delegate
-            {
-                if (RefreshSessionTokenTimer != null)
-                {
-                    // The refresh is queued on the thread pool so the timer thread never waits on
-                    // network or secure storage work; the tick does not wait for the previous
-                    // refresh to finish.
-                    Task.Run(() => RefreshSessionToken());
-                }
-            };
 
             RefreshSessionTokenTimer.Start();
         }

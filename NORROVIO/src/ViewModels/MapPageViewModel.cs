@@ -1672,6 +1672,12 @@ namespace NORROVIO.ViewModels
                     RedirectToPaymentScreen();
                     return;
                 }
+                // A QR-code car park pays for parking, as its pin's button does.
+                if (string.Compare(carPark.EquipmentType, Constants.QRCodeKey, true) == 0)
+                {
+                    PayForParking();
+                    return;
+                }
                 HandleQRPayment();
             }
         }

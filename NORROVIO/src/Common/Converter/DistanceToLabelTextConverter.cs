@@ -3,7 +3,8 @@ using Xamarin.Forms;
 namespace NORROVIO.Common.Converter
 {
     /// <summary>
-    /// Formats a distance rounded to one decimal, with metre or kilometre suffix by size.
+    /// Formats a distance in kilometres rounded to one decimal: in metres below 1.1 km, else in
+    /// kilometres.
     /// </summary>
     public class DistanceToLabelTextConverter : IValueConverter
     {
@@ -14,11 +15,11 @@ namespace NORROVIO.Common.Converter
             double.TryParse(value.ToString(), out var newVal);
             newVal = System.Math.Round(newVal, 1);
 
-            // Rounding comes first, so 1.04 becomes 1 and takes the metre suffix, while 1.06
-            // becomes 1.1 and takes the km suffix.
+            // Rounding comes first, so 1.04 becomes 1 and shows as 1000 m, while 1.06 becomes
+            // 1.1 and takes the km suffix.
             if (newVal < 1.1)
             {
-                return newVal.ToString() + Strings.MetreSuffix;
+                return (newVal * 1000).ToString() + Strings.MetreSuffix;
             }
             else
             {

@@ -369,10 +369,11 @@ namespace NORROVIO.ViewModels.Parking
                     CanExtend = b.CarPark != null ? b.CarPark.CanExtend : false,
                     TransactionType = b.TransactionType,
                     TimeLeft = b.TimeLeft,
-                    ExpiresIn = b.TimeLeft
+                    ExpiresIn = b.TimeLeft,
+                    VRN = b.VRN
                 }).ToList();
 
-                NORROVIO.DB.ParkingSessionTable.Instance.InsertAllParkingSession(parkSession);
+                await NORROVIO.DB.ParkingSessionTable.Instance.InsertAllParkingSession(parkSession);
             }
         }
 
@@ -439,9 +440,7 @@ namespace NORROVIO.ViewModels.Parking
             var parkingSessions = await NORROVIO.DB.ParkingSessionTable.Instance.GetParkingSessions();
             if (parkingSessions != null && parkingSessions.Count > 0)
             {
-                // CarPark, ParkingSessionId and CanExtend are not stored back onto these items, so
-                // sessions loaded from the cache cannot be grouped by session id or used for
-                // extend navigation.
+                // The car park is not cached: it is taken from the car parks loaded on the map.
                 ParkingSessionFullList = parkingSessions.Select(p => new BarrierSessionModel()
                 {
                     Amount = p.Amount,
@@ -456,10 +455,15 @@ namespace NORROVIO.ViewModels.Parking
                     TransactionDateTime = p.TransactionDateTime,
                     TransactionEndDateTime = p.TransactionEndDateTime,
                     TransactionId = p.TransactionId,
+                    ParkingSessionId = p.ParkingSessionId,
+                    CanExtend = p.CanExtend,
+                    CarPark = ParkMapListManager.Instance.ParkLocations?.FirstOrDefault(c => c.CarParkCode == p.CarParkCode),
                     TransactionType = p.TransactionType,
                     TimeLeft = p.TimeLeft,
-                    ExpiresIn = p.TimeLeft
+                    ExpiresIn = p.TimeLeft,
+                    VRN = p.VRN
                 }).ToList();
+                ParkingSessionFullList.All(ParseParkingSession);
                 ExpiredParkingSessionView();
             }
         }

@@ -477,8 +477,6 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
 
             if (applySaverIDResponse != null)
             {
-                // IsBusy is cleared only when a response arrives. A null response leaves the page
-                // busy and shows nothing.
                 IsBusy = false;
                 switch (applySaverIDResponse.VerifySaverResult)
                 {
@@ -516,6 +514,11 @@ namespace NORROVIO.ViewModels.Account.PaymentDetail
                         break;
 
                 }
+            }
+            else
+            {
+                IsBusy = false;
+                PopupHelper.ServiceNotAvailableAlert(CommonResources.ErrorMessageTitleServiceError, BaseViewModelCommand);
             }
         }
 

@@ -24,7 +24,7 @@ namespace NORROVIO.Views.Account.PaymentDetail
         {
             InitializeComponent();
             // Set from the BindingContext assigned in XAML; null when that context is missing or
-            // of another type, so OnBackButtonPressed reads it again before use.
+            // of another type, so OnBackButtonPressed reads it again before any use.
             viewModel = (BindingContext as ViewModels.Account.PaymentDetail.SaverIDPageViewModel);
         }
 
@@ -35,14 +35,14 @@ namespace NORROVIO.Views.Account.PaymentDetail
 
         protected override bool OnBackButtonPressed()
         {
+            if (viewModel == null)
+                viewModel = (BindingContext as ViewModels.Account.PaymentDetail.SaverIDPageViewModel);
             // An open validation alert takes the back press: it is closed, and the page stays.
             if (PopupHelper.validateAlertPopup != null)
             {
                 viewModel.CloseValidatorAlert();
                 return true;
             }
-            if (viewModel == null)
-                viewModel = (BindingContext as ViewModels.Account.PaymentDetail.SaverIDPageViewModel);
             // Returning true always stops the platform's own back navigation; the view model
             // decides where to go.
             viewModel.HandleGoBackButton();
